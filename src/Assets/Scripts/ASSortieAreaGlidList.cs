@@ -1,0 +1,8 @@
+using Quarotor.Common.GUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ASSortieAreaGlidList
+{
+    public int prefid;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageElement
+{
+  public string speakerName { get; set; }
+  public string[] contents { get; set; }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Quarotor.Common.GUI;
+
+
+public class BtnBattalionDissolvePopupYes : UGUIMenuButton
+{
+  [SerializeField]
+  private Organization organization;
+
+
+  protected override void Awake()
+  {
+    base.Awake();
+  }
+
+  // Use this for initialization
+  protected override void Start()
+  {
+    base.Start();
+  }
+
+  // Update is called once per frame
+  protected override void Update()
+  {
+    base.Update();
+  }
+
+  protected override void ActionDone()
+  {
+    isFocuce = false;
+    //            → 背景                 → BattalionDissolvePopup
+    transform.parent.parent.gameObject.GetComponent<BattalionDissolvePopup>().PushDissolvePopup(UODef.SelectedPopUpBtn.Yes);
+  }
+}

@@ -1,0 +1,4 @@
+public class HMRewardGetRequest
+{
+	public int present_id { get; set; }
+}

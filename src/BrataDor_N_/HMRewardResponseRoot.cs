@@ -1,0 +1,6 @@
+public class HMRewardResponseRoot
+{
+	public HMRewardData[] rewards;
+
+	public Materials mat;
+}

@@ -1,0 +1,6 @@
+namespace Quarotor.Common.Purchase
+{
+	public class PaymentNijiMobile : PaymentNijiyome
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Quarotor.Common.GUI;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class PortalARDevelopBtn : UGUIMenuButton {
+	InvestigationPortal investigationPortal;
+	InvestigationPortal _InvestigationPortal {get {return investigationPortal?? (investigationPortal = GameObject.Find("InvestigationPortal").GetComponent<InvestigationPortal>()); } }
+
+	protected override void OnClickUp() {
+		SetIsLockClickableObj(true);
+		base.OnClickUp();
+	}
+
+	protected override void ActionDone() {
+		//弾種開発
+		_InvestigationPortal.ActionSelBtn(InvestigationPortal.IV_PORTAL_BTN_AR_DEV);
+		SetIsLockClickableObj(false);
+	}
+}
