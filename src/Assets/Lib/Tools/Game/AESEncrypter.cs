@@ -11,6 +11,7 @@ public class AESEncrypter : MonoBehaviour
 		rijn.Padding = PaddingMode.PKCS7;
 		rijn.Mode = CipherMode.CBC;
 		rijn.Key = System.Text.Encoding.UTF8.GetBytes(AesKey);
+		rijn.IV = new byte[16];
 		ICryptoTransform encryptor = rijn.CreateEncryptor();
 		System.IO.MemoryStream mStream = new System.IO.MemoryStream();
 		CryptoStream ctStream = new CryptoStream(mStream,encryptor,CryptoStreamMode.Write);
@@ -30,6 +31,7 @@ public class AESEncrypter : MonoBehaviour
 		rijn.Padding = PaddingMode.PKCS7;
 		rijn.Mode = CipherMode.CBC;
 		rijn.Key = System.Text.Encoding.UTF8.GetBytes(AesKey);
+		rijn.IV = new byte[16];
 		ICryptoTransform decryptor = rijn.CreateDecryptor();
 		byte[] encryptBytes = System.Convert.FromBase64String(cryptText);
 		byte[] debase64Bytes = new byte[encryptBytes.Length];

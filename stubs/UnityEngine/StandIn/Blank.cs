@@ -1,0 +1,130 @@
+// Stands in for the Unity engine: the blank placeholders for what the scenes and prefabs would hold. A serialized field of
+// a script that a prefab would fill is filled: an object or component by one found in its hierarchy or a blank child named
+// after the field, an asset by a blank one; strings, lists and serializable classes as Unity's deserializer leaves them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.StandIn
+{
+	public static class Blank
+	{
+		const int MaxDepth = 4;
+
+		internal static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
+
+		public static bool CanAdd(Type t)
+		{
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
+				&& !typeof(Transform).IsAssignableFrom(t);
+		}
+
+		/// <summary>A blank asset of that type: a prefab (a GameObject outside the scenes), a sprite, a clip ...</summary>
+		public static Object Asset(Type type, string name)
+		{
+			if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true);
+			if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract || typeof(Component).IsAssignableFrom(type)) return null;
+			var o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			if (!IsEngineType(type)) Fill(o, type, null, 0);
+			return o;
+		}
+
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
+			return IsSerializableType(f.FieldType);
+		}
+
+		internal static bool IsSerializableType(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableElement(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableElement(t.GetGenericArguments()[0]);
+			return IsSerializableElement(t);
+		}
+
+		static bool IsSerializableElement(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (IsEngineType(t)) return t.IsValueType || t.IsSubclassOf(typeof(Events.UnityEventBase));
+			if (t.Assembly == typeof(object).Assembly || typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
+			return t.IsSerializable && !t.IsGenericTypeDefinition;
+		}
+
+		internal static void FillSerializedFields(Component c)
+		{
+			if (IsEngineType(c.GetType())) return;
+			Fill(c, c.GetType(), c.gameObject, 0);
+		}
+
+		static void Fill(object target, Type type, GameObject owner, int depth)
+		{
+			for (var t = type; t != null && !IsEngineType(t); t = t.BaseType)
+			{
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f)) continue;
+					var value = f.GetValue(target);
+					if (value is Object o ? o != null : value != null)
+					{
+						if (!(value is Object) && !f.FieldType.IsValueType && !(value is IList) && depth < MaxDepth && !IsEngineType(f.FieldType))
+						{
+							Fill(value, value.GetType(), owner, depth + 1);
+						}
+						continue;
+					}
+					var made = Make(f.FieldType, f.Name, owner, depth);
+					if (made != null) f.SetValue(target, made);
+				}
+			}
+		}
+
+		static object Make(Type ft, string fieldName, GameObject owner, int depth)
+		{
+			if (ft == typeof(string)) return "";
+			if (ft.IsValueType) return null;
+			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft == typeof(GameObject)) return owner != null ? Child(owner, fieldName).gameObject : Asset(ft, fieldName);
+			if (typeof(Transform).IsAssignableFrom(ft)) return (owner != null ? Child(owner, fieldName).gameObject : new GameObject(fieldName, true)).transform;
+			if (typeof(Component).IsAssignableFrom(ft))
+			{
+				if (owner != null)
+				{
+					var found = FindNear(owner, ft);
+					if (found != null) return found;
+				}
+				if (!CanAdd(ft)) return null;
+				var go = owner != null ? Child(owner, fieldName).gameObject : new GameObject(fieldName, true);
+				return go.AddComponent(ft);
+			}
+			if (typeof(Object).IsAssignableFrom(ft)) return Asset(ft, fieldName);
+			if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) return Activator.CreateInstance(ft);
+			if (depth >= MaxDepth || !IsSerializableElement(ft) || ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			var instance = Activator.CreateInstance(ft, true);
+			Fill(instance, ft, owner, depth + 1);
+			return instance;
+		}
+
+		static Transform Child(GameObject owner, string name)
+		{
+			var go = new GameObject(name, owner.isAsset);
+			go.transform.SetParent(owner.transform, false);
+			return go.transform;
+		}
+
+		// what the prefab would point at: a component of that type in the object's own hierarchy, or in its parents
+		static Component FindNear(GameObject owner, Type type)
+		{
+			foreach (var c in owner.ComponentsInChildren(type, true)) return c;
+			for (var p = owner.transform.parent; p != null; p = p.parent)
+			{
+				var c = p.gameObject.FindComponent(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+	}
+}
