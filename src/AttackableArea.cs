@@ -170,7 +170,7 @@ public class AttackableArea : MonoBehaviour
         target.isSearchedAttackable = true;
 
         // 使用不可チップでなければ攻撃可能チップとして追加する
-        if (target.Type != HexChipDef.ChipType.Unavailable) {
+        if (target.Type != HexChipObject.ChipType.None) {
             attackableChipList.AddWithoutOverlap(target);
         }
 

@@ -78,7 +78,7 @@ public class CombatCameraController : MonoBehaviour
         limitColMarginRect = refHexMap.MapWorldMargine;
 
         // レイド戦のマップサイズ適正化対応
-        CombatData combatData = SingletonMonoBehaviour<AppData>.Instance.combatGameData;
+        CombatGameData combatData = SingletonMonoBehaviour<AppData>.Instance.combatGameData;
         if (combatData.combatType == CombatDef.CombatMode.raid) {
             MaxCameraSize = MaxCameraSizeDefault;
             MaxCameraSize *= refHexMap.MapScale;

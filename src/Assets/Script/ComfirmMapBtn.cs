@@ -2,7 +2,7 @@ using UnityEngine;
 using Quarotor.Common.GUI;
 using Quarotor.Foundation;
 using Quarotor.Common.Audio;
-using GenAudioRes;
+using static GenAudioRes;
 
 public class ComfirmMapBtn : SpriteMenuButton {
     //環境

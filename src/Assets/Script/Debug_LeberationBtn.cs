@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Quarotor.Common.JsonUtil;
 using Quarotor.Common.GUI;
 using Quarotor.Foundation.IOUtil;
 using Quarotor.Common.Audio;
@@ -9,7 +8,7 @@ using Quarotor.Foundation;
 using MiniJSON;
 using LitJson;
 using GenApi;
-using GenAudioRes;
+using static GenAudioRes;
 using GenDefine;
 using GenMaster;
 using GenApi.GenResponse.BattleService;

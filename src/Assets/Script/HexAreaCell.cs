@@ -2,7 +2,7 @@ using UnityEngine;
 using Quarotor.Foundation;
 using Quarotor.Common.Audio;
 using System.Collections;
-using GenAudioRes;
+using static GenAudioRes;
 
 public class HexAreaCell : MonoBehaviour {
     //環境

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Quarotor.Common.Debugs;
-using Quarotor.Common.JsonUtil;
 using CsvReader.Path;
 using CsvReader.Emum;
 using System;

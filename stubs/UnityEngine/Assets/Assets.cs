@@ -47,6 +47,10 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		internal Texture2D() { }
+
+		public void SetPixel(int x, int y, Color color) { }
+
+		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -98,6 +102,8 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 
 		public Texture mainTexture { get; set; }
+
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class Font : Object

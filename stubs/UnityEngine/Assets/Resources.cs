@@ -39,6 +39,9 @@ namespace UnityEngine
 
 		public static Object[] LoadAll(string path) { return new Object[0]; }
 
+		// a resource built into the engine ("Sprites-Default.mat" ...): a blank asset of that type
+		public static Object GetBuiltinResource(Type type, string path) { return Load(path, type); }
+
 		static string FindTextFile(string path)
 		{
 			foreach (var ext in new[] { ".txt", ".json", ".bytes", ".csv", ".tsv", ".xml", ".html", ".htm", ".yaml" })

@@ -1,6 +1,13 @@
 // Stands in for the Unity engine: Animator, AnimatorStateInfo, AnimatorClipInfo. Nothing plays: parameters keep the values
 // set, Play and CrossFade record the state, and a state is over at once (normalizedTime 1, length 0).
+// The events that the project's clips call when they end are read from AnimationEvents.tsv beside the program (the
+// project's src/Assets/Animations/AnimationEvents.tsv), a row a clip event: the class of a script on the animated object,
+// the state played (or "parameter=value" set, or a trigger's name, or "Entry" for the default state the Animator enters
+// when it becomes active), the method. When that state starts, the clip being over at once, the method is sent to the
+// object on the next frame, as the clip's event would.
+using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -12,6 +19,8 @@ namespace UnityEngine
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 		readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+
+		static List<string[]> events;
 
 		public float speed { get; set; } = 1f;
 
@@ -50,17 +59,25 @@ namespace UnityEngine
 			return parameters.TryGetValue(id, out var v) && v is T t ? t : default(T);
 		}
 
-		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 
-		public void SetBool(int id, bool value) { parameters[id] = value; }
+		public void SetBool(int id, bool value)
+		{
+			parameters[id] = value;
+			SendEvents(NameOf(id) + "=" + (value ? "true" : "false"));
+		}
 
 		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
 
 		public bool GetBool(int id) { return Get<bool>(id); }
 
-		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 
-		public void SetInteger(int id, int value) { parameters[id] = value; }
+		public void SetInteger(int id, int value)
+		{
+			parameters[id] = value;
+			SendEvents(NameOf(id) + "=" + value);
+		}
 
 		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
 
@@ -75,9 +92,13 @@ namespace UnityEngine
 		public float GetFloat(int id) { return Get<float>(id); }
 
 		// a trigger stays set until reset: no transition consumes it
-		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
-		public void SetTrigger(int id) { parameters[id] = true; }
+		public void SetTrigger(int id)
+		{
+			parameters[id] = true;
+			SendEvents(NameOf(id));
+		}
 
 		public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
 
@@ -114,6 +135,41 @@ namespace UnityEngine
 				else info.fullPath = StringToHash((layer == 0 ? BaseLayer : "Layer " + layer) + "." + stateName);
 			}
 			states[layer] = info;
+			SendEvents(info.name);
+		}
+
+		internal override void EngineEnabled() { SendEvents("Entry"); }
+
+		// the events of the clip that starts: sent on the next frame, the clip being over at once
+		void SendEvents(string key)
+		{
+			if (key == null || gameObject == null) return;
+			if (events == null) events = LoadEvents();
+			foreach (var row in events)
+			{
+				if (row[1] != key) continue;
+				foreach (var c in gameObject.GetComponents<MonoBehaviour>())
+				{
+					if (c.GetType().Name != row[0]) continue;
+					var target = c;
+					string method = row[2];
+					StandIn.Engine.NextFrame(() => { if (target != null && target.gameObject.activeInHierarchy) target.SendMessage(method); });
+				}
+			}
+		}
+
+		static List<string[]> LoadEvents()
+		{
+			var list = new List<string[]>();
+			var file = Path.Combine(AppContext.BaseDirectory, "AnimationEvents.tsv");
+			if (!File.Exists(file)) return list;
+			foreach (var line in File.ReadAllLines(file))
+			{
+				if (line.StartsWith("#")) continue;
+				var cols = line.Split('\t');
+				if (cols.Length >= 3) list.Add(cols);
+			}
+			return list;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -113,5 +113,8 @@ namespace UnityEngine
 		{
 			get { return !destroyed && enabledValue && gameObject != null && gameObject.activeInHierarchy; }
 		}
+
+		// an engine behaviour that starts working when it becomes active and enabled (an Animator enters its default state)
+		internal virtual void EngineEnabled() { }
 	}
 }

@@ -115,13 +115,13 @@ namespace UnityEngine.StandIn
 			return go.transform;
 		}
 
-		// what the prefab would point at: a component of that type in the object's own hierarchy, or in its parents
+		// what the prefab would point at: a component of that type on the object itself or on its parents; a field of its own
+		// gets a child of its own (two fields of one type are two objects)
 		static Component FindNear(GameObject owner, Type type)
 		{
-			foreach (var c in owner.ComponentsInChildren(type, true)) return c;
-			for (var p = owner.transform.parent; p != null; p = p.parent)
+			for (var t = owner.transform; t != null; t = t.parent)
 			{
-				var c = p.gameObject.FindComponent(type);
+				var c = t.gameObject.FindComponent(type);
 				if (c != null) return c;
 			}
 			return null;

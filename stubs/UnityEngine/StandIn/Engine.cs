@@ -25,6 +25,7 @@ namespace UnityEngine.StandIn
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Action> nextFrame = new List<Action>();
 		static string pendingScene;
 		static AsyncOperation pendingSceneOperation;
 		static int requestsInFlight;
@@ -40,8 +41,11 @@ namespace UnityEngine.StandIn
 
 		public static string ActiveScene { get; private set; } = "";
 
-		/// <summary>No request in flight and no scene waiting to open.</summary>
-		public static bool IsIdle { get { return Volatile.Read(ref requestsInFlight) == 0 && pendingScene == null; } }
+		/// <summary>No request in flight, no scene waiting to open and nothing waiting for the next frame (a tap, a clip's event).</summary>
+		public static bool IsIdle { get { return Volatile.Read(ref requestsInFlight) == 0 && pendingScene == null && nextFrame.Count == 0; } }
+
+		/// <summary>Runs the action at the start of the next frame.</summary>
+		internal static void NextFrame(Action action) { nextFrame.Add(action); }
 
 		internal static void RequestStarted() { Interlocked.Increment(ref requestsInFlight); }
 
@@ -55,6 +59,9 @@ namespace UnityEngine.StandIn
 			Input.NextFrame();
 			if (pendingScene != null) OpenPendingScene();
 			RunStarts();
+			var later = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (var a in later) a();
 			foreach (var mb in behaviours.ToArray())
 			{
 				if (mb.started && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
@@ -69,15 +76,20 @@ namespace UnityEngine.StandIn
 			RunDestroyQueue();
 		}
 
-		/// <summary>Runs frames until the game is idle, or until the limit.</summary>
+		/// <summary>Frames the game must stay idle before RunUntilIdle stops: a second of game time, for what a response or a
+		/// finished scene load sets off.</summary>
+		public const int IdleFrames = 30;
+
+		/// <summary>Runs frames until the game has stayed idle for IdleFrames frames, or until the limit.</summary>
 		public static int RunUntilIdle(int maxFrames)
 		{
-			int n = 0;
-			do
+			int n = 0, idle = 0;
+			while (n < maxFrames && idle < IdleFrames)
 			{
 				RunFrame();
 				n++;
-			} while (n < maxFrames && !IsIdle);
+				idle = IsIdle ? idle + 1 : 0;
+			}
 			return n;
 		}
 
@@ -89,6 +101,7 @@ namespace UnityEngine.StandIn
 			behaviours.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			nextFrame.Clear();
 			destroyQueue.Clear();
 			pendingScene = null;
 			pendingSceneOperation = null;
@@ -170,7 +183,11 @@ namespace UnityEngine.StandIn
 		internal static void ComponentAdded(Component c)
 		{
 			var mb = c as MonoBehaviour;
-			if (mb == null) return;
+			if (mb == null)
+			{
+				if (c is Behaviour b && b.isActiveAndEnabled) b.EngineEnabled();
+				return;
+			}
 			behaviours.Add(mb);
 			if (!mb.gameObject.activeInHierarchy) return;
 			Awake(mb);
@@ -189,6 +206,7 @@ namespace UnityEngine.StandIn
 			foreach (var c in go.components.ToArray())
 			{
 				var mb = c as MonoBehaviour;
+				if (mb == null && active && c is Behaviour b && b.isActiveAndEnabled) b.EngineEnabled();
 				if (mb == null || mb.destroyed) continue;
 				if (active)
 				{
@@ -210,6 +228,7 @@ namespace UnityEngine.StandIn
 
 		internal static void EnabledChanged(Behaviour b)
 		{
+			if (!(b is MonoBehaviour) && b.isActiveAndEnabled) b.EngineEnabled();
 			var mb = b as MonoBehaviour;
 			if (mb == null || mb.gameObject == null || !mb.gameObject.activeInHierarchy) return;
 			if (mb.enabled)

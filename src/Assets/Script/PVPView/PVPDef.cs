@@ -66,6 +66,9 @@ public static class PVPDef
         /// ストライカー
         /// </summary>
         striker = 3,
+
+        // 別名
+        None = none,
     }
 
     /// <summary>

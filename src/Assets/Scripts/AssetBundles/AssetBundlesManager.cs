@@ -8,7 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
-using CommonRes = Quarotor.Common.Resource;
 
 namespace Quarotor.Common.Resource
 {
@@ -44,9 +43,9 @@ namespace Quarotor.Common.Resource
             get { return loaderList; }
         }
 
-        private CommonRes.ABDef.LoadState state;
+        private ABDef.LoadState state;
 
-        public CommonRes.ABDef.LoadState State
+        public ABDef.LoadState State
         {
             get { return state; }
         }
@@ -100,7 +99,7 @@ namespace Quarotor.Common.Resource
         private void Start()
         {
             progress = 0;
-            this.state = CommonRes.ABDef.LoadState.Ready;
+            this.state = ABDef.LoadState.Ready;
 
             //途中シーンから開始した場合
             if (SceneManager.GetActiveScene().name != "TitleView")
@@ -116,7 +115,7 @@ namespace Quarotor.Common.Resource
 
         }
 
-        public void LoadAssetBundle(string bundlePath, bool isUseCache) {
+        public void LoadAssetBundle(string bundlePath, bool isUseCache = true) {
 
             // Webアプリ時はキャッシュを無効にする
             if (CommonDef.IsWebApp(true))
@@ -139,9 +138,9 @@ namespace Quarotor.Common.Resource
             progress = 0;
         }
 
-        public void LoadAssetBundles(string[] bundlePaths, bool isUseCache)
+        public void LoadAssetBundles(string[] bundlePaths, bool isUseCache = true)
         {
-            if (state == CommonRes.ABDef.LoadState.Connecting) return;
+            if (state == ABDef.LoadState.Connecting) return;
 
             // 強制＜開発＞ItemViewリストから来ない限りは初回が必ずキャッシュ読込否になる
             if (CommonDef.IsWebApp(true))
@@ -154,7 +153,7 @@ namespace Quarotor.Common.Resource
                 Application.targetFrameRate = 60;
             }
 
-            this.state = CommonRes.ABDef.LoadState.Connecting;
+            this.state = ABDef.LoadState.Connecting;
             ReleaseLoaderList();
             for(var i=0; i<bundlePaths.Length; i++) {
 
@@ -171,28 +170,28 @@ namespace Quarotor.Common.Resource
             }
         }
 
-        public CommonRes.ABDef.LoadState UpdateLoadState()
+        public ABDef.LoadState UpdateLoadState()
         {
             bool isSuccess = true;
             progress = 0;
 
             for(var i=0; i<loaderList.Count; i++)
             {
-                if(isSuccess && loaderList[keyList[i]].State == CommonRes.ABDef.LoadState.Connecting)
+                if(isSuccess && loaderList[keyList[i]].State == ABDef.LoadState.Connecting)
                 {
                     isSuccess = false;
                 }
                 progress += loaderList[keyList[i]].Progress;
-                if (loaderList[keyList[i]].State == CommonRes.ABDef.LoadState.Error)
+                if (loaderList[keyList[i]].State == ABDef.LoadState.Error)
                 {
                     StopAllCoroutines();
                     ReleaseLoaderList();
                     ShowErrorMessage();
-                    return CommonRes.ABDef.LoadState.Error;
+                    return ABDef.LoadState.Error;
                 }
             }
 
-            return isSuccess ? CommonRes.ABDef.LoadState.Success : CommonRes.ABDef.LoadState.Connecting;
+            return isSuccess ? ABDef.LoadState.Success : ABDef.LoadState.Connecting;
         }
 
         public float GetProgress()
@@ -221,7 +220,7 @@ namespace Quarotor.Common.Resource
                 Application.targetFrameRate = 30;
             }
 
-            this.state = CommonRes.ABDef.LoadState.Ready;
+            this.state = ABDef.LoadState.Ready;
         }
 
         /// <summary>
@@ -240,11 +239,11 @@ namespace Quarotor.Common.Resource
                 cashPath = cashPath.Remove(0, 1);
             }
 
-            if (cashPath == CommonRes.ABDef.CRCDataAssetName) {
+            if (cashPath == ABDef.CRCDataAssetName) {
                 return true;
             }
 
-            return CacheWWWC.IsAssetExistInCache(bundlePath, CommonRes.ABDef.BundleVersion, CRCDict[cashPath]);
+            return CacheWWW.IsAssetExistInCache(bundlePath, ABDef.BundleVersion, CRCDict[cashPath]);
         }
 
         //============================================================
@@ -254,7 +253,7 @@ namespace Quarotor.Common.Resource
         //ゲーム内の全キャッシュを削除
         public void ClearAllCache()
         {
-            CacheWWWC.CleanCache();
+            CacheWWW.CleanCache();
         }
 
         //指定バンドルの全バージョンのキャッシュを削除
@@ -274,9 +273,9 @@ namespace Quarotor.Common.Resource
             //CRCを変えながらキャッシュを削除していく
             while (isCacheHit) {
 
-                string loadPath = CommonRes.ABDef.GetRelativePath() + CommonRes.ABDef.GetPlatformFolderForAssetBundles() + bundleName;
+                string loadPath = ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles() + bundleName;
 
-                var www = WWW.LoadFromCacheOrDownload(loadPath, CommonRes.ABDef.BundleVersion, dummyCRCVersion);
+                var www = WWW.LoadFromCacheOrDownload(loadPath, ABDef.BundleVersion, dummyCRCVersion);
                 yield return www;
 
                 if (www.error != null)
@@ -387,9 +386,9 @@ namespace Quarotor.Common.Resource
         // マニフェストからアセットバンドルの名称一覧を取得
         public IEnumerator GetBundleManifest(System.Action<string[]> CallBack) {
             //マニフェストの取得
-            string path = CommonRes.ABDef.GetRelativePath() + CommonRes.ABDef.GetPlatformFolderForAssetBundles();//ここが、フォルダだけを指定しないと行けなかったり、ファイルまで
+            string path = ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles();//ここが、フォルダだけを指定しないと行けなかったり、ファイルまで
                                                                                                                 //指定しないと行けなかったりで変わるみたいです。
-            var www = new WWW(path + "/" + CommonRes.ABDef.GetPlatformFolderForAssetBundles());
+            var www = new WWW(path + "/" + ABDef.GetPlatformFolderForAssetBundles());
             yield return www;
 
             if (www.error != null)
@@ -436,8 +435,8 @@ namespace Quarotor.Common.Resource
                 }
                 crc = CRCDict[crcKey];
             }
-            string path = CommonRes.ABDef.GetRelativePath() + CommonRes.ABDef.GetPlatformFolderForAssetBundles() + "/" + bundlePath;
-            using (CacheWWWC www = CacheWWWC.LoadFromCacheOrDownload(path, CommonRes.ABDef.BundleVersion, crc))
+            string path = ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles() + "/" + bundlePath;
+            using (CacheWWW www = CacheWWW.LoadFromCacheOrDownload(path, ABDef.BundleVersion, crc))
             {
                 yield return www;
 
@@ -455,7 +454,7 @@ namespace Quarotor.Common.Resource
         public IEnumerator LoadCRCList(bool throwError)
         {
             string param = "?crc=" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
-            using (var www = new WWW(CommonRes.ABDef.GetRelativePath() + CommonRes.ABDef.GetPlatformFolderForAssetBundles() + "/" + CommonRes.ABDef.CRCDataAssetName + param))
+            using (var www = new WWW(ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles() + "/" + ABDef.CRCDataAssetName + param))
             {
                 yield return www;
 

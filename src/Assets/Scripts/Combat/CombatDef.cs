@@ -180,6 +180,12 @@ public static class CombatDef
         , RaidBossFall      // レイドボスの撃破
 	}
 
+	// 戦闘結果送信時の終了詳細(CombatCloseReasonの値を送る)
+	public enum CombatCloseDetail
+	{
+		Nothing = CombatCloseReason.None	// 詳細なし
+	}
+
 	public enum SE // combatSoundNamesと順番を一致させること
 	{
 		Explosion=0,	// 爆発音
@@ -577,6 +583,14 @@ public static class CombatDef
 		JobSkill = 1,
 		MergeSkill,
 		StrikerSkill
+	}
+
+	// PVPスキルの分類(PvPSkill_Prm.clsの値)
+	public static class PVPSkillClass
+	{
+		public const int Personal = (int)SkillCategory.JobSkill;	// 個人スキル
+		public const int Overall = (int)SkillCategory.MergeSkill;	// 複合スキル
+		public const int All = (int)SkillCategory.StrikerSkill;	// ストライカースキル
 	}
 
 	public const string RaidTriggerApperStr = "震源を感知しました！ 総員戦闘準備！";

@@ -123,9 +123,9 @@ public class CombatUnitData
 		skill						= new List<PvPSkill_Prm>();
 	}
 
-	public CombatUnitData(UnitMember unit, bool isPlayer, bool isControllable, int _index)
+	public CombatUnitData(UnitMember unit, bool isUsePersonalAbl, bool isTeachingOwnPos, int index)
 	{
-		index						= _index;
+		this.index					= index;
 		idx							= unit.idx;
 		characterID					= unit.cid;
 		uniqueID					= unit.uid;
@@ -140,12 +140,12 @@ public class CombatUnitData
 		exp							= unit.exp;
 		getExp						= 0;
 		isLock						= false;
-		unitType					= isControllable ? UnitDef.UnitType.Controllable : UnitDef.UnitType.Uncontrollable;
+		unitType					= isTeachingOwnPos ? UnitDef.UnitType.Controllable : UnitDef.UnitType.Uncontrollable;
 		state						= (UnitDef.UnitState)unit.state;
 		striker						= unit.striker;
 		mrg							= unit.mrg;
 		stepSE						= (UnitDef.StepSEType)unit.se;
-		maxHp						= isPlayer ? unit.hp_max : unit.hp;
+		maxHp						= isUsePersonalAbl ? unit.hp_max : unit.hp;
 		startHp						= unit.hp;
 		currentHp					= startHp;
 		totalDamage					= 0;

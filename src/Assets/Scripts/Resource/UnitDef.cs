@@ -17,6 +17,13 @@ public class UnitDef
         OnMission,
         Lashed,
         Evacuated,
+
+        // 別名
+        Normal = None,
+        StateNo1 = None,
+        StateNo2 = SlightDamaged,
+        StateNo3 = HalfDamaged,
+        StateNo4 = BadlyDamaged,
     }
 
     public enum UnitRank
@@ -45,7 +52,11 @@ public class UnitDef
     public enum UnitKind
     {
         Garrison = 0,
-        Weapon = 1
+        Weapon = 1,
+
+        // 別名
+        normal = Garrison,
+        weapon = Weapon,
     }
 
     public enum UnitKindValid
@@ -64,6 +75,11 @@ public class UnitDef
         Headquarters,
         /// <summary>レイドボス</summary>
         RaidBoss,
+        /// <summary>操作できないユニット</summary>
+        Uncontrollable,
+
+        // 別名
+        Normal = Controllable,
     }
 
     /// <summary>

@@ -59,6 +59,10 @@ public class ExtraAttackInfo {
 }
 
 public class PvPSkill_Prm {
+    /// <summary>スキルの分類(clsの値)</summary>
+    public enum Category {
+        CommonSkill = 1,    // 職業スキル
+    }
     public int id { get; set; }
     public string title { get; set; }
     public int lv { get; set; }

@@ -7,7 +7,7 @@ using LitJson;
 using Quarotor.Foundation;
 using Quarotor.Common.Audio;
 using Quarotor.Common.Resource.PackedAsset;
-using Quarotor.Common.Resource.ABDef;
+using static Quarotor.Common.Resource.ABDef;
 using Quarotor.Common.GUI;
 
 public class PVPMainManager : BaseModal

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Quarotor.Common.Resource;
-using Quarotor.Common.Resource.ABDef;
+using static Quarotor.Common.Resource.ABDef;
 using Quarotor.Foundation;
 using Quarotor.Common.Utility;
 

@@ -1554,30 +1554,30 @@ public class CombatView : BaseView
         {
             case UnitCutIn.CutInType.Attack:
                 voiceTypeAtkNo = UnityEngine.Random.Range(0, 2);
-                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._attack_01;
+                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._attack1;
                 break;
 
             case UnitCutIn.CutInType.CounterAttack:
                 voiceTypeAtkNo = UnityEngine.Random.Range(0, 2);
-                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._counter_01;
+                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._counterattack1;
                 break;
 
             case UnitCutIn.CutInType.StateChange:
                 switch (unit.Data.state)
                 {
                     case UnitDef.UnitState.SlightDamaged:
-                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._weak_01;
+                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._minor_damage;
                         break;
                     case UnitDef.UnitState.BadlyDamaged:
                     case UnitDef.UnitState.HalfDamaged:
-                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._bad_01;
+                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._major_damage;
                         break;
                     case UnitDef.UnitState.Captured:
-                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._capture_01;
+                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._capture;
                         break;
                     case UnitDef.UnitState.Evacuated:
                     case UnitDef.UnitState.Crushed:
-                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._crush_01;
+                        voiceTypeAtkOffset = (int)VoiceDef.VoiceType._lost;
                         break;
                     case UnitDef.UnitState.Lashed:
                         voiceTypeAtkOffset = -1;
@@ -1586,7 +1586,7 @@ public class CombatView : BaseView
                 break;
 
             case UnitCutIn.CutInType.RaidBossAreaAttack:
-                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._attack_01;
+                voiceTypeAtkOffset = (int)VoiceDef.VoiceType._attack1;
                 break;
         }
 

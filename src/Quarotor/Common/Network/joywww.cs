@@ -7,6 +7,9 @@ public static class WWWDef
 	public const string HttpDocRoot = "/api_qap/";
 
 	public const MarketType TargetMarket = MarketType.QooApp;
+	public const MarketType DefTargetMarket = TargetMarket;
+	public const MarketType NowMarket = TargetMarket;
+	public const MarketType gSelectedMarketType = TargetMarket;
 
 	// 各APIのパス
 	public enum APIType
@@ -177,6 +180,9 @@ public static class WWWDef
 		EquipmentInfo		= 134,
 
 		BattleProgress		= 135,
+
+		SortieStart			= 136,	// スクリプトなし
+		EquipListCW			= 137,	// スクリプトなし
 	}
 
 	// エラー処理後の動作
@@ -295,6 +301,11 @@ public static class WWWDef
 		Maintenance = 2,
 		SurverError = 3,
 		SerialCodeError = 4,
+		Timeout = TimeOut,
+		Time_Out = TimeOut,
+		Error = GenericError,
+		NetworkError = GenericError,
+		ClientError = GenericError,
 	 };
 
 	// API実行状態
@@ -470,6 +481,8 @@ public static class WWWDef
 		"rte_info_equipment.php",			// 134
 
 		"rte_battle_still_in_progress.php",	// 135
+		"",									// 136
+		"",									// 137
 	};
 
 	public static int GetPlatformCode()

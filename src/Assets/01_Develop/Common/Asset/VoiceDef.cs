@@ -191,7 +191,17 @@ public static class VoiceDef
         /// <summary>
         /// 母港帰投コメント(放置・イベント海域編成完了).
         /// </summary>
-        _home_waiting_ev
+        _home_waiting_ev,
+
+        /// <summary>
+        /// 遠征帰投(成功).
+        /// </summary>
+        _reg,
+
+        /// <summary>
+        /// 遠征帰投(失敗).
+        /// </summary>
+        _del
     }
 
     /// <summary>
@@ -286,7 +296,7 @@ public static class VoiceDef
     }
 
     
-    public static string ConvertAssetBaseName(string resID, int mrg)
+    public static string ConvertAssetBaseName(string resID, int mrg = 0)
     {
         string name = resID;
 
@@ -348,7 +358,7 @@ public static class VoiceDef
     /// <param name="voiceType">ボイス種別.</param>
     /// <param name="mrg">ボイスアセット取得先変更フラグ 1:mgMrg_***を取得　0:mg_***を取得.</param>
     /// <returns></returns>
-    public static string GetVoiceClipName(string resID, VoiceType voiceType, int mrg)
+    public static string GetVoiceClipName(string resID, VoiceType voiceType, int mrg = 0)
     {
         switch (resID)
         {

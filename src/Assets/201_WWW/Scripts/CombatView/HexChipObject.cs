@@ -328,7 +328,7 @@ public class HexChipObject : MonoBehaviour
 
 			if( type == ChipType.Building )
 			{
-				if( AppData.Instance.combatGameData.mapType == MapType.Place )
+				if( AppData.Instance.combatGameData.mapType == CombatDef.MapType.countryside )
 				{
 					randomAllowableRange = UnityEngine.Random.Range( 1, 3 );
 				}

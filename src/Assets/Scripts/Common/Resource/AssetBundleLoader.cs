@@ -20,7 +20,7 @@ namespace Quarotor.Common.Resource
 
         private ABDef.LoadState state;
         private ABDef.ErrorType error;
-        private CacheWWWC currentWWW = null;
+        private CacheWWW currentWWW = null;
         private AssetBundlesManager manager;
         private AssetBundle bundle = null;
         private IEnumerator currentRoutin = null;
@@ -110,7 +110,7 @@ namespace Quarotor.Common.Resource
                 }
                 crc = manager.CRCDict[crcKey];
             }
-            currentWWW = CacheWWWC.LoadFromCacheOrDownload(
+            currentWWW = CacheWWW.LoadFromCacheOrDownload(
                 ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles() + bundleName
                 , 1, crc);
             yield return currentWWW;
@@ -167,7 +167,7 @@ namespace Quarotor.Common.Resource
 
             loadUrl = loadUrl + "?crc=" + crc.ToString();
 
-            currentWWW = new CacheWWWC(loadUrl,0, null);
+            currentWWW = new CacheWWW(loadUrl,0, null);
             yield return currentWWW;
 
             if (isStopFlag)

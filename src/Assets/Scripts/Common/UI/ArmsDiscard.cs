@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using IVResDefine;
+using static IVResDefine;
 
 public class ArmsDiscard : IVBaseView
 {

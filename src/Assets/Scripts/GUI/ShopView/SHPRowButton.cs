@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Quarotor.Common;
 using Quarotor.Common.GUI;
 using UnityEngine.UI;
-using Quarotor.Common.Network.WWWDef;
+using static Quarotor.Common.Network.WWWDef;
 
 // 商店画面ロウボタン
 public class SHPRowButton : UGUIMenuButton

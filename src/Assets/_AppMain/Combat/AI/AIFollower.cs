@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using CombatDef = CombatDefinitions;
-using UnitDef = UnitDefinition;
 
 /// <summary>
 /// AIの行動パターン「フォロワー」

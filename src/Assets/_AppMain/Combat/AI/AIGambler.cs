@@ -1,6 +1,4 @@
 using UnityEngine;
-using CombatDef = CombatDefinitions;
-using UnitDef = UnitDefinition;
 
 /// <summary>
 /// AIの行動パターン「ギャンブラー」

@@ -1,7 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using CombatDef = CombatDefinitions;
-using UnitDef = UnitDefinition;
 
 /// <summary>
 /// AIの行動パターン「レイドボス」

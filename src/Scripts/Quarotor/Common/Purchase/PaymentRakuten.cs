@@ -44,10 +44,10 @@ namespace Quarotor.Common.Purchase
 			}
 			mAppMarketHelper.QueryInventory();
 		}
-		public void OnIabQueryInventoryFinished(IabResult result, IabInventory inventory)
+		public void OnIabQueryInventoryFinished(IabResult iabResult, IabInventory inventory)
 		{
 			DebugEx.Log("OnIabQueryInventoryFinished");
-			if (!result.IsSuccess())
+			if (!iabResult.IsSuccess())
 			{
 				//in-appに接続できない
 				QuitTransaction(PurchaseResultStat.QueryUnavailable);

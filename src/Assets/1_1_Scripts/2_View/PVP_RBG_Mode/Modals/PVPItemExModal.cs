@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using System.Collections;
 using Quarotor.Common.GUI;
 using Quarotor.Common.Network;
-using Quarotor.Common.Resource.ABDef;
+using static Quarotor.Common.Resource.ABDef;
 using System.Collections.Generic;
 public class PVPItemExModal : PVPSlideInModalBase
 {

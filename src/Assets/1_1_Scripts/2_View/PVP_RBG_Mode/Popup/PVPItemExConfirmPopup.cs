@@ -3,7 +3,7 @@
 /// </summary>
 using Quarotor.Common.GUI;
 using Quarotor.Common.Network;
-using Quarotor.Common.Resource.ABDef;
+using static Quarotor.Common.Resource.ABDef;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Quarotor.SRPG.GUI;
 using Quarotor.Common.GUI;
-using GenAudioRes;
+using static GenAudioRes;
 
 public class AbilityResetResultPopup : BasePopup
 {

@@ -6,7 +6,11 @@ public class AttentionText : MonoBehaviour {
 	public enum State
 	{
 		Stay,
-		Finish
+		Finish,
+		Idle,
+		In,
+		Field,
+		Out,
 	}
 
 	public delegate void StateChangedDelegate(State state);

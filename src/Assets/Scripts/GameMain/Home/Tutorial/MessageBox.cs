@@ -8,6 +8,7 @@ public class MessageBox : MonoBehaviour
   {
     Show,
     Hide,
+    Open = Show,
   }
 
   public delegate void FinishAnimCallBack(AnimType type);

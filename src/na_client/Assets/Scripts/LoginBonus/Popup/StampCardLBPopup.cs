@@ -5,7 +5,6 @@ using Quarotor.Common.Network;
 using Quarotor.Foundation;
 using Quarotor.Common.GUI;
 using Quarotor.Common.Audio;
-using Quarotor.Common.Text;
 
 /// <summary>
 /// スタンプカードログインボーナスポップアップクラス
@@ -428,6 +427,6 @@ public class StampCardLBPopup : BasePopup
 	public void PlaySE_Stamp()
 	{
 		//スタンプのSE
-		PlaySE ((int)GenAudioRes.LoginBonusSe.Stamp);
+		PlaySE ((int)HMDefine.Se_LoginBonus_Typedef.STAMP);
 	}
 }

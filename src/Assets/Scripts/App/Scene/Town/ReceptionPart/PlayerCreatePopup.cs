@@ -45,6 +45,8 @@ public class NameInputPopup : BasePopup
 		btnNext = parentTran.FindChild("btnNext").GetComponent<UGUIMenuButton>();
 		btnNext.IsEnable = false;
 		nameField = parentTran.FindChild("nameField").GetComponent<InputField>();
+		nameField.onValueChanged.AddListener((string s) => { ChangeInputFieldValue(); });
+		nameField.onEndEdit.AddListener((string s) => { OnInputFieldFocusOut(); });
 		btnYes = parentTran.FindChild("btnYes").GetComponent<UGUIMenuButton>();
 		btnNo = parentTran.FindChild("btnNo").GetComponent<UGUIMenuButton>();
 		

@@ -6,7 +6,6 @@ using Quarotor.Common.Network;
 using Quarotor.Common.Network.CombatResult;
 using Quarotor.Common.Resource;
 using Quarotor.Foundation;
-using Quarotor.AppData;
 using Quarotor.Common.GUI;
 using Quarotor.Common.Gen;
 using Quarotor.Common.Audio;

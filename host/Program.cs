@@ -1,0 +1,115 @@
+// The start: plays Unity's part. Starts the game-server stand-in, points the code's server hosts at it (GAME_SERVER_URL),
+// opens the title scene with what it carries, runs frames, prints each scene it opens and what Debug.Log prints, and reads
+// commands from standard input, each after the game is idle (no request in flight, no scene loading) or a frame limit:
+//   tap NAME         click the active object of that name or path
+//   type NAME TEXT   set that InputField's text and end the edit
+//   show             print the active texts with their object paths (the screen)
+//   wait N           run N frames
+//   quit
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public static class Program
+	{
+		/// <summary>Frames run after a tap or a typed text at least (a button blinks before it acts), and at most.</summary>
+		public const int MinFrames = 45, MaxFrames = 3000;
+
+		public static int Main(string[] args)
+		{
+			Console.OutputEncoding = Encoding.UTF8;
+			using (var server = new GameServer.Server())
+			{
+				Start(server, Console.Out);
+				string line;
+				while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+				{
+					if (!Command(line, Console.Out)) break;
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>Points the game at the server, registers the scenes, opens the title scene and runs until idle.</summary>
+		public static void Start(GameServer.Server server, System.IO.TextWriter output)
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+			Debug.Output = (type, message) => output.WriteLine(type == LogType.Log ? message : "[" + type + "] " + message);
+			Engine.SceneOpened += name => output.WriteLine("[scene] " + name);
+			Engine.Reset();
+			Scenes.Register();
+			Engine.OpenScene("TitleView");
+			Engine.RunUntilIdle(MaxFrames);
+		}
+
+		/// <summary>Runs one command; false for quit.</summary>
+		public static bool Command(string line, System.IO.TextWriter output)
+		{
+			var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0) return true;
+			switch (parts[0])
+			{
+				case "quit":
+					return false;
+				case "wait":
+					int frames;
+					if (parts.Length < 2 || !int.TryParse(parts[1], out frames)) output.WriteLine("usage: wait N");
+					else for (int i = 0; i < frames; i++) Engine.RunFrame();
+					return true;
+				case "show":
+					foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
+					{
+						var text = go.GetComponents<Text>().FirstOrDefault(t => t.enabled);
+						if (text != null && text.text.Length > 0) output.WriteLine(PathOf(go) + ": " + text.text);
+						var input = go.GetComponents<InputField>().FirstOrDefault();
+						if (input != null) output.WriteLine(PathOf(go) + " [input]: " + input.text);
+					}
+					return true;
+				case "tap":
+				case "type":
+					var target = parts.Length < 2 ? null : Find(parts[1]);
+					if (target == null)
+					{
+						output.WriteLine("no active object " + (parts.Length < 2 ? "" : parts[1]));
+						return true;
+					}
+					if (parts[0] == "tap") Pointer.Tap(target);
+					else
+					{
+						var field = target.GetComponents<InputField>().FirstOrDefault();
+						if (field == null)
+						{
+							output.WriteLine(parts[1] + " is not an InputField");
+							return true;
+						}
+						field.text = parts.Length > 2 ? parts[2] : "";
+						field.DeactivateInputField();
+					}
+					for (int i = 0; i < MinFrames; i++) Engine.RunFrame();
+					Engine.RunUntilIdle(MaxFrames);
+					return true;
+				default:
+					output.WriteLine("commands: tap NAME, type NAME TEXT, show, wait N, quit");
+					return true;
+			}
+		}
+
+		// the active object of that name, or whose path ends with it
+		static GameObject Find(string nameOrPath)
+		{
+			return Engine.SceneObjects().LastOrDefault(g => g.activeInHierarchy && (g.name == nameOrPath || PathOf(g).EndsWith("/" + nameOrPath)));
+		}
+
+		static string PathOf(GameObject go)
+		{
+			var path = go.name;
+			for (var t = go.transform.parent; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
+			return path;
+		}
+	}
+}

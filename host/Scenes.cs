@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Quarotor.Common.Audio;
+using Quarotor.Common.Network;
+using Quarotor.Common.Purchase;
+using Quarotor.Common.Resource;
+using Quarotor.Foundation;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Host
+{
+	/// <summary>
+	/// The scene table: each scene name the code loads, and the view class at its root. A scene holds its view on the main
+	/// camera, an object the code finds by Camera.main and by name: "MainCamera", or the view's name in the scenes whose code
+	/// looks it up so (HomeView, UnitOrganizationView). The title scene also carries the objects that live through every
+	/// scene (the singletons), as the game's first scene does.
+	/// </summary>
+	public static class Scenes
+	{
+		static readonly string[,] Table =
+		{
+			{ "TitleView", "TitleView" },
+			{ "OpeningView", "OpeningView" },
+			{ "PostSelectionView", "SelectPostView" },
+			{ "HomeView", "HomeView" },
+			{ "MaintenanceView", "MaintenanceView" },
+			{ "UnitOrganizationView", "UnitOrganizationView" },
+			{ "RepairLineView", "RepairLineView" },
+			{ "InvestigationView", "InvestigationView" },
+			{ "ShopView", "ShopView" },
+			{ "OrderListView", "OLManager" },
+			{ "AreaSelectView", "AreaSelectView" },
+			{ "SallyUnitSelectView", "SallyUnitSelectView" },
+			{ "CombatView", "CombatView" },
+			{ "BattleResultView", "BattleResultView" },
+			{ "ManeuverView", "ManeuverView" },
+			{ "PVPView", "PVPView" },
+			{ "RaidView", "RaidView" },
+			{ "FriendView", "FriendView" },
+			{ "CharaDictionaryView", "CharaDictionaryView" },
+			{ "RearrangeRoomView", "RearrangeRoomView" },
+			{ "ElectionView", "ElectionView" },
+			{ "BlankScene", "" },
+		};
+
+		/// <summary>What the scene of AppData carries that a prefab would set: the save data's AES key, the version.</summary>
+		public const string AesKey = "Qr8fT2vLm9Xa4Kp1";
+		public const string AppVersionCode = "1.0.0:1";
+
+		public static void Register()
+		{
+			for (int i = 0; i < Table.GetLength(0); i++)
+			{
+				string scene = Table[i, 0], view = Table[i, 1];
+				Engine.Scenes[scene] = () => Build(scene, view);
+			}
+		}
+
+		static Type GameType(string name)
+		{
+			return typeof(AppData).Assembly.GetType(name);
+		}
+
+		static void Build(string scene, string view)
+		{
+			if (scene == "TitleView") BuildResidents();
+			if (view.Length == 0) return;
+			var type = GameType(view);
+			var root = new GameObject(view == "HomeView" || view == "UnitOrganizationView" ? view : "MainCamera") { tag = "MainCamera" };
+			root.AddComponent<Camera>();
+			if (type == null)
+			{
+				Debug.Log("[host] " + scene + ": its view " + view + " is not in the build yet; the scene stays empty");
+				return;
+			}
+			root.AddComponent(type);
+		}
+
+		// the objects of the title scene that live through every scene, with the serialized values the scene gives them; a
+		// second copy (when the title scene opens again) destroys itself, as in the game
+		static void BuildResidents()
+		{
+			var globalBox = new GameObject("GlobalBox");
+			globalBox.AddComponent<GlobalBox>();
+			globalBox.transform.Find("mainFunctionCanvas/MainFunction").gameObject.AddComponent<MainFunction>();
+			var managers = new GameObject("AppData");
+			managers.SetActive(false);
+			var appData = managers.AddComponent<AppData>();
+			Set(appData, "AesKey", AesKey);
+			Set(appData, "appVersionCode", AppVersionCode);
+			Child(managers, "WWWManager").AddComponent<WWWManager>();
+			var sound = Child(managers, "SoundManager").AddComponent<SoundManager>();
+			Set(sound, "bgmClips", Clips(typeof(GenAudioRes.BGMClips)));
+			Set(sound, "seClips", Clips(typeof(GenAudioRes.SEClips)));
+			Set(sound, "jingleClips", Clips(typeof(GenAudioRes.JingleClip)));
+			Child(managers, "CustomInputManager").AddComponent<CustomInputManager>();
+			Child(managers, "AssetBundlesManager").AddComponent<AssetBundlesManager>();
+			Child(managers, "SceneLoader").AddComponent<SceneLoader>();
+			Child(managers, "PurchaseQooApp").AddComponent<PurchaseQooApp>();
+			managers.SetActive(true);
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			return parent.transform.Find(name).gameObject;
+		}
+
+		// a clip for each sound the code names by that enum (blank: nothing plays)
+		static List<AudioClip> Clips(Type names)
+		{
+			return Enum.GetNames(names).Select(n => new AudioClip { name = n }).ToList();
+		}
+
+		// a serialized field as the scene sets it
+		static void Set(object component, string field, object value)
+		{
+			component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Quarotor.Foundation
+{
+	/// <summary>
+	/// シーン上に一つだけあるMonoBehaviour. Instanceはシーンから探して返す.
+	/// </summary>
+	public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
+	{
+		protected static T instance;
+
+		public static T Instance
+		{
+			get
+			{
+				if (instance == null)
+				{
+					instance = (T)FindObjectOfType(typeof(T));
+					if (instance == null)
+					{
+						Debug.LogError(typeof(T) + " is nothing");
+					}
+				}
+				return instance;
+			}
+		}
+	}
+}

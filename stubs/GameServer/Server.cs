@@ -1,0 +1,109 @@
+// Stands in for the game's server and its asset server: a plain HTTP server on 127.0.0.1. It holds no game rules.
+// An API path (/api_qap/<script>.php) is answered with Data/api/<script>.json, the client's envelope (api_res code 1)
+// with the data in the shape of the response class the client parses; the purchase paths answer unpaid and the
+// licence-key path refuses, as their files say. An asset-bundle path (/assetbundles/...) is answered with a stand-in
+// bundle: the bytes "UnityFS" followed by Data/assets/<bundle>.txt (the CRC list, the resource ID list, the bundle
+// list of the manifest), or by nothing (a blank bundle).
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+	public sealed class Server : IDisposable
+	{
+		const string ApiRoot = "/api_qap/";
+		const string AssetRoot = "/assetbundles/";
+		static readonly string DataRoot = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+		readonly HttpListener listener = new HttpListener();
+
+		/// <summary>The base URL to point the client's hosts at (the setting GAME_SERVER_URL).</summary>
+		public string Url { get; }
+
+		/// <summary>While set, every API answers the maintenance code (3) with this message.</summary>
+		public string Maintenance { get; set; }
+
+		public Server()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Url = "http://127.0.0.1:" + port;
+			listener.Prefixes.Add(Url + "/");
+			listener.Start();
+			Task.Run(Serve);
+		}
+
+		async Task Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = await listener.GetContextAsync();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				try
+				{
+					Answer(context);
+				}
+				catch (Exception e)
+				{
+					Console.Error.WriteLine("GameServer: " + e.Message);
+					context.Response.StatusCode = 500;
+				}
+				context.Response.Close();
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			string path = context.Request.Url.AbsolutePath;
+			byte[] body = null;
+			if (path.StartsWith(ApiRoot))
+			{
+				string script = path.Substring(ApiRoot.Length);
+				if (script.EndsWith(".php")) script = script.Substring(0, script.Length - 4);
+				if (Maintenance != null)
+				{
+					body = Encoding.UTF8.GetBytes("{\"api_res\":{\"code\":3,\"msg\":\"" + Maintenance.Replace("\"", "\\\"") + "\"}}");
+				}
+				else
+				{
+					string file = Path.Combine(DataRoot, "api", script + ".json");
+					if (File.Exists(file)) body = File.ReadAllBytes(file);
+				}
+				context.Response.ContentType = "application/json; charset=utf-8";
+			}
+			else if (path.StartsWith(AssetRoot))
+			{
+				string bundle = path.Substring(AssetRoot.Length).Trim('/').ToLowerInvariant();
+				string file = Path.Combine(DataRoot, "assets", (bundle.Length == 0 ? "manifest" : bundle) + ".txt");
+				byte[] text = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+				body = new byte[7 + text.Length];
+				Encoding.ASCII.GetBytes("UnityFS").CopyTo(body, 0);
+				text.CopyTo(body, 7);
+			}
+			if (body == null)
+			{
+				context.Response.StatusCode = 404;
+				return;
+			}
+			context.Response.ContentLength64 = body.Length;
+			context.Response.OutputStream.Write(body, 0, body.Length);
+		}
+
+		public void Dispose()
+		{
+			listener.Close();
+		}
+	}
+}
