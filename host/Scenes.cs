@@ -45,6 +45,9 @@ namespace Host
 			{ "BlankScene", "" },
 		};
 
+		/// <summary>Scenes that also hold the room's furniture (HomeFurnituresSetting), which the view finds in the scene.</summary>
+		static readonly string[] RoomScenes = { "OpeningView", "HomeView" };
+
 		/// <summary>What the scene of AppData carries that a prefab would set: the save data's AES key, the version.</summary>
 		public const string AesKey = "Qr8fT2vLm9Xa4Kp1";
 		public const string AppVersionCode = "1.0.0:1";
@@ -75,7 +78,20 @@ namespace Host
 				Debug.Log("[host] " + scene + ": its view " + view + " is not in the build yet; the scene stays empty");
 				return;
 			}
-			root.AddComponent(type);
+			if (Array.IndexOf(RoomScenes, scene) >= 0) new GameObject("HomeFurnituresSetting").AddComponent<HomeFurnituresSetting>();
+			root.SetActive(false);
+			var viewComponent = root.AddComponent(type);
+			if (scene == "OpeningView") SetOpening(viewComponent);
+			root.SetActive(true);
+		}
+
+		// the opening's talk, a TextAsset of the scene, and a voice for each line of it (blank: nothing plays)
+		static void SetOpening(Component opening)
+		{
+			var talk = Resources.Load<TextAsset>("Texts/Opening_jp");
+			Set(opening, "tutorialText", talk);
+			int lines = talk.text.Split('\n').Count(l => l.Trim().StartsWith("Text"));
+			Set(opening, "voiceList", Enumerable.Range(0, lines).Select(i => new AudioClip { name = "opening_" + i }).ToArray());
 		}
 
 		// the objects of the title scene that live through every scene, with the serialized values the scene gives them; a

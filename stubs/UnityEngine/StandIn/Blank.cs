@@ -1,6 +1,8 @@
 // Stands in for the Unity engine: the blank placeholders for what the scenes and prefabs would hold. A serialized field of
-// a script that a prefab would fill is filled: an object or component by one found in its hierarchy or a blank child named
-// after the field, an asset by a blank one; strings, lists and serializable classes as Unity's deserializer leaves them.
+// a script that a prefab would fill is filled: an object or component by one found on the object or its parents, or by a
+// blank child named after the field; a field that the script's code instantiates holds a prefab, so it gets a blank
+// prefab (an object outside the scenes); an asset by a blank one; strings, lists and serializable classes as Unity's
+// deserializer leaves them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,7 +77,7 @@ namespace UnityEngine.StandIn
 						}
 						continue;
 					}
-					var made = Make(f.FieldType, f.Name, owner, depth);
+					var made = Make(f.FieldType, f.Name, IsInstantiated(f) ? null : owner, depth);
 					if (made != null) f.SetValue(target, made);
 				}
 			}
@@ -106,6 +108,51 @@ namespace UnityEngine.StandIn
 			var instance = Activator.CreateInstance(ft, true);
 			Fill(instance, ft, owner, depth + 1);
 			return instance;
+		}
+
+		static readonly Dictionary<FieldInfo, bool> instantiated = new Dictionary<FieldInfo, bool>();
+
+		// whether the code of the field's class passes the field to Object.Instantiate (then the field holds a prefab)
+		static bool IsInstantiated(FieldInfo field)
+		{
+			if (!typeof(Object).IsAssignableFrom(field.FieldType)) return false;
+			if (instantiated.TryGetValue(field, out var known)) return known;
+			bool found = false;
+			var types = new List<Type> { field.DeclaringType };
+			types.AddRange(field.DeclaringType.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			foreach (var t in types)
+			{
+				var methods = new List<MethodBase>(t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+				methods.AddRange(t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+				foreach (var m in methods)
+				{
+					if (found) break;
+					byte[] il;
+					try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { il = null; }
+					if (il != null) found = LoadsThenInstantiates(il, m.Module, field);
+				}
+			}
+			instantiated[field] = found;
+			return found;
+		}
+
+		// a ldfld of the field followed, a few instructions on, by a call of Instantiate
+		static bool LoadsThenInstantiates(byte[] il, Module module, FieldInfo field)
+		{
+			for (int i = 0; i + 4 < il.Length; i++)
+			{
+				if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != field.MetadataToken || module != field.Module) continue;
+				for (int j = i + 5; j + 4 < il.Length && j < i + 32; j++)
+				{
+					if (il[j] != 0x28 && il[j] != 0x6F) continue;
+					try
+					{
+						if (module.ResolveMethod(BitConverter.ToInt32(il, j + 1)).Name == "Instantiate") return true;
+					}
+					catch (Exception) { }
+				}
+			}
+			return false;
 		}
 
 		static Transform Child(GameObject owner, string name)

@@ -66,20 +66,20 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 	}
 
 	/// <summary>
-	/// 次のシーンへ切り替える.
+	/// 次のシーンへ切り替える. 切り替え中は受け付けない.
 	/// </summary>
 	/// <param name="sceneName">次のシーン</param>
 	/// <param name="type">切り替えの演出</param>
 	/// <param name="delay">読み込みを始めるまでの時間</param>
 	public void LoadNextScene(string sceneName, SwitchType type, float delay = 0f)
 	{
+		if (loadRoutine != null)
+		{
+			return;
+		}
 		PrevSceneName = SceneManager.GetActiveScene().name;
 		NextSceneName = sceneName;
 		isLoaderActive = true;
-		if (loadRoutine != null)
-		{
-			StopCoroutine(loadRoutine);
-		}
 		loadRoutine = StartCoroutine(LoadRoutine(sceneName, delay));
 	}
 
