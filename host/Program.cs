@@ -39,9 +39,9 @@ namespace Host
 		public static void Start(GameServer.Server server, System.IO.TextWriter output)
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+			Engine.Reset();
 			Debug.Output = (type, message) => output.WriteLine(type == LogType.Log ? message : "[" + type + "] " + message);
 			Engine.SceneOpened += name => output.WriteLine("[scene] " + name);
-			Engine.Reset();
 			Scenes.Register();
 			Engine.OpenScene("TitleView");
 			Engine.RunUntilIdle(MaxFrames);

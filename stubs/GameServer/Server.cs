@@ -1,7 +1,7 @@
 // Stands in for the game's server and its asset server: a plain HTTP server on 127.0.0.1. It holds no game rules.
 // An API path (/api_qap/<script>.php) is answered with Data/api/<script>.json, the client's envelope (api_res code 1)
 // with the data in the shape of the response class the client parses; the purchase paths answer unpaid and the
-// licence-key path refuses, as their files say. An asset-bundle path (/assetbundles/...) is answered with a stand-in
+// licence-key path refuses, as their files say; during a maintenance every API answers Data/api/maintenance.json. An asset-bundle path (/assetbundles/...) is answered with a stand-in
 // bundle: the bytes "UnityFS" followed by Data/assets/<bundle>.txt (the CRC list, the resource ID list, the bundle
 // list of the manifest), or by nothing (a blank bundle).
 using System;
@@ -23,8 +23,8 @@ namespace GameServer
 		/// <summary>The base URL to point the client's hosts at (the setting GAME_SERVER_URL).</summary>
 		public string Url { get; }
 
-		/// <summary>While set, every API answers the maintenance code (3) with this message.</summary>
-		public string Maintenance { get; set; }
+		/// <summary>While set, every API answers the maintenance (Data/api/maintenance.json: code 3).</summary>
+		public bool Maintenance { get; set; }
 
 		public Server()
 		{
@@ -72,15 +72,8 @@ namespace GameServer
 			{
 				string script = path.Substring(ApiRoot.Length);
 				if (script.EndsWith(".php")) script = script.Substring(0, script.Length - 4);
-				if (Maintenance != null)
-				{
-					body = Encoding.UTF8.GetBytes("{\"api_res\":{\"code\":3,\"msg\":\"" + Maintenance.Replace("\"", "\\\"") + "\"}}");
-				}
-				else
-				{
-					string file = Path.Combine(DataRoot, "api", script + ".json");
-					if (File.Exists(file)) body = File.ReadAllBytes(file);
-				}
+				string file = Path.Combine(DataRoot, "api", (Maintenance ? "maintenance" : script) + ".json");
+				if (File.Exists(file)) body = File.ReadAllBytes(file);
 				context.Response.ContentType = "application/json; charset=utf-8";
 			}
 			else if (path.StartsWith(AssetRoot))

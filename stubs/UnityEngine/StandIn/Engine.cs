@@ -106,6 +106,7 @@ namespace UnityEngine.StandIn
 			pendingScene = null;
 			pendingSceneOperation = null;
 			ActiveScene = "";
+			SceneOpened = null;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>The game as the host starts it: the server stand-in, the title scene, commands; save data in a folder of its own.</summary>
+	sealed class GameRun : IDisposable
+	{
+		public readonly GameServer.Server Server = new GameServer.Server();
+		public readonly StringWriter Output = new StringWriter();
+		public readonly string DataPath;
+
+		public GameRun(string dataPath = null, bool maintenance = false)
+		{
+			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+			Server.Maintenance = maintenance;
+			Host.Program.Start(Server, Output);
+		}
+
+		/// <summary>The scenes opened so far, as the host printed them.</summary>
+		public string[] Scenes
+		{
+			get
+			{
+				return Output.ToString().Split('\n').Where(l => l.StartsWith("[scene] ")).Select(l => l.Substring(8).Trim()).ToArray();
+			}
+		}
+
+		public void Do(params string[] commands)
+		{
+			foreach (var c in commands) Host.Program.Command(c, Output);
+		}
+
+		/// <summary>The screen: the active texts with their paths.</summary>
+		public string Show()
+		{
+			var screen = new StringWriter();
+			Host.Program.Command("show", screen);
+			return screen.ToString();
+		}
+
+		public void Dispose()
+		{
+			Server.Dispose();
+		}
+	}
+}

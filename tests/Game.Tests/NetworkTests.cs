@@ -1,0 +1,46 @@
+using Quarotor.Common.Network;
+using Quarotor.Foundation;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class NetworkTests
+	{
+		[Fact]
+		public void ServerErrorCodeShowsItsMessageInThePopup()
+		{
+			using (var game = new GameRun())
+			{
+				var net = SingletonMonoBehaviour<WWWManager>.Instance;
+				net.PostRequest(WWWDef.APIType.PurchaseLicense);
+				Engine.RunUntilIdle(300);
+
+				Assert.Equal(WWWDef.Result.SurverError, net.Result);
+				Assert.Contains("GeneralInfoPopup(Clone)/lblMessage: ライセンスキーを発行できません。", game.Show());
+			}
+		}
+
+		[Fact]
+		public void MaintenanceCodeOpensMaintenanceView()
+		{
+			using (var game = new GameRun(maintenance: true))
+			{
+				Assert.Equal(new[] { "TitleView", "MaintenanceView" }, game.Scenes);
+				Assert.Contains("12/10 10:00 ～ 12/10 15:00", game.Show());
+			}
+		}
+
+		[Fact]
+		public void JsonUtilReadsTheServerEnvelopeAndItsData()
+		{
+			var res = JsonUtil.Deserialize<PlayerMakeRes>("{\"api_res\":{\"code\":14,\"msg\":\"NG\"},\"uid\":\"p-1\",\"icd\":\"c\"}");
+			var envelope = JsonUtil.Deserialize<GeneralResponsParam>("{\"api_res\":{\"code\":3,\"msg\":\"m\"},\"start\":\"x\"}");
+
+			Assert.Equal(14, res.api_res.code);
+			Assert.Equal("p-1", res.uid);
+			Assert.Equal(3, envelope.api_res.code);
+			Assert.Equal("m", envelope.api_res.msg);
+		}
+	}
+}
