@@ -80,8 +80,10 @@ namespace Host
 			}
 			if (Array.IndexOf(RoomScenes, scene) >= 0) new GameObject("HomeFurnituresSetting").AddComponent<HomeFurnituresSetting>();
 			root.SetActive(false);
+			if (scene == "HomeView") HomeScene.BuildMenus(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
+			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 

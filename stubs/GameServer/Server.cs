@@ -1,6 +1,8 @@
 // Stands in for the game's server and its asset server: a plain HTTP server on 127.0.0.1. It holds no game rules.
 // An API path (/api_qap/<script>.php) is answered with Data/api/<script>.json, the client's envelope (api_res code 1)
-// with the data in the shape of the response class the client parses; the purchase paths answer unpaid and the
+// with the data in the shape of the response class the client parses; where a script's answer changes as a session goes
+// on (the present box after receiving), its n-th call is answered with Data/api/<script>.<n>.json when there is one, a
+// recorded session rather than rules; the purchase paths answer unpaid and the
 // licence-key path refuses, as their files say. An asset-bundle path (/assetbundles/...) is answered with a stand-in
 // bundle: the bytes "UnityFS" followed by Data/assets/<bundle>.txt (the CRC list, the resource ID list, the bundle
 // list of the manifest), or by nothing (a blank bundle).
@@ -19,6 +21,7 @@ namespace GameServer
 		const string AssetRoot = "/assetbundles/";
 		static readonly string DataRoot = Path.Combine(AppContext.BaseDirectory, "GameServerData");
 		readonly HttpListener listener = new HttpListener();
+		readonly System.Collections.Generic.Dictionary<string, int> calls = new System.Collections.Generic.Dictionary<string, int>();
 
 		/// <summary>The base URL to point the client's hosts at (the setting GAME_SERVER_URL).</summary>
 		public string Url { get; }
@@ -70,7 +73,7 @@ namespace GameServer
 			byte[] body = null;
 			if (path.StartsWith(ApiRoot))
 			{
-				string script = path.Substring(ApiRoot.Length);
+				string script = Uri.UnescapeDataString(path.Substring(ApiRoot.Length)).Trim();
 				if (script.EndsWith(".php")) script = script.Substring(0, script.Length - 4);
 				if (Maintenance != null)
 				{
@@ -78,7 +81,10 @@ namespace GameServer
 				}
 				else
 				{
-					string file = Path.Combine(DataRoot, "api", script + ".json");
+					int call;
+					lock (calls) calls[script] = call = (calls.TryGetValue(script, out call) ? call : 0) + 1;
+					string file = Path.Combine(DataRoot, "api", script + "." + call + ".json");
+					if (!File.Exists(file)) file = Path.Combine(DataRoot, "api", script + ".json");
 					if (File.Exists(file)) body = File.ReadAllBytes(file);
 				}
 				context.Response.ContentType = "application/json; charset=utf-8";

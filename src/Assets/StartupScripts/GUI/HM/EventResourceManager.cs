@@ -63,13 +63,16 @@ public class EventResourceManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 読み込みが終わったか. 終わっていれば画像を取り出しておく
+	/// 読み込みが終わったか. 終わっていれば画像を取り出しておく (読み込みを始めていなければ待つものはない)
 	/// </summary>
 	public bool IsPreload()
 	{
 		if (bundleManager.UpdateLoadState() == ABDef.LoadState.Success)
 		{
-			assetSprite = bundleManager.LoaderList[bundlePath].GetBundleAssets<Sprite>()[0];
+			if (!string.IsNullOrEmpty(bundlePath))
+			{
+				assetSprite = bundleManager.LoaderList[bundlePath].GetBundleAssets<Sprite>()[0];
+			}
 			return true;
 		}
 		return false;
