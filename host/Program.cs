@@ -3,7 +3,7 @@
 // commands from standard input, each after the game is idle (no request in flight, no scene loading) or a frame limit:
 //   tap NAME         click the active object of that name or path
 //   type NAME TEXT   set that InputField's text and end the edit
-//   show             print the active texts with their object paths (the screen)
+//   show             print the active texts, input fields and sliders with their object paths (the screen)
 //   wait N           run N frames
 //   quit
 using System;
@@ -68,6 +68,8 @@ namespace Host
 						if (text != null && text.text.Length > 0) output.WriteLine(PathOf(go) + ": " + text.text);
 						var input = go.GetComponents<InputField>().FirstOrDefault();
 						if (input != null) output.WriteLine(PathOf(go) + " [input]: " + input.text);
+						var slider = go.GetComponents<Slider>().FirstOrDefault();
+						if (slider != null) output.WriteLine(PathOf(go) + " [slider]: " + slider.value);
 					}
 					return true;
 				case "tap":

@@ -129,6 +129,7 @@ public class MainFunction : SingletonMonoBehaviour<MainFunction>
 			}
 			LockMenuBtn(true);
 			BtnChange((MenuId)i);
+			ReturnToGlobal();
 			SingletonMonoBehaviour<SceneLoader>.Instance.LoadNextScene(MenuSceneNames[i], SceneLoader.SwitchType.AsyncNoWait, 0.1f);
 			return;
 		}
@@ -185,16 +186,20 @@ public class MainFunction : SingletonMonoBehaviour<MainFunction>
 		SetMenuListActive(false);
 	}
 
+	/// <summary>上の情報(プレイヤー情報と資源情報)を出す</summary>
 	public void DispTopInfo()
 	{
 		IsDispTopInfo = true;
 		ShowPanel(PlayerInfoPanel.gameObject, true);
+		DispMaterialInfo();
 	}
 
+	/// <summary>上の情報(プレイヤー情報と資源情報)を隠す</summary>
 	public void HideTopInfo()
 	{
 		IsDispTopInfo = false;
 		ShowPanel(PlayerInfoPanel.gameObject, false);
+		HideMaterialInfo();
 	}
 
 	public void DispPlayerInfo()
@@ -268,6 +273,19 @@ public class MainFunction : SingletonMonoBehaviour<MainFunction>
 			level = 1;
 		}
 		menuBtns[(int)MenuId.MenuRaid].transform.FindChild("imgIcon").GetComponent<Image>().color = HMDefine.RaidAlarmColor[level];
+	}
+
+	/// <summary>画面(ホーム)に移されていれば常駐のキャンバスに戻る. シーンと一緒に消えないように</summary>
+	private void ReturnToGlobal()
+	{
+		Transform canvas = SingletonMonoBehaviour<GlobalBox>.Instance.MainFunctionCanvas;
+		if (transform.parent == canvas)
+		{
+			return;
+		}
+		transform.SetParent(canvas);
+		transform.localScale = Vector3.one;
+		transform.localPosition = Vector3.zero;
 	}
 
 	private void SetMenuListActive(bool isActive)

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: the blank placeholders for what the scenes and prefabs would hold. A serialized field of
-// a script that a prefab would fill is filled: an object or component by one found on the object or its parents, or by a
-// blank child named after the field; a field that the script's code instantiates holds a prefab, so it gets a blank
+// a script that a prefab would fill (not one hidden from the inspector) is filled: an object or component by one found on
+// the object or its parents, or by a blank child named after the field; a field that the script's code instantiates holds a prefab, so it gets a blank
 // prefab (an object outside the scenes); an asset by a blank one; strings, lists and serializable classes as Unity's
 // deserializer leaves them.
 using System;
@@ -69,6 +69,8 @@ namespace UnityEngine.StandIn
 				{
 					if (!IsSerialized(f)) continue;
 					var value = f.GetValue(target);
+					// a field hidden from the inspector is not wired in a prefab: it keeps what the script gives it
+					if (f.GetCustomAttribute<HideInInspector>() != null) continue;
 					if (value is Object o ? o != null : value != null)
 					{
 						if (!(value is Object) && !f.FieldType.IsValueType && !(value is IList) && depth < MaxDepth && !IsEngineType(f.FieldType))
