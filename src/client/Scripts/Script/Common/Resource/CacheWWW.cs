@@ -416,10 +416,6 @@ namespace Quarotor.Common.Resource
 		{
 			get
 			{
-				//キャッシュのストックがいっぱいだったらダウンロード完了をtrueを返す
-				if(this.cacheManager.isSaveLimit)
-					return true;
-
 				if (this.binaly != null)
 					return true;
 				if( this.www != null )
