@@ -54,7 +54,14 @@ namespace Game.Tests
 			finally
 			{
 				Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-				if (Directory.Exists(data)) Directory.Delete(data, true);
+				// the bundle cache may still be writing in its own thread: what it leaves stays in the temp folder
+				try
+				{
+					Directory.Delete(data, true);
+				}
+				catch (IOException)
+				{
+				}
 			}
 		}
 	}
