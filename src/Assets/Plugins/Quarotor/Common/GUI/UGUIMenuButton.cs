@@ -5,7 +5,7 @@ namespace Quarotor.Common.GUI
 {
 	/// <summary>
 	/// uGUIのメニューボタン.
-	/// 離すと点滅し、点滅が終わるとActionDone()とonClickを呼ぶ.
+	/// 離すと点滅し、点滅が終わるとActionDone()とonClickを呼ぶ(Update()とClickAction()のどちらが先に読んでも).
 	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる).
 	/// 使用済み・点滅後のボタンはPrepare()かIsUsed = falseで再び押せるようになる.
 	/// </summary>
@@ -150,15 +150,7 @@ namespace Quarotor.Common.GUI
 			}
 			if (blinkLeftTime <= 0f && isActionWait)
 			{
-				blinkLeftTime = 0f;
-				isActionWait = false;
-				overlayColor.a = 0f;
-				SetOverlayColor(overlayColor);
-				ActionDone();
-				if (onClick != null)
-				{
-					onClick(this);
-				}
+				FinishBlinkAction();
 			}
 		}
 
@@ -176,6 +168,16 @@ namespace Quarotor.Common.GUI
 			{
 				if (blinkLeftTime <= 0f)
 				{
+					// 点滅の終わりをUpdate()より先に読んだ: 待っている処理を先に呼ぶ
+					if (isActionWait)
+					{
+						FinishBlinkAction();
+						if (!isBlink)
+						{
+							// 処理の中で押せる状態に戻された
+							return false;
+						}
+					}
 					isBlink = false;
 					isUsed = true;
 					return true;
@@ -186,6 +188,7 @@ namespace Quarotor.Common.GUI
 			if (ActionClickUp())
 			{
 				StartBlink();
+				isActionWait = true;
 				return false;
 			}
 
@@ -283,6 +286,20 @@ namespace Quarotor.Common.GUI
 			isFocuce = false;
 			isSelect = false;
 			ChangeColorWithState();
+		}
+
+		/// <summary>点滅を終えて、ActionDone()とonClickを呼ぶ</summary>
+		private void FinishBlinkAction()
+		{
+			blinkLeftTime = 0f;
+			isActionWait = false;
+			overlayColor.a = 0f;
+			SetOverlayColor(overlayColor);
+			ActionDone();
+			if (onClick != null)
+			{
+				onClick(this);
+			}
 		}
 
 		private void StartBlink()
