@@ -36,6 +36,7 @@ namespace Host
 			Put<UGUIMenuButton>(basePanel, "btnNewsList");
 			foreach (var panel in new[] { "OrderInfoPanel", "InvestigationInfoPanel", "RepairLineInfoPanel", "DispachInfoPanel" })
 			{
+				Put<TimeInfoPanelRoot>(basePanel, "TimeInfoPanel/" + panel);
 				Put<TimeInfomationPanel>(basePanel, "TimeInfoPanel/" + panel + "/timeInfoPanel");
 			}
 		}
