@@ -4,18 +4,9 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	/// <summary>The last URL it was told to load.</summary>
-	public string URL { get; private set; }
-
-	public bool Visibility { get; private set; }
-
-	public int MarginLeft { get; private set; }
-
-	public int MarginTop { get; private set; }
-
-	public int MarginRight { get; private set; }
-
-	public int MarginBottom { get; private set; }
+	string url;
+	bool visibility;
+	int marginLeft, marginTop, marginRight, marginBottom;
 
 	public void Init(Action<string> cb = null)
 	{
@@ -23,17 +14,17 @@ public class WebViewObject : MonoBehaviour
 
 	public void LoadURL(string url)
 	{
-		URL = url;
+		this.url = url;
 		Debug.Log("WebViewObject.LoadURL " + url);
 	}
 
-	public void SetVisibility(bool v) { Visibility = v; }
+	public void SetVisibility(bool v) { visibility = v; }
 
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
-		MarginLeft = left;
-		MarginTop = top;
-		MarginRight = right;
-		MarginBottom = bottom;
+		marginLeft = left;
+		marginTop = top;
+		marginRight = right;
+		marginBottom = bottom;
 	}
 }
