@@ -63,6 +63,17 @@ public class RLRepairFactory : MonoBehaviour {
 		lineInfoList = LineView.ReadWriteJSON().repair_info.lines;
 		for ( int i = 0; i < lineInfoList.Count; i++ ) {
 			RepairLine(i).PrepareLine(lineInfoList[i]);
+			SetFastBtnTarget(i);
+		}
+	}
+
+	/// <summary>
+	/// ラインの高速修理ボタンが押されたら、そのラインを操作対象にする
+	/// </summary>
+	/// <param name="index">ライン番号-1</param>
+	private void SetFastBtnTarget(int index) {
+		foreach ( RepairFastBtn fastBtn in RepairLine(index).GetComponentsInChildren<RepairFastBtn>(true) ) {
+			fastBtn.onClick += sender => targetLineIDX = index + 1;
 		}
 	}
 
@@ -169,6 +180,7 @@ public class RLRepairFactory : MonoBehaviour {
 		for ( int i = 0; i < lineInfoList.Count; i++ ) {
 			if ( lineInfoList[i].state == LineStateNotPurchased ) {
 				RepairLine(i).SetAddLine();
+				SetFastBtnTarget(i);
 				return;
 			}
 		}
