@@ -6,7 +6,7 @@ namespace Quarotor.Common.GUI
 	/// <summary>
 	/// uGUIのメニューボタン.
 	/// 離すと点滅し、点滅が終わるとActionDone()とonClickを呼ぶ(Update()とClickAction()のどちらが先に読んでも).
-	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる).
+	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる. ActionDone()の中で押せる状態に戻されていればならない).
 	/// 使用済み・点滅後のボタンはPrepare()かIsUsed = falseで再び押せるようになる.
 	/// </summary>
 	public class UGUIMenuButton : ClickableObj
@@ -50,6 +50,7 @@ namespace Quarotor.Common.GUI
 		private Image overlaySprite;
 		private Text label;
 		private bool isActionWait = false;
+		private bool isClickPending = false;
 		private bool wasPointerIn = false;
 
 		public bool IsEnable
@@ -151,6 +152,8 @@ namespace Quarotor.Common.GUI
 			if (blinkLeftTime <= 0f && isActionWait)
 			{
 				FinishBlinkAction();
+				// 処理の中で押せる状態に戻された: 押されたことは次のClickAction()で一度だけ返す
+				isClickPending = !isBlink;
 			}
 		}
 
@@ -164,6 +167,12 @@ namespace Quarotor.Common.GUI
 				return false;
 			}
 
+			if (isClickPending)
+			{
+				isClickPending = false;
+				return true;
+			}
+
 			if (isBlink)
 			{
 				if (blinkLeftTime <= 0f)
@@ -174,8 +183,8 @@ namespace Quarotor.Common.GUI
 						FinishBlinkAction();
 						if (!isBlink)
 						{
-							// 処理の中で押せる状態に戻された
-							return false;
+							// 処理の中で押せる状態に戻された: 押されたことだけを返す
+							return true;
 						}
 					}
 					isBlink = false;
@@ -304,6 +313,7 @@ namespace Quarotor.Common.GUI
 
 		private void StartBlink()
 		{
+			isClickPending = false;
 			isFocuce = false;
 			isSelect = false;
 			ChangeColorWithState();
