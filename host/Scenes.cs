@@ -30,7 +30,7 @@ namespace Host
 			{ "RepairLineView", "RepairLineView" },
 			{ "InvestigationView", "InvestigationView" },
 			{ "ShopView", "ShopView" },
-			{ "OrderListView", "OLManager" },
+			{ "OrderListView", "OrderListView" },
 			{ "AreaSelectView", "AreaSelectView" },
 			{ "SallyUnitSelectView", "SallyUnitSelectView" },
 			{ "CombatView", "CombatView" },
@@ -82,10 +82,12 @@ namespace Host
 			root.SetActive(false);
 			if (scene == "HomeView") HomeScene.BuildMenus(root);
 			if (scene == "RepairLineView") RepairLineScene.Build();
+			if (scene == "OrderListView") OrderListScene.Build(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
 			if (scene == "RepairLineView") RepairLineScene.SetCharaDisp(viewComponent);
+			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 

@@ -68,6 +68,26 @@ public class OLDefine
     // 全て任務タブ位置
     public static readonly Vector3 TabAllPos = new Vector3(389, 18, 0);
 
+	// 指令一覧のタブ (OrderPanelTab～と同じ並び)
+	public enum OLCategoryType
+	{
+		Achieved	= OrderPanelTabAcheaved,
+		Main		= OrderPanelTabMain,
+		Daily		= OrderPanelTabDaily,
+		Weekly		= OrderPanelTabWeekly,
+		All			= OrderPanelTabAll,
+		Event		= OrderPanelTabEvent,
+	}
+
+	// 任務の種類 (OrderType～と同じ値)
+	public enum OLOrderType
+	{
+		Main	= OrderTypeMain,
+		Daily	= OrderTypeDaily,
+		Weekly	= OrderTypeWeekly,
+		Event	= OrderTypeEvent,
+	}
+
 	// 任務の種類の定義	(DBのjsonに保存されている値と同じ値にしてください)
 	public const int OrderTypeMain		= 0;
 	public const int OrderTypeDaily		= 1;

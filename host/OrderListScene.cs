@@ -1,0 +1,110 @@
+using System.Collections;
+using System.Reflection;
+using Quarotor.Common.GUI;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the OrderListView scene carries besides its view: the canvases the view finds by name ("Canvas", "Canvas_Popup"),
+	/// the view's resource manager, and the prefabs of the view's fields: the order list (OLManager with its four order chips,
+	/// six tabs and back button) and the order's info and reward popups, with the rows and buttons their scripts find.
+	/// </summary>
+	static class OrderListScene
+	{
+		static readonly string[] Tabs = { "tabAchieved", "tabMain", "tabDaily", "tabWeekly", "tabAll", "tabEvent" };
+
+		/// <summary>The canvases, before the view wakes.</summary>
+		public static void Build(GameObject root)
+		{
+			new GameObject("Canvas").AddComponent<GraphicRaycaster>();
+			new GameObject("Canvas_Popup");
+			root.AddComponent<OLResourceManager>();
+		}
+
+		/// <summary>The prefabs of the view's fields.</summary>
+		public static void SetPrefabs(Component view)
+		{
+			var list = Prefab<OLManager>(view, "orderListPrefab", "OrderList");
+			var chips = new ArrayList();
+			var buttons = new ArrayList();
+			for (int i = 1; i <= 4; i++)
+			{
+				var chip = list.transform.Find("OrderListPanel/Orders/order" + i).gameObject;
+				chips.Add(chip.AddComponent<OLOrderInfoSet>());
+				buttons.Add(chip.AddComponent<OLOrderBtn>());
+			}
+			SetList(list, "orderInfoSetList", chips);
+			SetList(list, "orderBtnList", buttons);
+			var tabs = new OLOrderTabBtn[Tabs.Length];
+			for (int i = 0; i < Tabs.Length; i++) tabs[i] = Put<OLOrderTabBtn>(list.gameObject, "OrderListPanel/Tabs/" + Tabs[i]);
+			// the event tab shows while an event is on
+			tabs[OLDefine.OrderPanelTabEvent].gameObject.SetActive(false);
+			Set(list, "orderTabBtn", tabs);
+			var back = list.transform.Find("btnBack").gameObject;
+			back.AddComponent<UGUIMenuButton>();
+			back.AddComponent<OLGUIBackHomeBtn>();
+
+			var info = Prefab<OLPopupInfo>(view, "popupInfoPrefab", "PopupOrderInfo", "popup");
+			info.gameObject.AddComponent<OLPopupAnimCtrl>();
+			Put<OLPopupOrderInfoSet>(info.gameObject, "Order");
+			RewardSet(info.gameObject, "popupReward");
+			var prog = Put<OLProgSet>(info.gameObject, "popupProgres");
+			SetList(prog, "progresList", Rows(prog, "progres", 3));
+			Put<OLRewardBtn>(info.gameObject, "popupRewardBtn");
+			Put<OLPopupCloseBtn>(info.gameObject, "popupCloseBtn");
+
+			var reward = Prefab<OLPopupReward>(view, "popupRewardPrefab", "PopupOrderReward", "popup");
+			reward.gameObject.AddComponent<OLPopupAnimCtrl>();
+			RewardSet(reward.gameObject, "popupInside");
+			Put<OLPopupCloseBtn>(reward.gameObject, "popupCloseBtn");
+		}
+
+		// the reward display with its four item rows
+		static void RewardSet(GameObject popup, string path)
+		{
+			var set = Put<OLRewardSet>(popup, path);
+			SetList(set, "rewardList", Rows(set, "reward", 4));
+		}
+
+		// a blank prefab given to the view's field (in place of the blank the field was filled with), its script on the
+		// object at that path in it
+		static T Prefab<T>(Component view, string field, string name, string path = null) where T : Component
+		{
+			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+			var blank = f.GetValue(view) as GameObject;
+			if (blank != null) Object.Destroy(blank);
+			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
+			f.SetValue(view, prefab);
+			return path == null ? prefab.AddComponent<T>() : Put<T>(prefab, path);
+		}
+
+		// the component on the object at that path under the parent (made on look-up)
+		static T Put<T>(GameObject parent, string path) where T : Component
+		{
+			return parent.transform.Find(path).gameObject.AddComponent<T>();
+		}
+
+		// rows named name1, name2 ... under the owner
+		static ArrayList Rows(Component owner, string name, int count)
+		{
+			var rows = new ArrayList();
+			for (int i = 1; i <= count; i++) rows.Add(owner.transform.Find(name + i).gameObject);
+			return rows;
+		}
+
+		static void Set(Component component, string field, object value)
+		{
+			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+		}
+
+		static void SetList(Component component, string field, ArrayList items)
+		{
+			var list = (IList)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component);
+			list.Clear();
+			foreach (var item in items) list.Add(item);
+		}
+	}
+}
