@@ -81,6 +81,9 @@ public class BaseView : MonoBehaviour
 	/// <summary>シーン上のすべてのクリック可能オブジェクトをロック・解除する</summary>
 	protected void SetIsLockClickableObj(bool isLock)
 	{
-		ClickableObj.SetIsLockClickableObj(isLock);
+		foreach (ClickableObj obj in FindObjectsOfType<ClickableObj>())
+		{
+			obj.SetLock(isLock);
+		}
 	}
 }

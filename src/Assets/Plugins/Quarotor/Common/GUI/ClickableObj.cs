@@ -76,7 +76,7 @@ namespace Quarotor.Common.GUI
 		}
 
 		/// <summary>シーン上のすべてのクリック可能オブジェクトをロック・解除する</summary>
-		public static void SetIsLockClickableObj(bool isLock)
+		protected void SetIsLockClickableObj(bool isLock)
 		{
 			foreach (ClickableObj obj in FindObjectsOfType<ClickableObj>())
 			{
