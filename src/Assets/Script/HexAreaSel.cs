@@ -479,7 +479,7 @@ public class HexAreaSel : ASBaseView {
             for (int i = 0; i < hits.Length; i++) {
                 GameObject touchObj = hits[i].transform.gameObject;
                 if (touchObj != null && touchObj.transform.parent.name == "PrfHexMap(Clone)") {
-                    if (touchObj.GetComponent<PrfHexChipObj>().Type >= PrfHexChipObj.type.CHIP_1 && touchObj.GetComponent<PrfHexChipObj>().isEnableSally) {
+                    if (touchObj.GetComponent<PrfHexChipObj>().Type >= PrfHexChipObj.ChipType.Normal && touchObj.GetComponent<PrfHexChipObj>().isEnableSally) {
                         if (selectedMapChipID != touchObj.GetComponent<PrfHexChipObj>().MapChipID) {
                             selectedMapChipID = touchObj.GetComponent<PrfHexChipObj>().MapChipID;
                             selectedMapChipType = (int)(touchObj.GetComponent<PrfHexChipObj>().Type);

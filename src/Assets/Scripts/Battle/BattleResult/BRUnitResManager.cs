@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Quarotor.Common.Network;
 using Quarotor.Common.Resource;
+using CombatResult = Quarotor.Common.Network.CombatResult;
 
 /// <summary>
 /// バトルむviこン,キャラクタサバネイル等の表瀺素材を管理する.
