@@ -83,11 +83,13 @@ namespace Host
 			if (scene == "HomeView") HomeScene.BuildMenus(root);
 			if (scene == "RepairLineView") RepairLineScene.Build();
 			if (scene == "OrderListView") OrderListScene.Build(root);
+			if (scene == "AreaSelectView") AreaSelectScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
 			if (scene == "RepairLineView") RepairLineScene.SetCharaDisp(viewComponent);
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
+			if (scene == "AreaSelectView") AreaSelectScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 

@@ -1,0 +1,115 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the AreaSelectView scene carries besides its view: the canvases the view finds by name ("Canvas" with its
+	/// raycaster, "Canvas_Popup"), the common UI with its back button, the monitor frame, the sally and expedition tabs,
+	/// the view's four windows under the names their buttons find them by (JurisdictionAreaSelect, PrefecturesAreaSelect,
+	/// HexAreaSelect, ExpeditionAreaSelect) with the prefabs of their fields (the scroll lists and their node buttons, the hex
+	/// map's confirm button, the expedition's confirm button), and the expedition-done popup with its OK button.
+	/// The objects the view keeps across scenes (BackupTransition, AreaSelectData) are made as the view makes them when they
+	/// are not there: the stand-in's GameObject.Find answers every name with a blank object, so the view never sees them
+	/// missing.
+	/// </summary>
+	static class AreaSelectScene
+	{
+		/// <summary>The scene's objects, before the view wakes.</summary>
+		public static void Build()
+		{
+			new GameObject("Canvas").AddComponent<GraphicRaycaster>();
+			new GameObject("Canvas_Popup");
+			var commonUI = new GameObject("CommonUI");
+			commonUI.AddComponent<Animator>();
+			Put<ASBackBtn>(commonUI, "backBtn");
+			var monitor = new GameObject("Monitor");
+			monitor.AddComponent<Animator>();
+			monitor.transform.Find("frame/frameFade").gameObject.AddComponent<Animation>();
+			var tabArea = new GameObject("tabArea");
+			tabArea.AddComponent<Animator>();
+			Put<ASSallyTabBtn>(tabArea, "sallyTabBtn");
+			Put<ASExpeditionTabBtn>(tabArea, "expeditionTabBtn");
+
+			if (Object.FindObjectOfType<BackupTransition>() == null)
+			{
+				var backup = new GameObject("BackupTransition");
+				backup.AddComponent<BackupTransition>().backupMode = 0;
+				Object.DontDestroyOnLoad(backup);
+			}
+			if (Object.FindObjectOfType<AreaSelectData>() == null) new GameObject("AreaSelectData").AddComponent<AreaSelectData>();
+		}
+
+		/// <summary>The view's windows and the prefabs of their fields.</summary>
+		public static void SetPrefabs(Component view)
+		{
+			var jurisdiction = Window<JurisdictionAreaSel>(view, "winJurisdictionAreaSel", "JurisdictionAreaSelect");
+			var node = Prefab(jurisdiction, "jrsScrollNodePrefab", "jrsScrollNode");
+			var nodeBtn = Put<JrsNodeBtn>(node, "btnJrsArea");
+			Put<Text>(nodeBtn.gameObject, "Text_AreaName");
+			Put<Image>(nodeBtn.gameObject, "AreaLogo");
+			Set(jurisdiction, "jrsScrollNodePrefab", node.transform);
+
+			var prefectures = Window<PrefecturesAreaSel>(view, "winPrefecturesAreaSel", "PrefecturesAreaSelect");
+
+			var hex = Window<HexAreaSel>(view, "winHexAreaSel", "HexAreaSelect");
+			var mapInfo = Prefab(hex, "mapInfoPrefab", "MapInfo");
+			foreach (var info in new[] { "info_sortieName", "info_operationName", "info_difficult", "info_enemyLv", "info_captureLv" })
+			{
+				Put<Text>(mapInfo, info);
+			}
+			Prefab(hex, "confirmMapBtnPrefab", "ConfirmMapBtn").AddComponent<ComfirmMapBtn>();
+
+			var expedition = Window<ExpeditionAreaSel>(view, "winExpeditionAreaSel", "ExpeditionAreaSelect");
+			var scroll = Prefab(expedition, "expdScrollViewPrefab", "ExpeditionScrollView");
+			scroll.AddComponent<ScrollRect>();
+			scroll.transform.Find("Content");
+			var expdNode = Prefab(expedition, "expdScrollNodePrefab", "ExpeditionNode");
+			var expdBtn = Put<ExpdNodeBtn>(expdNode, "btnExpedition");
+			Put<Text>(expdBtn.gameObject, "Text_MissionName");
+			Put<Text>(expdBtn.gameObject, "Text_MissionTime");
+			Prefab(expedition, "confirmExpeditionBtnPrefab", "ConfirmExpeditionBtn").AddComponent<ConfirmExpeditionBtn>();
+
+			var done = Prefab(view, "popupExpeditionDonePrefab", "PopupExpeditionDone");
+			done.AddComponent<Animator>();
+			Put<ASPopupOKBtn>(done, "popupOKBtn");
+		}
+
+		// the view's window: the blank its field was filled with, under the name the window's buttons find it by
+		static T Window<T>(Component view, string field, string name) where T : Component
+		{
+			var window = (T)Field(view, field).GetValue(view);
+			window.gameObject.name = name;
+			return window;
+		}
+
+		// a blank prefab given to the field, in place of the blank the field was filled with
+		static GameObject Prefab(Component component, string field, string name)
+		{
+			var f = Field(component, field);
+			var blank = f.GetValue(component) as Object;
+			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
+			if (blank != null) Object.Destroy(blank is Component c ? c.gameObject : blank);
+			if (f.FieldType == typeof(GameObject)) f.SetValue(component, prefab);
+			return prefab;
+		}
+
+		// the component on the object at that path under the parent (made on look-up)
+		static T Put<T>(GameObject parent, string path) where T : Component
+		{
+			return parent.transform.Find(path).gameObject.AddComponent<T>();
+		}
+
+		static FieldInfo Field(Component component, string field)
+		{
+			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
+		static void Set(Component component, string field, object value)
+		{
+			Field(component, field).SetValue(component, value);
+		}
+	}
+}
