@@ -84,12 +84,14 @@ namespace Host
 			if (scene == "RepairLineView") RepairLineScene.Build();
 			if (scene == "OrderListView") OrderListScene.Build(root);
 			if (scene == "AreaSelectView") AreaSelectScene.Build();
+			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.Build(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
 			if (scene == "RepairLineView") RepairLineScene.SetCharaDisp(viewComponent);
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
 			if (scene == "AreaSelectView") AreaSelectScene.SetPrefabs(viewComponent);
+			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 
