@@ -85,6 +85,7 @@ namespace Host
 			if (scene == "OrderListView") OrderListScene.Build(root);
 			if (scene == "AreaSelectView") AreaSelectScene.Build();
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.Build(root);
+			if (scene == "CombatView") CombatScene.Build(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -92,6 +93,7 @@ namespace Host
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
 			if (scene == "AreaSelectView") AreaSelectScene.SetPrefabs(viewComponent);
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.SetPrefabs(viewComponent);
+			if (scene == "CombatView") CombatScene.SetValues(viewComponent);
 			root.SetActive(true);
 		}
 

@@ -158,6 +158,13 @@ namespace UnityEngine
 			}
 		}
 
+		// whether a script of that class has clips whose events are listed (its prefab is animated)
+		internal static bool HasClipEvents(Type type)
+		{
+			if (events == null) events = LoadEvents();
+			return events.Exists(row => row[0] == type.Name);
+		}
+
 		static List<string[]> LoadEvents()
 		{
 			var list = new List<string[]>();

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: GameObject. A blank placeholder: a component asked of it is added on first ask.
+// Stands in for the Unity engine: GameObject. A blank placeholder: a component asked of it is added on first ask (a blank
+// prefab asked for a script whose clips call it back, as AnimationEvents.tsv lists, also gets the Animator playing them).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,7 +87,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var c = FindComponent(type);
-			if (c == null && Blank.CanAdd(type) && !destroyed) c = AddComponent(type);
+			if (c == null && Blank.CanAdd(type) && !destroyed)
+			{
+				c = AddComponent(type);
+				if (isAsset && FindComponent(typeof(Animator)) == null && Animator.HasClipEvents(type)) AddComponent(typeof(Animator));
+			}
 			return c;
 		}
 

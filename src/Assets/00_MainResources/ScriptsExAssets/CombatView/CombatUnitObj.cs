@@ -976,7 +976,7 @@ public class CombatUnitObj : MonoBehaviour
 
 		//とりあえずバナー側に伝える
 		//敵ではないなら一応バナーも居る
-		if (Data.unitType == UnitDef.UnitType.Headquarters) {
+		if (linkBanner != null) {
 			linkBanner.SetStateChange (Data.state);
 			
 		}

@@ -138,6 +138,8 @@ public class CombatResourceManager : SingletonMonoBehaviour<CombatResourceManage
 					stageMapAssetName = CombatDef.GetMapDataAssetName(gameData.sortieid);
 					break;
 			}
+			// マップのバンドルパスはバンドルのルートからの相対なので、ローダーの名前の形（"/"始まり）にする
+			stageMapBundlePath = "/" + stageMapBundlePath;
 			AddBundlePath(stageMapBundlePath);
 		}
 

@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// What the CombatView scene carries besides its view: the view's resource manager, the combat area (CombatManager) with
+	/// its sound list (a clip for each CombatDef.SE, blank), and the view's serialized values the scene sets (the battle is
+	/// played with the server's data, not the local debug data). The view's main canvas prefab (from Resources) carries the
+	/// animated parts the view waits on: the unit banners (shown by their entry animation, so hidden at first), the main UI,
+	/// the hidden menu and the formation menu (a button for each CombatDef.RankFormat), each with its animator and the script its clips call.
+	/// </summary>
+	static class CombatScene
+	{
+		/// <summary>The scene's objects, before the view wakes.</summary>
+		public static void Build(GameObject root)
+		{
+			root.AddComponent<CombatResourceManager>();
+			var combatArea = root.transform.Find("CombatArea").gameObject.AddComponent<CombatManager>();
+			combatArea.CombatSounds.AddRange(Enum.GetNames(typeof(CombatDef.SE)).Select(n => new AudioClip { name = n }));
+			PrepareMainCanvas();
+		}
+
+		static void PrepareMainCanvas()
+		{
+			var canvas = Resources.Load<GameObject>("Prefabs/CombatView/MainCanvas");
+			var panel = canvas.transform.Find("basePanel").gameObject;
+			if (panel.GetComponents<CutInAnimManager>().Length > 0) return;
+			panel.AddComponent<CutInAnimManager>();
+			foreach (var banners in new[] { "PlayerUnitBannersRoot", "EnemyUnitBannersRoot" })
+			{
+				Animated<CutInAnimManager>(panel, banners).SetActive(false);
+			}
+			Animated<CutInAnimManager>(panel, "MainUI");
+			Animated<CutInAnimManager>(panel, "HideMenu");
+			var formations = Animated<FormationMenuAnimmanager>(panel, "FormationMenus");
+			var names = Enum.GetNames(typeof(CombatDef.RankFormat));
+			for (int i = 0; i < names.Length; i++)
+			{
+				var menu = formations.transform.Find("FormationList/" + names[i]).gameObject.AddComponent<FormationMenu>();
+				typeof(FormationMenu).GetField("tagNo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, i);
+			}
+		}
+
+		// the object at that path with the script its clips call and its animator
+		static GameObject Animated<T>(GameObject parent, string path) where T : Component
+		{
+			var go = parent.transform.Find(path).gameObject;
+			go.AddComponent<T>();
+			go.AddComponent<Animator>();
+			return go;
+		}
+
+		/// <summary>The view's values as the scene sets them.</summary>
+		public static void SetValues(Component view)
+		{
+			Field(view, "noConnectingMode").SetValue(view, false);
+		}
+
+		static FieldInfo Field(Component component, string field)
+		{
+			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+	}
+}
