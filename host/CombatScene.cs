@@ -6,11 +6,13 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// What the CombatView scene carries besides its view: the view's resource manager, the combat area (CombatManager) with
-	/// its sound list (a clip for each CombatDef.SE, blank), and the view's serialized values the scene sets (the battle is
+	/// What the CombatView scene carries besides its view: the view's resource manager, the battle's result object, the
+	/// combat area (CombatManager) with its sound list (a clip for each CombatDef.SE, blank) and its hex map (the chip
+	/// prefab's riding sprite off at first), the unit prefab, and the view's serialized values the scene sets (the battle is
 	/// played with the server's data, not the local debug data). The view's main canvas prefab (from Resources) carries the
 	/// animated parts the view waits on: the unit banners (shown by their entry animation, so hidden at first), the main UI,
-	/// the hidden menu and the formation menu (a button for each CombatDef.RankFormat), each with its animator and the script its clips call.
+	/// the hidden menu and the formation menu (a button for each CombatDef.RankFormat), each with its animator and the
+	/// script its clips call.
 	/// </summary>
 	static class CombatScene
 	{
@@ -18,9 +20,29 @@ namespace Host
 		public static void Build(GameObject root)
 		{
 			root.AddComponent<CombatResourceManager>();
+			// the battle's result object the view makes when there is none (the stand-in's GameObject.Find never finds none)
+			if (UnityEngine.Object.FindObjectOfType<CombatResultData>() == null) new GameObject("ResultData").AddComponent<CombatResultData>();
 			var combatArea = root.transform.Find("CombatArea").gameObject.AddComponent<CombatManager>();
 			combatArea.CombatSounds.AddRange(Enum.GetNames(typeof(CombatDef.SE)).Select(n => new AudioClip { name = n }));
+			// the hex chip prefab of the map: the sprite riding a chip shows only where the chip puts one
+			var hexMap = combatArea.transform.Find("HexMap").gameObject.AddComponent<CombatHexMap>();
+			var chip = (HexChipObject)typeof(CombatHexMap).GetField("chipBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hexMap);
+			chip.transform.Find("ChipRideSprite").gameObject.AddComponent<SpriteRenderer>().enabled = false;
+			// the prefabs leave the references that hold the battle's state (a chip's path parent, a unit's chip and AI) unset
+			chip.parentChip = null;
+			var unit = Resources.Load<CombatUnitObj>("Prefabs/CombatView/CombatUnitObj");
+			Unset(unit, "rideChip");
+			Unset(unit, "unitAI");
 			PrepareMainCanvas();
+		}
+
+		// a component field the stand-in filled with a blank object, left unset as the prefab leaves it
+		static void Unset(Component component, string field)
+		{
+			var f = component.GetType().GetField(field);
+			var blank = f.GetValue(component) as Component;
+			if (blank != null && blank.gameObject != component.gameObject) UnityEngine.Object.Destroy(blank.gameObject);
+			f.SetValue(component, null);
 		}
 
 		static void PrepareMainCanvas()

@@ -86,6 +86,7 @@ namespace Host
 			if (scene == "AreaSelectView") AreaSelectScene.Build();
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.Build(root);
 			if (scene == "CombatView") CombatScene.Build(root);
+			if (scene == "BattleResultView") BattleResultScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -94,6 +95,7 @@ namespace Host
 			if (scene == "AreaSelectView") AreaSelectScene.SetPrefabs(viewComponent);
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.SetPrefabs(viewComponent);
 			if (scene == "CombatView") CombatScene.SetValues(viewComponent);
+			if (scene == "BattleResultView") BattleResultScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 

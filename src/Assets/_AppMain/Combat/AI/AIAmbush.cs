@@ -56,7 +56,7 @@ public class AIAmbush : AIBase
 		}
 		
 		// まだ移動していない状態の場合
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			if( combatManager.HexMap.IsAdjoin( unitSelf.rideChip, targetUnit.rideChip ) ){
 				return NextAction.Attack;
 			}

@@ -114,7 +114,7 @@ public class AIBase : MonoBehaviour
 		}
 		
 		// 移動前に相手が隣接していたら攻撃する
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			if( combatManager.HexMap.IsAdjoin( unitSelf.rideChip, TargetUnit.rideChip ) ){
 				nextAction = NextAction.Attack;
 			}

@@ -42,7 +42,7 @@ public class AICapture : AIBase
 	{
 		base.SearchTargetUnit();
 		
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			// 行動可能＝移動前
 			// 移動前の攻撃可能範囲を算出
 			PreSearchAttackableUnit();

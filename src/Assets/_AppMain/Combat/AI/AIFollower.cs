@@ -73,7 +73,7 @@ public class AIFollower : AIBase
 			targetUnit = prevTargetUnit;
 			
 			// まだ移動していない状態の場合
-			if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+			if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 				if( combatManager.HexMap.IsAdjoin( unitSelf.rideChip, TargetUnit.rideChip ) ){
 					nextAction = NextAction.Attack;
 				}
@@ -105,7 +105,7 @@ public class AIFollower : AIBase
 			return nextAction;
 		}
 		
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			if( combatManager.HexMap.IsAdjoin( unitSelf.rideChip, TargetUnit.rideChip ) ){
 				nextAction = NextAction.Attack;
 			}
@@ -130,7 +130,7 @@ public class AIFollower : AIBase
 		targetChip = null;
 
 		if( prevFriendUnit.Data.unitAI == UnitDef.UnitAI.Sniper ){
-			if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+			if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 				// 移動前の攻撃可能範囲を算出
 				PreSearchAttackableUnit();
 				
@@ -200,7 +200,7 @@ public class AIFollower : AIBase
 		switch( prevFriendUnit.Data.unitAI )
 		{
 			case UnitDef.UnitAI.Capture:		// キャプチャー
-				if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+				if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 					// 移動前の攻撃可能範囲を算出
 					PreSearchAttackableUnit();
 
@@ -236,7 +236,7 @@ public class AIFollower : AIBase
 				
 			case UnitDef.UnitAI.ForHeadquarters:	// 本拠地護衛
 			
-				if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+				if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 					targetUnit = HeadquartersUnit;
 				}
 				else if( unitSelf.Data.actionState == CombatDef.ActionState.Moved ){
@@ -260,7 +260,7 @@ public class AIFollower : AIBase
 				break;
 				
 			case UnitDef.UnitAI.ForCaptain:	// 隊長護衛
-				if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+				if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 					targetUnit = LeaderUnit;
 				}
 				else if( unitSelf.Data.actionState == CombatDef.ActionState.Moved ){
@@ -291,7 +291,7 @@ public class AIFollower : AIBase
 				break;
 				
 			default:
-				if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+				if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 					// 移動前の攻撃可能範囲を算出
 					PreSearchAttackableUnit();
 					

@@ -41,7 +41,7 @@ public class AIForCaptain : AIBase
 	{
 		base.SearchTargetUnit();
 
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			// 行動可能＝移動前
 			targetUnit = LeaderUnit;
 		}

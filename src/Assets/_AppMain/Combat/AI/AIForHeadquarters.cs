@@ -42,7 +42,7 @@ public class AIForHeadquarters : AIBase
 		base.SearchTargetUnit();
 		targetUnit = null;
 		
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			// 行動可能＝移動前
 			targetUnit = HeadquartersUnit;
 		}

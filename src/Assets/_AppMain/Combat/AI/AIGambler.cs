@@ -41,7 +41,7 @@ public class AIGambler : AIBase
 	{
 		targetUnit = null;
 		
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			// 行動可能＝移動前
 			// 移動前の攻撃可能範囲を算出
 			PreSearchAttackableUnit();

@@ -61,7 +61,7 @@ public class AISniper : AIBase
 		}
 		
 		// 移動前に相手が隣接していたら攻撃する
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			if( combatManager.HexMap.IsAdjoin( unitSelf.rideChip, TargetUnit.rideChip ) ){
 				nextAction = NextAction.Attack;
 			}
@@ -85,7 +85,7 @@ public class AISniper : AIBase
 		targetUnit = null;
 		targetChip = null;
 
-		if( unitSelf.Data.actionState == CombatDef.ActionState.Wait ){
+		if( unitSelf.Data.actionState == CombatDef.ActionState.None ){
 			// 移動前の攻撃可能範囲を算出
 			PreSearchAttackableUnit();
 			
