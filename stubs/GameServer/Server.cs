@@ -1,8 +1,9 @@
 // Stands in for the game's server and its asset server: a plain HTTP server on 127.0.0.1. It holds no game rules.
 // An API path (/api_qap/<script>.php) is answered with Data/api/<script>.json, the client's envelope (api_res code 1)
 // with the data in the shape of the response class the client parses; where a script's answer changes as a session goes
-// on (the present box after receiving), its n-th call is answered with Data/api/<script>.<n>.json when there is one, a
-// recorded session rather than rules; the purchase paths answer unpaid and the licence-key path refuses, as their files
+// on (the present box after receiving), its n-th call is answered with Data/api/<script>.<n>.json when there is one, and
+// the first call after another script's call with Data/api/<script>.after.<other>.json when there is one (the home after
+// a dispatch), a recorded session rather than rules; the purchase paths answer unpaid and the licence-key path refuses, as their files
 // say; during a maintenance every API answers Data/api/maintenance.json. An asset-bundle path (/assetbundles/...) is
 // answered with a stand-in
 // bundle: the bytes "UnityFS" followed by Data/assets/<bundle>.txt (the CRC list, the resource ID list, the bundle
@@ -23,6 +24,7 @@ namespace GameServer
 		static readonly string DataRoot = Path.Combine(AppContext.BaseDirectory, "GameServerData");
 		readonly HttpListener listener = new HttpListener();
 		readonly System.Collections.Generic.Dictionary<string, int> calls = new System.Collections.Generic.Dictionary<string, int>();
+		readonly System.Collections.Generic.Dictionary<string, string> afterAnswers = new System.Collections.Generic.Dictionary<string, string>();
 
 		/// <summary>The base URL to point the client's hosts at (the setting GAME_SERVER_URL).</summary>
 		public string Url { get; }
@@ -79,6 +81,18 @@ namespace GameServer
 				int call;
 				lock (calls) calls[script] = call = (calls.TryGetValue(script, out call) ? call : 0) + 1;
 				string file = Path.Combine(DataRoot, "api", script + "." + call + ".json");
+				string after;
+				lock (afterAnswers)
+				{
+					if (afterAnswers.TryGetValue(script, out after)) afterAnswers.Remove(script);
+					// the answers recorded for the first call of a script after this one
+					foreach (var recorded in Directory.GetFiles(Path.Combine(DataRoot, "api"), "*.after." + script + ".json"))
+					{
+						string name = Path.GetFileName(recorded);
+						afterAnswers[name.Substring(0, name.IndexOf(".after."))] = recorded;
+					}
+				}
+				if (after != null) file = after;
 				if (Maintenance) file = Path.Combine(DataRoot, "api", "maintenance.json");
 				else if (!File.Exists(file)) file = Path.Combine(DataRoot, "api", script + ".json");
 				if (File.Exists(file)) body = File.ReadAllBytes(file);
