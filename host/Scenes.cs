@@ -81,9 +81,11 @@ namespace Host
 			if (Array.IndexOf(RoomScenes, scene) >= 0) new GameObject("HomeFurnituresSetting").AddComponent<HomeFurnituresSetting>();
 			root.SetActive(false);
 			if (scene == "HomeView") HomeScene.BuildMenus(root);
+			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
+			if (scene == "UnitOrganizationView") OrganizationScene.SetPrefabs(viewComponent);
 			root.SetActive(true);
 		}
 

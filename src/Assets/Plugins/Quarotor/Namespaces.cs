@@ -8,6 +8,7 @@ namespace GenDefine { }
 namespace GenGraphicsRes { }
 namespace GenMaster { }
 namespace Generated.Language { }
+namespace MatchData { }
 namespace PolyServer { }
 namespace Quarotor.Common.Analytics { }
 namespace Quarotor.Common.CSV { }

@@ -221,7 +221,7 @@ public class ReplacementPopup : BaseView
 		if (SortDataObj != null) {
 			sortType = (int)SortData.Instance.replacementSortID;
 		} else {
-			sortType = (int)UODef.SortMenuList.CampAssign;
+			sortType = (int)UODef.SortMenuList.MembersNo;
 		}
 
 		isRelease = false;

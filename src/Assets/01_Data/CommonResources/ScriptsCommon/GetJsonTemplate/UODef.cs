@@ -16,6 +16,10 @@ public class UODef
 	// ページャースライダー列挙数
 	public const int MaxOfPagerGuide = 5;
 
+	// ページ毎のリスト行数とページャーガイド数
+	public const int PagerLineMax = MaxOfUnitList;
+	public const int PagerGuideMax = MaxOfPagerGuide;
+
 	// 大隊列挙数
 	public const int MaxOfBattalion = 4;
 
@@ -498,6 +502,7 @@ public class UODef
 	{
 		Yes	= 0,
 		No	= 1,
+		Max,			// 未選択
 	}
 
 	// 編成、挿げ替え画面状態別

@@ -51,7 +51,7 @@ public class PvPUnitInformationLongObj : MonoBehaviour
 	
     /// 詳細とデッキ編成メニューの情報を表示することが条件のパネルの場合は、インスペクターから追加して
     [SerializeField]
-    public UGUIMenuButton btnListSelect;
+    public Quarotor.Common.GUI.UGUIMenuButton btnListSelect;
     public int battalionNo;
 	public int unitIndex;
 

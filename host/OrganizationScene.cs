@@ -1,0 +1,82 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Quarotor.Common.Audio;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the UnitOrganizationView scene carries besides its view: the Canvas under the view's root (the windows and popups
+	/// go there, and the popups find it by the path "UnitOrganizationView/Canvas"), the scene's sound manager with its clips,
+	/// the sort settings (kept from an earlier visit), and the window prefabs of the view's fields, each a blank prefab
+	/// carrying its window's script, with the tabs the organization window holds in its list.
+	/// </summary>
+	static class OrganizationScene
+	{
+		/// <summary>The scene's objects, before the view wakes.</summary>
+		public static void BuildObjects(GameObject root)
+		{
+			root.transform.Find("Canvas");
+			var sound = new GameObject("UnitOrganizationSoundManager").AddComponent<UnitOrganizationSoundManager>();
+			Set(sound, "seClips", System.Enum.GetNames(typeof(UODef.SEClips)).Select(n => new AudioClip { name = n }).ToList());
+			if (Object.FindObjectOfType(typeof(SortData)) == null) new GameObject("SortData").AddComponent<SortData>();
+		}
+
+		/// <summary>The window prefabs of the view's fields.</summary>
+		public static void SetPrefabs(Component view)
+		{
+			// the organization window: the tabs of the four battalions
+			var organization = Prefab<Organization>(view, "winOrganization", "Organization");
+			var tabs = new ArrayList();
+			for (int i = 0; i < UODef.MaxOfBattalion; i++)
+			{
+				var tab = organization.transform.Find("tabs/btnTag" + (i + 1)).gameObject.AddComponent<BtnTagBattlation>();
+				Set(tab, "battalionNo", i);
+				tabs.Add(tab);
+			}
+			SetList(organization, "btnTagBattalions", tabs);
+
+			Prefab<UnitList>(view, "winUnitList", "UnitList");
+
+			// a member panel of the organization window: the member's texts are under unitParameter, which an empty slot hides
+			if (!unitPanelBuilt)
+			{
+				unitPanelBuilt = true;
+				var panel = Resources.Load<GameObject>(UODef.OrganizationUnitObjPrefabPath).AddComponent<UnitInformationObj>();
+				foreach (var field in new[] { "charaNameVal", "charaLevelVal", "prmArmorVal", "prmVsInfantryVal", "prmVsArmorVal", "prmVsAviationVal", "prmHpVal" })
+				{
+					Set(panel, field, panel.transform.Find("unitParameter/" + field).gameObject.AddComponent<Text>());
+				}
+			}
+		}
+
+		static bool unitPanelBuilt;
+
+		// a blank prefab carrying the window's script, given to the view's field (in place of the blank the field was filled with)
+		static T Prefab<T>(Component view, string field, string name) where T : Component
+		{
+			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var blank = f.GetValue(view) as GameObject;
+			if (blank != null) Object.Destroy(blank);
+			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
+			var script = prefab.AddComponent<T>();
+			f.SetValue(view, prefab);
+			return script;
+		}
+
+		static void Set(object component, string field, object value)
+		{
+			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+		}
+
+		static void SetList(Component component, string field, ArrayList items)
+		{
+			var list = (IList)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
+			list.Clear();
+			foreach (var item in items) list.Add(item);
+		}
+	}
+}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OrganizationTests
+	{
+		// from home into the organization: the first battalion and its members; a member added to an empty slot; the unit list
+		// sorted by another key
+		[Fact]
+		public void BattalionShowsItsMembersTakesANewMemberAndTheUnitListSorts()
+		{
+			using (var game = new GameRun())
+			{
+				try
+				{
+					game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
+						"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
+						"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnForm");
+					Assert.Contains("UnitOrganizationView", game.Scenes);
+					string battalion = game.Show();
+					Assert.Contains("Organization(Clone)/lblBattalionName: 第1大隊", battalion);
+					Assert.Contains("unit1/unitParameter/charaNameVal: ミリア", battalion);
+					Assert.Contains("unit2/unitParameter/charaNameVal: カエデ", battalion);
+					Assert.DoesNotContain("unit3/unitParameter/charaNameVal", battalion);
+
+					game.Do("tap unit3/btnAdd", "tap unitListArea/unitInformationLong(Clone)/btnListSelect", "tap btnPopupYes");
+					string changed = game.Show();
+					Assert.Contains("unit3/unitParameter/charaNameVal: ツバキ", changed);
+					Assert.DoesNotContain("ReplacementPopup(Clone)", changed);
+
+					game.Do("tap btnUnitList");
+					Assert.Contains("UnitList(Clone)/unitListArea/unit1/charaNameVal: ミリア", game.Show());
+					// the last sort button: garrison girls first
+					game.Do("tap btnSort", "tap sortBtn(Clone)", "tap unitSortPopupYes");
+					string sorted = game.Show();
+					Assert.Contains("UnitList(Clone)/lblSortStr: 駐屯地娘", sorted);
+					Assert.Contains("UnitList(Clone)/unitListArea/unit1/charaNameVal: カエデ", sorted);
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+					try
+					{
+						Directory.Delete(game.DataPath, true);
+					}
+					catch (IOException)
+					{
+					}
+				}
+			}
+		}
+	}
+}
