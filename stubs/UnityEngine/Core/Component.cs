@@ -20,7 +20,20 @@ namespace UnityEngine
 			pendingOwner = go;
 			try
 			{
-				var c = (Component)Activator.CreateInstance(type, true);
+				Component c;
+				if (type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					c = (Component)Activator.CreateInstance(type, true);
+				}
+				else
+				{
+					// a script whose only constructors take parameters: made as Unity makes it, without them (the nearest base
+					// class's parameterless constructor runs)
+					c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+					var b = type.BaseType;
+					while (b.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+					b.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+				}
 				c.owner = go;
 				return c;
 			}

@@ -1198,11 +1198,11 @@ public class UnitDetailPopup : BaseView
 		}
 		else if (name == "ShopView")
 		{
-			Camera.main.GetComponent<ShopView>().ShowLoadCircle();
+			Camera.main.SendMessage("ShowLoadCircle");
 		}
 		else
 		{
-			GameObject.Find("MainCamera").GetComponent<InvestigationView>().ShowLoadCircle();
+			GameObject.Find("MainCamera").SendMessage("ShowLoadCircle");
 		}
 	}
 
@@ -1215,11 +1215,11 @@ public class UnitDetailPopup : BaseView
 		}
 		else if (name == "ShopView")
 		{
-			Camera.main.GetComponent<ShopView>().HideLoadCircle();
+			Camera.main.SendMessage("HideLoadCircle");
 		}
 		else
 		{
-			GameObject.Find("MainCamera").GetComponent<InvestigationView>().HideLoadCircle();
+			GameObject.Find("MainCamera").SendMessage("HideLoadCircle");
 		}
 	}
 
@@ -1231,11 +1231,11 @@ public class UnitDetailPopup : BaseView
 		{
 			if (name == "ShopView")
 			{
-				base.transform.parent.GetComponentInChildren<SHPConfirmPopup>().ClosePopupUnitDetail();
+				base.transform.parent.BroadcastMessage("ClosePopupUnitDetail");
 			}
 			else
 			{
-				GameObject.Find("MainCamera").GetComponent<InvestigationView>().CloseCharaDetailPopup();
+				GameObject.Find("MainCamera").SendMessage("CloseCharaDetailPopup");
 			}
 		}
 	}

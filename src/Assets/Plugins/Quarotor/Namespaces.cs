@@ -8,6 +8,7 @@ namespace GenDefine { }
 namespace GenGraphicsRes { }
 namespace GenMaster { }
 namespace Generated.Language { }
+namespace MasterDataTable { }
 namespace MatchData { }
 namespace PolyServer { }
 namespace Quarotor.Common.Analytics { }

@@ -22,6 +22,7 @@ public class Organization : BaseView
         Organization,
         ViewReplacementPopup,
         DoMemberChange,
+        ViewUnitDetailPopup,
         ViewBattalionDissolvePopup,
         DoDissolve,
         ViewDischargePopup,
@@ -71,6 +72,7 @@ public class Organization : BaseView
     private BattalionMember replacementUnit;
 
     private GameObject replacementPopupObj;
+    private UnitDetailPopup unitDetailPopup;
     private BattalionDissolvePopup battalionDissolvePopup;
     private DischargePopup dischargePopup;
 
@@ -206,6 +208,16 @@ public class Organization : BaseView
                 }
                 break;
 
+            case ViewPhase.ViewUnitDetailPopup:
+                if (unitDetailPopup != null && unitDetailPopup.IsClose)
+                {
+                    bool isReload = unitDetailPopup.IsNeedReload || unitDetailPopup.DischargeUid != UODef.UnitDischargeUidNone;
+                    Destroy(unitDetailPopup.gameObject);
+                    unitDetailPopup = null;
+                    ClosePopup(isReload);
+                }
+                break;
+
             case ViewPhase.ViewBattalionDissolvePopup:
                 if (battalionDissolvePopup != null && battalionDissolvePopup.IsClose)
                 {
@@ -257,6 +269,12 @@ public class Organization : BaseView
             {
                 panel.Select = UnitInformationObj.SelectedBtn.Change;
                 OpenReplacementPopup(i);
+                return;
+            }
+            if (panel.BtnDetail.ClickAction())
+            {
+                panel.Select = UnitInformationObj.SelectedBtn.Detail;
+                OpenUnitDetailPopup(i);
                 return;
             }
         }
@@ -451,6 +469,17 @@ public class Organization : BaseView
         }
         View.ShowLoadCircle();
         StartRequest(ViewPhase.DoMemberChange);
+    }
+    #endregion
+
+    #region 隊員詳細
+    private void OpenUnitDetailPopup(int index)
+    {
+        LockForPopup();
+        bool isFirstBattalionLeader = battalionNo == (int)UODef.BattalionNo.Battalion1 && index == 0;
+        unitDetailPopup = CreatePopup<UnitDetailPopup>(UODef.OrganizationUnitDetailPopupPrefabPath);
+        unitDetailPopup.Init(battalionUnits[index].UnitData, isFirstBattalionLeader, UnitDetailPopup.OpenMode.SelectedBattalion);
+        currentViewPhase = ViewPhase.ViewUnitDetailPopup;
     }
     #endregion
 

@@ -23,6 +23,9 @@ namespace Quarotor.Common.GUI
 		[SerializeField]
 		protected float overlayAlpha = 0.5f;
 
+		/// <summary>押した時のSE</summary>
+		protected GenAudioRes.SEClips actPlaySound = GenAudioRes.SEClips.DecideNormal;
+
 		/// <summary>押せるか</summary>
 		public bool isEnable = true;
 

@@ -5,9 +5,6 @@ using Quarotor.Common;
 using MasterDataTable;
 using Quarotor.Common.Resource;
 using Quarotor.Common.GUI;
-using UnitDef = MasterDataTable.UnitDef;
-using WalkDef = MasterDataTable.WalkDef;
-using UODef = MasterDataTable.UODef;
 
 //ユニット素材パネルクラス
 public class MaterialPanel : MonoBehaviour {

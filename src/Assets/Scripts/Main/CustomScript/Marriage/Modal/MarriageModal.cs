@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Quarotor.Common.Network;
-using UnitDef = MasterDataTable.UnitDef;
 using Quarotor.Common.Resource;
-using UODef = MasterDataTable.UODef;
 
 public class MariageModal : BaseModal {
 

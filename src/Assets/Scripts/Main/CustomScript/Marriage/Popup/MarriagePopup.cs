@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using MasterDataTable;
 using Quarotor.Common.GUI;
 using Quarotor.Common.Network;
-using UnitDef = MasterDataTable.UnitDef;
 using Quarotor.Common.Resource;
 using UnityEngine.UI;
-using UODef = MasterDataTable.UODef;
 
 public class MariagePopup : BasePopup {
 
@@ -364,7 +362,7 @@ public class MariagePopup : BasePopup {
 		}
 
 		List<string> bundles = new List<string>();
-		string assetName = UnitDef.GetNormalCardPath((UnitDef.UnitRank)SelectedUnit.rank, (int)SelectedUnit.img);
+		string assetName = UnitDef.GetNormalCardPath((UnitDef.UnitRank)SelectedUnit.rank, SelectedUnit.img);
 		bundles.Add(assetName);
 
 		// load
@@ -387,7 +385,7 @@ public class MariagePopup : BasePopup {
 		}
 
 		List<string> bundles = new List<string>();
-		string assetName = UnitDef.GetStandImagePath(UnitDef.UnitState.None, (int)SelectedUnit.img);
+		string assetName = UnitDef.GetStandImagePath(UnitDef.UnitState.None, SelectedUnit.img);
 		bundles.Add(assetName);
 		VoiceDef.VoiceClass usualyVC = VoiceDef.VoiceClass._usualy_voice;
 		assetName = VoiceDef.GetVoiceAssetName(SelectedUnit.voice, usualyVC, 1);
