@@ -17,6 +17,7 @@ public class UnitList : BaseView {
 		PrepareData,
 		UnitList,
 		ViewUnitSortPopup,
+		ViewUnitDetailPopup,
 	}
 
 	private enum LoadStep {
@@ -62,6 +63,7 @@ public class UnitList : BaseView {
 	private int pageIndex;
 	private int maxPage;
 	private GameObject unitSortPopupObj;
+	private UnitDetailPopup unitDetailPopup;
 
 	// 改造の素材などで居なくなった隊員
 	private List<int> deletedUnitUid = new List<int>();
@@ -165,6 +167,12 @@ public class UnitList : BaseView {
 				CloseUnitSortPopup(sortPopup.Select, sortPopup.SortType);
 			}
 			break;
+
+		case ViewPhase.ViewUnitDetailPopup:
+			if (unitDetailPopup != null && unitDetailPopup.IsClose) {
+				CloseUnitDetailPopup();
+			}
+			break;
 		}
 	}
 
@@ -194,6 +202,14 @@ public class UnitList : BaseView {
 		foreach (PagerGuideBtn btn in pagerGuideBtn) {
 			if (btn.ClickAction()) {
 				ChangePage(btn.PageNo);
+				return;
+			}
+		}
+		// 隊員の詳細ボタン
+		foreach (UnitInfomationSmallObj unitObj in units) {
+			if (unitObj.IsSelect) {
+				unitObj.IsSelect = false;
+				OpenUnitDetailPopup(unitObj.UnitData);
 				return;
 			}
 		}
@@ -299,6 +315,39 @@ public class UnitList : BaseView {
 			sortType = newSortType;
 			SortData.Instance.unitListSortID = (UODef.SortMenuList)sortType;
 			DoSort();
+		}
+		BtnLockManager.SetIsUsedUGUILocalBtnAll(false);
+		currentViewPhase = ViewPhase.UnitList;
+	}
+
+	/// <summary>
+	/// 隊員の詳細を開く（第1大隊の隊長は外せない・解体できない）
+	/// </summary>
+	private void OpenUnitDetailPopup (BattalionMember unit) {
+		BtnLockManager.SetIsUsedUGUILocalBtnAll(true);
+		mainFunction.LockMenuBtn(true);
+		bool isFirstBattalionLeader = unit.unit_no == (int)UODef.BattalionNo.Battalion1 + 1 && unit.idx == 1;
+		unitDetailPopup = Instantiate(Resources.Load<UnitDetailPopup>(UODef.OrganizationUnitDetailPopupPrefabPath));
+		unitDetailPopup.transform.SetParent(transform.parent);
+		unitDetailPopup.transform.localScale = Vector3.one;
+		unitDetailPopup.transform.localPosition = Vector3.zero;
+		unitDetailPopup.Init(unit, isFirstBattalionLeader, UnitDetailPopup.OpenMode.DefaultBattalion);
+		currentViewPhase = ViewPhase.ViewUnitDetailPopup;
+	}
+
+	/// <summary>
+	/// 隊員の詳細を閉じる。隊員が変わった（解体、改造の素材、浄化など）ときは一覧を読み直す
+	/// </summary>
+	private void CloseUnitDetailPopup () {
+		bool isReload = unitDetailPopup.IsNeedReload || unitDetailPopup.DischargeUid != UODef.UnitDischargeUidNone || deletedUnitUid.Count > 0;
+		Destroy(unitDetailPopup.gameObject);
+		unitDetailPopup = null;
+		mainFunction.LockMenuBtn(false);
+		if (isReload) {
+			View.ShowLoadCircle();
+			loadStep = LoadStep.GetData;
+			currentViewPhase = ViewPhase.LoadData;
+			return;
 		}
 		BtnLockManager.SetIsUsedUGUILocalBtnAll(false);
 		currentViewPhase = ViewPhase.UnitList;
