@@ -6,10 +6,10 @@ namespace Game.Tests
 {
 	public class OrganizationTests
 	{
-		// from home into the organization: the first battalion and its members; a member added to an empty slot; the unit list
-		// sorted by another key
+		// from home into the organization: the first battalion and its members; a member added to an empty slot; a member's
+		// detail; the unit list sorted by another key
 		[Fact]
-		public void BattalionShowsItsMembersTakesANewMemberAndTheUnitListSorts()
+		public void BattalionShowsItsMembersTakesANewMemberShowsADetailAndTheUnitListSorts()
 		{
 			using (var game = new GameRun())
 			{
@@ -29,6 +29,11 @@ namespace Game.Tests
 					string changed = game.Show();
 					Assert.Contains("unit3/unitParameter/charaNameVal: ツバキ", changed);
 					Assert.DoesNotContain("ReplacementPopup(Clone)", changed);
+
+					game.Do("tap unit1/btnDetail");
+					Assert.Contains("UnitDetailPopup(Clone)/nameVal: ミリア", game.Show());
+					game.Do("tap UnitDetailPopup(Clone)/btnPopupClose");
+					Assert.DoesNotContain("UnitDetailPopup(Clone)", game.Show());
 
 					game.Do("tap btnUnitList");
 					Assert.Contains("UnitList(Clone)/unitListArea/unit1/charaNameVal: ミリア", game.Show());
