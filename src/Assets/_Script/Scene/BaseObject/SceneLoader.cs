@@ -52,6 +52,8 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 	private bool isLoaderActive = false;
 	private Texture2D captureTexture;
 	private Coroutine loadRoutine;
+	// 読み込みを待っている (待ち時間がなければStartCoroutineの中で読み込みまで進むので、loadRoutineでは見ない)
+	private bool isLoading = false;
 
 	private void Awake()
 	{
@@ -73,10 +75,11 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 	/// <param name="delay">読み込みを始めるまでの時間</param>
 	public void LoadNextScene(string sceneName, SwitchType type, float delay = 0f)
 	{
-		if (loadRoutine != null)
+		if (isLoading)
 		{
 			return;
 		}
+		isLoading = true;
 		PrevSceneName = SceneManager.GetActiveScene().name;
 		NextSceneName = sceneName;
 		isLoaderActive = true;
@@ -89,7 +92,7 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 		{
 			yield return new WaitForSeconds(delay);
 		}
-		loadRoutine = null;
+		isLoading = false;
 		SceneManager.LoadScene(sceneName);
 	}
 
@@ -114,6 +117,7 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 			StopCoroutine(loadRoutine);
 			loadRoutine = null;
 		}
+		isLoading = false;
 		isLoaderActive = false;
 	}
 

@@ -6,7 +6,7 @@ namespace Quarotor.Common.GUI
 	/// <summary>
 	/// uGUIのメニューボタン.
 	/// 離すと点滅し、点滅が終わるとActionDone()とonClickを呼ぶ(Update()とClickAction()のどちらが先に読んでも).
-	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる).
+	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる. ActionDone()で押せる状態に戻されたボタンはならない).
 	/// 使用済み・点滅後のボタンはPrepare()かIsUsed = falseで再び押せるようになる.
 	/// </summary>
 	public class UGUIMenuButton : ClickableObj
@@ -50,6 +50,8 @@ namespace Quarotor.Common.GUI
 		private Image overlaySprite;
 		private Text label;
 		private bool isActionWait = false;
+		/// <summary>点滅の終わりの処理で押せる状態に戻された: そのクリックをClickAction()がまだ読んでいない</summary>
+		private bool isClickUnread = false;
 		private bool wasPointerIn = false;
 
 		public bool IsEnable
@@ -159,6 +161,13 @@ namespace Quarotor.Common.GUI
 		/// </summary>
 		public virtual bool ClickAction()
 		{
+			if (isClickUnread)
+			{
+				// 点滅の終わりの処理で押せる状態に戻されたクリック: 一度だけ読む(使用済みにはしない)
+				isClickUnread = false;
+				return true;
+			}
+
 			if (IsUsed || !isEnable)
 			{
 				return false;
@@ -174,8 +183,9 @@ namespace Quarotor.Common.GUI
 						FinishBlinkAction();
 						if (!isBlink)
 						{
-							// 処理の中で押せる状態に戻された
-							return false;
+							// 処理の中で押せる状態に戻された: クリックは読むが、使用済みにはしない
+							isClickUnread = false;
+							return true;
 						}
 					}
 					isBlink = false;
@@ -213,6 +223,7 @@ namespace Quarotor.Common.GUI
 			isBlink = false;
 			isUsed = false;
 			isActionWait = false;
+			isClickUnread = false;
 			isSelect = false;
 			isFocuce = false;
 			blinkLeftTime = 0f;
@@ -300,6 +311,8 @@ namespace Quarotor.Common.GUI
 			{
 				onClick(this);
 			}
+			// 処理の中で押せる状態に戻された時も、クリックはClickAction()で一度読める
+			isClickUnread = !isBlink;
 		}
 
 		private void StartBlink()
