@@ -1,5 +1,9 @@
 // Stands in for the Unity engine's Android bridge (AndroidJavaObject, AndroidJavaClass): plain, there is no Java VM here; each call only logs itself.
+// The one call answered is the QooApp billing plugin's payment screen (showPaymentUI on the activity), a billing stand-in that answers
+// unpaid: the plugin's message "onCancel" (the user closed the payment) reaches the PurchaseQooApp object on a later frame, as
+// UnitySendMessage does.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,7 +16,11 @@ namespace UnityEngine
 			this.className = className;
 		}
 
-		public void Call(string methodName, params object[] args) { Log("Call", methodName, args); }
+		public void Call(string methodName, params object[] args)
+		{
+			Log("Call", methodName, args);
+			if (methodName == "showPaymentUI") AndroidMessages.Send("PurchaseQooApp", "onCancel", "SUCCESS_CANCEL");
+		}
 
 		public T Call<T>(string methodName, params object[] args)
 		{
@@ -44,6 +52,35 @@ namespace UnityEngine
 	{
 		public AndroidJavaClass(string className) : base(className)
 		{
+		}
+	}
+
+	/// <summary>The Java side's messages to the game (UnitySendMessage): each reaches the named object on the next frame.</summary>
+	sealed class AndroidMessages : MonoBehaviour
+	{
+		static readonly Queue<string[]> pending = new Queue<string[]>();
+		static AndroidMessages instance;
+
+		public static void Send(string target, string method, string message)
+		{
+			pending.Enqueue(new[] { target, method, message });
+			if (instance == null)
+			{
+				var go = new GameObject("AndroidMessages");
+				DontDestroyOnLoad(go);
+				instance = go.AddComponent<AndroidMessages>();
+			}
+		}
+
+		void Update()
+		{
+			for (int n = pending.Count; n > 0; n--)
+			{
+				var m = pending.Dequeue();
+				Debug.Log("AndroidJava UnitySendMessage(" + m[0] + ", " + m[1] + ", " + m[2] + ")");
+				var target = GameObject.Find(m[0]);
+				if (target != null) target.SendMessage(m[1], m[2]);
+			}
 		}
 	}
 }

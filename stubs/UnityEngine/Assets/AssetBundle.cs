@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: AssetBundle. A stand-in bundle is the bytes "UnityFS" (the header the code checks)
-// followed by an optional text: its assets are blank, but for a TextAsset, which holds that text.
+// followed by an optional text: its assets are blank, but for a TextAsset, which holds that text; the lines of the text name
+// the assets of a bundle of several (LoadAllAssets).
 using System.Linq;
 using System.Text;
 using UnityEngine.StandIn;
@@ -38,7 +39,14 @@ namespace UnityEngine
 
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
-		public T[] LoadAllAssets<T>() where T : Object { return new[] { LoadAsset<T>(name) }; }
+		/// <summary>The bundle's assets: a TextAsset holding its text; of another type, a blank one named by each line of the text
+		/// (a bundle of several assets lists their names), or one when it has no text.</summary>
+		public T[] LoadAllAssets<T>() where T : Object
+		{
+			var names = typeof(T) == typeof(TextAsset) ? new string[0] : payload.Split(new[] { '\n', '\r' }, System.StringSplitOptions.RemoveEmptyEntries);
+			if (names.Length == 0) return new[] { LoadAsset<T>(name) };
+			return names.Select(n => LoadAsset<T>(n.Trim())).ToArray();
+		}
 
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
