@@ -11,7 +11,7 @@ using Quarotor.Common.Network;
 using Quarotor.Common.Purchase;
 using Quarotor.Common.Util;
 
-public class ShopView : BaseView
+public partial class ShopView : BaseView
 {
 		//--------------------------------------------------------
 		// On the inspector 
