@@ -81,9 +81,11 @@ namespace Host
 			if (Array.IndexOf(RoomScenes, scene) >= 0) new GameObject("HomeFurnituresSetting").AddComponent<HomeFurnituresSetting>();
 			root.SetActive(false);
 			if (scene == "HomeView") HomeScene.BuildMenus(root);
+			if (scene == "ShopView") ShopScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
+			if (scene == "ShopView") ShopScene.SetView(viewComponent);
 			root.SetActive(true);
 		}
 
@@ -117,6 +119,11 @@ namespace Host
 			Child(managers, "AssetBundlesManager").AddComponent<AssetBundlesManager>();
 			Child(managers, "SceneLoader").AddComponent<SceneLoader>();
 			Child(managers, "PurchaseQooApp").AddComponent<PurchaseQooApp>();
+			// the item purchase with virtual money: Purchase sets up the payment the market uses (QooApp: virtual money) when it
+			// finds none on its object; the stand-in would answer its look-up with a bare PaymentMarket, so the object carries it
+			var purchase = Child(managers, "Purchase");
+			purchase.AddComponent<PaymentVirtualMoney>();
+			purchase.AddComponent<Purchase>();
 			managers.SetActive(true);
 		}
 
