@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using Quarotor.Common.Audio;
+using Quarotor.Common.GUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ namespace Host
 	/// What the UnitOrganizationView scene carries besides its view: the Canvas under the view's root (the windows and popups
 	/// go there, and the popups find it by the path "UnitOrganizationView/Canvas"), the scene's sound manager with its clips,
 	/// the sort settings (kept from an earlier visit), and the window prefabs of the view's fields, each a blank prefab
-	/// carrying its window's script, with the tabs the organization window holds in its list.
+	/// carrying its window's script, with the tabs the organization window and the ability list hold in their lists.
 	/// </summary>
 	static class OrganizationScene
 	{
@@ -41,10 +42,22 @@ namespace Host
 
 			Prefab<UnitList>(view, "winUnitList", "UnitList");
 
-			// a member panel of the organization window: the member's texts are under unitParameter, which an empty slot hides
+			// the ability list: its tabs (attack, defence, other)
+			var ability = Prefab<PlayerAbilityPopup>(view, "winAbilityList", "PlayerAbilityPopup");
+			var abilityTabs = new ArrayList();
+			for (int i = 0; i < (int)PlayerAbilityPopup.AbilityType.Count; i++)
+			{
+				abilityTabs.Add(ability.transform.Find("popup/tabs/btnTab" + (i + 1)).gameObject.AddComponent<UGUIMenuButton>());
+			}
+			SetList(ability, "btnTabMenues", abilityTabs);
+
+			// a member panel of the organization window: the member's texts are under unitParameter, which an empty slot hides;
+			// an ability row: its level icons
 			if (!unitPanelBuilt)
 			{
 				unitPanelBuilt = true;
+				var abilityRow = Resources.Load<GameObject>("Prefabs/UnitOrganizationView/Organization/PvP/AbilityDataRow");
+				for (int i = 0; i < AbilityLevels; i++) abilityRow.transform.Find("SkillLv/lv" + (i + 1)).gameObject.AddComponent<Image>();
 				var panel = Resources.Load<GameObject>(UODef.OrganizationUnitObjPrefabPath).AddComponent<UnitInformationObj>();
 				foreach (var field in new[] { "charaNameVal", "charaLevelVal", "prmArmorVal", "prmVsInfantryVal", "prmVsArmorVal", "prmVsAviationVal", "prmHpVal" })
 				{
@@ -54,6 +67,9 @@ namespace Host
 		}
 
 		static bool unitPanelBuilt;
+
+		/// <summary>The ability rows' level icons (an ability has five levels at most).</summary>
+		const int AbilityLevels = 5;
 
 		// a blank prefab carrying the window's script, given to the view's field (in place of the blank the field was filled with)
 		static T Prefab<T>(Component view, string field, string name) where T : Component

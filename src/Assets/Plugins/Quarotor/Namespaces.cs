@@ -1,6 +1,7 @@
 // using で名前が挙がるが、呼ぶものを持たない名前空間
 namespace CsvReader.Emum { }
 namespace CsvReader.Path { }
+namespace DataDef { }
 namespace DataStore { }
 namespace GenApi { }
 namespace GenApi.GenResponse.BattleService { }

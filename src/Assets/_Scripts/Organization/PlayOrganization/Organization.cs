@@ -26,6 +26,7 @@ public class Organization : BaseView
         ViewBattalionDissolvePopup,
         DoDissolve,
         ViewDischargePopup,
+        ViewPlayerAbilityPopup,
     }
 
     private enum LoadStep
@@ -54,6 +55,8 @@ public class Organization : BaseView
     [SerializeField] private UGUIMenuButton btnDissolve;
     // 解体
     [SerializeField] private UGUIMenuButton btnDischarge;
+    // 能力
+    [SerializeField] private UGUIMenuButton btnAbility;
 
     private ViewPhase currentViewPhase = ViewPhase.None;
     private LoadStep loadStep;
@@ -75,6 +78,7 @@ public class Organization : BaseView
     private UnitDetailPopup unitDetailPopup;
     private BattalionDissolvePopup battalionDissolvePopup;
     private DischargePopup dischargePopup;
+    private PlayerAbilityPopup playerAbilityPopup;
 
     private UnitOrganizationView view;
     private UnitOrganizationView View
@@ -236,6 +240,10 @@ public class Organization : BaseView
                 }
                 break;
 
+            case ViewPhase.ViewPlayerAbilityPopup:
+                // PlayerAbilityPopupからDestroyPlayerAbilityPopupが呼ばれるのを待つ
+                break;
+
             case ViewPhase.ViewDischargePopup:
                 if (dischargePopup != null && dischargePopup.IsClose)
                 {
@@ -292,6 +300,11 @@ public class Organization : BaseView
         if (btnDischarge.ClickAction())
         {
             OpenDischargePopup();
+            return;
+        }
+        if (btnAbility.ClickAction())
+        {
+            OpenPlayerAbilityPopup();
             return;
         }
     }
@@ -499,6 +512,29 @@ public class Organization : BaseView
         dischargePopup = CreatePopup<DischargePopup>(UODef.OrganizationDischargePopupPrefabPath);
         dischargePopup.Init();
         currentViewPhase = ViewPhase.ViewDischargePopup;
+    }
+    #endregion
+
+    #region 能力
+    /// <summary>
+    /// 能力の画面（UnitOrganizationViewの能力リスト）を開く
+    /// </summary>
+    private void OpenPlayerAbilityPopup()
+    {
+        LockForPopup();
+        View.CreateAbilityList();
+        playerAbilityPopup = transform.parent.GetComponentInChildren<PlayerAbilityPopup>();
+        currentViewPhase = ViewPhase.ViewPlayerAbilityPopup;
+    }
+
+    /// <summary>
+    /// 能力の画面が閉じ終わった
+    /// </summary>
+    public void DestroyPlayerAbilityPopup()
+    {
+        Destroy(playerAbilityPopup.gameObject);
+        playerAbilityPopup = null;
+        ClosePopup(false);
     }
     #endregion
 

@@ -89,7 +89,8 @@ public class AbilityLvUpConfirmPopup : BasePopup
 	public enum PopupAction
 	{
 		Ok,
-		Cancel
+		Cancel,
+		OK = Ok,
 	}
 
 	private void Update()
