@@ -36,11 +36,6 @@ public class PurgationDonePopup : BaseView
 
 	private BattalionMember selectedUnit;
 
-	public ViewPhase CurrentViewPhase
-	{
-		get { return this.currentViewPhase; }
-	}
-
 	public bool IsClose
 	{
 		get { return this.isClose; }

@@ -84,11 +84,6 @@ public class PurgationPopup : BaseView
 
 	private static readonly Color32 paramNotEnableColor = new Color32(255, 112, 68, 255);
 
-	public ViewPhase CurrentViewPhase
-	{
-		get { return this.currentViewPhase; }
-	}
-
 	public UODef.SelectedPopUpBtn Select
 	{
 		get { return this.select; }
@@ -139,7 +134,7 @@ public class PurgationPopup : BaseView
 		}
 	}
 
-	public PurgationResourceManager PurgationResources
+	private PurgationResourceManager PurgationResources
 	{
 		get
 		{

@@ -37,7 +37,6 @@ public class PromotionResultPopup : BaseView {
 	[SerializeField] Text prmNewMoveStr;
 	[SerializeField] Image cardImage;
 	private ViewPhase currentViewPhase = ViewPhase.PopupIn;
-	public ViewPhase CurrentViewPhase { get { return this.currentViewPhase; } }
 
 	private bool isClose = false;
 	public bool IsClose { get { return this.isClose; } set { this.isClose = value; } }

@@ -77,10 +77,6 @@ public class UnitList : BaseView {
 		set { deletedUnitUid = value; }
 	}
 
-	public ViewPhase CurrentViewPhase {
-		get { return currentViewPhase; }
-	}
-
 	private UnitOrganizationView view;
 	private UnitOrganizationView View {
 		get {

@@ -128,8 +128,6 @@ public class Organization : BaseView
 
     public List<PvPUnitInformationObj> PvPBattalionUnits { get { return pvpBattalionUnits; } }
 
-    public ViewPhase CurrentViewPhase { get { return currentViewPhase; } }
-
     private void OnDestroy()
     {
         Resources.UnloadUnusedAssets();
