@@ -1198,7 +1198,7 @@ public class UnitDetailPopup : BaseView
 		}
 		else if (name == "ShopView")
 		{
-			Camera.main.SendMessage("ShowLoadCircle");
+			Camera.main.GetComponent<ShopView>().ShowLoadCircle();
 		}
 		else
 		{
@@ -1215,7 +1215,7 @@ public class UnitDetailPopup : BaseView
 		}
 		else if (name == "ShopView")
 		{
-			Camera.main.SendMessage("HideLoadCircle");
+			Camera.main.GetComponent<ShopView>().HideLoadCircle();
 		}
 		else
 		{
@@ -1231,7 +1231,7 @@ public class UnitDetailPopup : BaseView
 		{
 			if (name == "ShopView")
 			{
-				base.transform.parent.BroadcastMessage("ClosePopupUnitDetail");
+				base.transform.parent.GetComponentInChildren<SHPConfirmPopup>().ClosePopupUnitDetail();
 			}
 			else
 			{
