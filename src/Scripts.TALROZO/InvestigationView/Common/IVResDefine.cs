@@ -7,7 +7,7 @@ using UnityEngine;
 * \version 0.02
 */
 //==========================================
-public static class IVResDefine
+public static partial class IVResDefine
 {
 	//-------------------------------
 	/// 研究本部で使うリソースのパスの基準パス

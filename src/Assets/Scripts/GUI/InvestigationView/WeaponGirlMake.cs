@@ -1787,8 +1787,8 @@ public class WeaponGirlMake : IVBaseView
 	public GameObject CreatePopupCharaDetail()
 	{
 		GameObject obj = Instantiate(popupCharaDetailPrefab);
-		obj.transform.GetComponent<UnitDetailPopup>().Init(
-			investigationView.wgMakeLineInfoData.limited.gacha[GachaIdx].recommend[spCharaIndex], false, true);
+		obj.SendMessage("Init",
+			investigationView.wgMakeLineInfoData.limited.gacha[GachaIdx].recommend[spCharaIndex]);
 
 		return obj;
 	}

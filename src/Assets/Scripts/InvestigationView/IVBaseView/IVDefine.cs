@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class IVDefine : MonoBehaviour {
+public partial class IVDefine : MonoBehaviour {
 
 	public const int IVGM_INIT = 0;
 	public const int IVGS_INIT = 0;

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InvestigationView : BaseView
+public partial class InvestigationView : BaseView
 {
     // ===== 画面Define定義 =====
     public const int INVESTIGATION_VIEW_STAT_NONE = 0;

@@ -94,6 +94,13 @@ namespace Quarotor.Common.GUI
 			get { return label ?? (label = transform.FindChild("Label").GetComponent<Text>()); }
 		}
 
+		/// <summary>ボタンのラベルの文字</summary>
+		public string Text
+		{
+			get { return Label.text; }
+			set { Label.text = value; }
+		}
+
 		protected virtual void Awake()
 		{
 			defaultColor = GetButtonColor();

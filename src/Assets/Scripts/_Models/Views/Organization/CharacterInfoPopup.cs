@@ -846,7 +846,7 @@ public class CharacterInfoPopup : BaseView
 		}
 		else
 		{
-			GameObject.Find("MainCamera").SendMessage("CloseCharaDetailPopup");
+			GameObject.Find("MainCamera").GetComponent<InvestigationView>().CloseCharaDetailPopup();
 		}
 	}
 
