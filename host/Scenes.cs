@@ -84,6 +84,7 @@ namespace Host
 			if (scene == "RepairLineView") RepairLineScene.Build();
 			if (scene == "OrderListView") OrderListScene.Build(root);
 			if (scene == "ShopView") ShopScene.Build();
+			if (scene == "InvestigationView") InvestigationScene.Build(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);

@@ -1,0 +1,118 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the InvestigationView scene carries besides its view: the canvases the view and its panels find by name ("root"
+	/// with "Canvas" and its raycaster, "Canvas_Popup", "Canvas_Caution"), and the panel prefabs the view loads from Resources
+	/// with the prefabs of their fields: the buttons and popups their scripts find at their paths (the portal's menu and its
+	/// level-up popups).
+	/// </summary>
+	static class InvestigationScene
+	{
+		const string Roots = "Prefabs/InvestigationView/RoorPrefabs/";
+
+		/// <summary>The canvases, the resource managers on the view's object and the panels' prefabs, before the view wakes.</summary>
+		public static void Build(GameObject view)
+		{
+			AddResourceManagers(view);
+			var root = new GameObject("root");
+			root.transform.Find("Canvas").gameObject.AddComponent<GraphicRaycaster>();
+			root.transform.Find("Canvas_Popup");
+			root.transform.Find("Canvas_Caution");
+			PreparePortal();
+			PrepareWeaponGirlMake();
+			PrepareDeliverables();
+		}
+
+		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
+		static void AddResourceManagers(GameObject view)
+		{
+			view.AddComponent<GetDeliResManager>();
+			view.AddComponent<ARMakeResManager>();
+			view.AddComponent<WGMakeListResManager>();
+			view.AddComponent<WGMakeSPCharaResManager>();
+			view.AddComponent<ARMakeListResManager>();
+			view.AddComponent<ARDevResManager>();
+			view.AddComponent<TutorialResManager>();
+		}
+
+		// the portal: its menu (four panels with their buttons, the level-up button on the circle) and the level-up popups
+		static void PreparePortal()
+		{
+			var portal = Resources.Load<InvestigationPortal>(Roots + "InvestigationPortal");
+			if (Prepared(portal, "portalBtnGroupPrefab", "portalBtnGroup")) return;
+			var menu = Prefab(portal, "portalBtnGroupPrefab", "portalBtnGroup");
+			Put<PortalWGMakeBtn>(menu, "portalWGMakePanel/portalWGMakeBtn");
+			Put<PortalARMakeBtn>(menu, "portalARMakePanel/portalARMakeBtn");
+			Put<PortalARDevelopBtn>(menu, "portalARDevelopPanel/portalARDevelopBtn");
+			Put<PortalARDiscardBtn>(menu, "portalARDiscardPanel/portalARDiscardBtn");
+			Put<PortalLevelUpBtn>(menu, "panelCircle/portalLevelUpPanel/portalLevelUpBtn");
+			var levelUpConf = Prefab(portal, "popupLevelUpConfPrefab", "PopupLevelUpConf");
+			Put<IVPopupYesBtn>(levelUpConf, "popupPanel/popupYesBtn");
+			Put<IVPopupNoBtn>(levelUpConf, "popupPanel/popupNoBtn");
+			var levelUpDone = Prefab(portal, "popupLevelUpDonePrefab", "PopupLevelUpDone");
+			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
+		}
+
+		// the weapon girl make panel's popups: the fast make, the line purchase and the material purchase confirmations with
+		// their yes and no buttons, the purchases' done popups with their OK buttons; and the line purchase's second confirmation
+		// that the view loads from Resources
+		static void PrepareWeaponGirlMake()
+		{
+			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
+			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
+			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
+			YesNo(Prefab(make, "popupAddLineConfPrefab", "PopupWGMakeAddLineConf"));
+			Put<IVPopupOKBtn>(Prefab(make, "popupAddLineDonePrefab", "PopupWGMakeAddLineDone"), "popupPanel/popupOKBtn");
+			YesNo(Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf"));
+		}
+
+		// the deliverable's effect: the screen's button that goes on after it
+		static void PrepareDeliverables()
+		{
+			var effect = Resources.Load<GetDeliverablesEffect>(Roots + "GetDeliverablesEffect");
+			if (Prepared(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn")) return;
+			Prefab(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn").AddComponent<GetDeliEffNextBtn>();
+		}
+
+		// a confirmation popup's yes and no buttons
+		static void YesNo(GameObject popup)
+		{
+			Put<IVPopupYesBtn>(popup, "popupPanel/popupYesBtn");
+			Put<IVPopupNoBtn>(popup, "popupPanel/popupNoBtn");
+		}
+
+		// whether the prefab field was given its prefab already (the Resources' prefabs live through the scenes)
+		static bool Prepared(Component owner, string field, string name)
+		{
+			var prefab = Field(owner, field).GetValue(owner) as GameObject;
+			return prefab != null && prefab.name == name;
+		}
+
+		// a blank prefab of that name given to the field, in place of the blank the field was filled with
+		static GameObject Prefab(Component owner, string field, string name)
+		{
+			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
+			var f = Field(owner, field);
+			var blank = f.GetValue(owner) as GameObject;
+			if (blank != null && blank != prefab) Object.Destroy(blank);
+			f.SetValue(owner, prefab);
+			return prefab;
+		}
+
+		// the component on the object at that path under the parent (made on look-up)
+		static T Put<T>(GameObject parent, string path) where T : Component
+		{
+			return parent.transform.Find(path).gameObject.AddComponent<T>();
+		}
+
+		static FieldInfo Field(Component component, string field)
+		{
+			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+	}
+}
