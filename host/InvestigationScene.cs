@@ -26,6 +26,7 @@ namespace Host
 			PreparePortal();
 			PrepareWeaponGirlMake();
 			PrepareDeliverables();
+			PrepareArmsMake();
 		}
 
 		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
@@ -69,6 +70,21 @@ namespace Host
 			YesNo(Prefab(make, "popupAddLineConfPrefab", "PopupWGMakeAddLineConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupAddLineDonePrefab", "PopupWGMakeAddLineDone"), "popupPanel/popupOKBtn");
 			YesNo(Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf"));
+		}
+
+		// the arms make panel (found by its name: its mode tabs carry their scripts, which the panel asks for as menu buttons)
+		// and its popups: the list of plans with its OK button, the make's result with its OK button
+		static void PrepareArmsMake()
+		{
+			var make = Resources.Load<ArmsMake>(Roots + "ArmsMakeDisp");
+			if (Prepared(make, "arMakePanelPrefab", "arMakePanel")) return;
+			var panel = Prefab(make, "arMakePanelPrefab", "arMakePanel");
+			Put<ARModeNormalBtn>(panel, "arModeNormalBtn");
+			Put<ARModeSpecialBtn>(panel, "arModeSpecialBtn");
+			Put<IVPopupOKBtn>(Prefab(make, "popupMakeDonePrefab", "PopupARMakeDone"), "popupPanel/popupOKBtn");
+			var list = Prefab(make, "popupMakeListPrefab", "PopupARMakeList");
+			list.AddComponent<ARMakePopupPlanList>();
+			Put<IVPopupOKBtn>(list, "popupPanel/popupOKBtn");
 		}
 
 		// the deliverable's effect: the screen's button that goes on after it
