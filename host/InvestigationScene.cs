@@ -27,6 +27,7 @@ namespace Host
 			PrepareWeaponGirlMake();
 			PrepareDeliverables();
 			PrepareArmsMake();
+			PrepareArmsDevelop();
 		}
 
 		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
@@ -85,6 +86,19 @@ namespace Host
 			var list = Prefab(make, "popupMakeListPrefab", "PopupARMakeList");
 			list.AddComponent<ARMakePopupPlanList>();
 			Put<IVPopupOKBtn>(list, "popupPanel/popupOKBtn");
+		}
+
+		// the arms develop panel's popups: the develop confirmation with its start and no buttons, the develop's result with its
+		// OK button (shown when its effect is over)
+		static void PrepareArmsDevelop()
+		{
+			var develop = Resources.Load<ArmsDevelop>(Roots + "ArmsDevelopDisp");
+			if (Prepared(develop, "popupDevArmsInfoPrefab", "PopupARDevConf")) return;
+			var conf = Prefab(develop, "popupDevArmsInfoPrefab", "PopupARDevConf");
+			Put<IVPopupStartBtn>(conf, "popupPanel/popupStartBtn");
+			Put<IVPopupNoBtn>(conf, "popupPanel/popupNoBtn");
+			var done = Prefab(develop, "popupDevArmsDonePrefab", "PopupARDevDone");
+			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
 		// the deliverable's effect: the screen's button that goes on after it
