@@ -28,6 +28,7 @@ namespace Host
 			PrepareDeliverables();
 			PrepareArmsMake();
 			PrepareArmsDevelop();
+			PrepareArmsDiscard();
 		}
 
 		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
@@ -99,6 +100,16 @@ namespace Host
 			Put<IVPopupNoBtn>(conf, "popupPanel/popupNoBtn");
 			var done = Prefab(develop, "popupDevArmsDonePrefab", "PopupARDevDone");
 			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
+		}
+
+		// the arms discard panel's popups: the discard confirmation with its yes and no buttons, the discard's result with its
+		// OK button
+		static void PrepareArmsDiscard()
+		{
+			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
+			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
+			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
+			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
 		}
 
 		// the deliverable's effect: the screen's button that goes on after it

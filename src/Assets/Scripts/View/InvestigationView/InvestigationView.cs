@@ -2291,7 +2291,7 @@ public partial class InvestigationView : BaseView
                 _ARDevTreeUnlock.lid = this.winArmsDevelopDisp.GetComponent<ArmsDevelop>().SelectedIconID;
                 this.netManager.PostRequest(type, _ARDevTreeUnlock);
                 break;
-            case (int)WWWDef.APIType.InvArmsOwnList:  // 装備破棄 所持一覧取得
+            case (int)WWWDef.APIType.InvArmsDestroy:  // 装備破棄 所持一覧取得
                 ARDiscardArmsIDList _ARDiscardArmsIDList = new ARDiscardArmsIDList();
                 _ARDiscardArmsIDList.arms = this.winArmsDiscardDisp.GetComponent<ArmsDiscard>().GetSelArmsList();
                 this.netManager.PostRequest(type, _ARDiscardArmsIDList);
