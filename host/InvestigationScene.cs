@@ -29,6 +29,16 @@ namespace Host
 			PrepareArmsMake();
 			PrepareArmsDevelop();
 			PrepareArmsDiscard();
+			PreparePointExchange();
+		}
+
+		/// <summary>The view's popup canvas (where the point exchange opens), in place of the blank it was filled with.</summary>
+		public static void SetView(Component view)
+		{
+			var field = Field(view, "transPopupCanvas");
+			var blank = field.GetValue(view) as Transform;
+			if (blank != null) Object.Destroy(blank.gameObject);
+			field.SetValue(view, GameObject.Find("Canvas_Popup").transform);
 		}
 
 		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
@@ -110,6 +120,17 @@ namespace Host
 			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
 			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
 			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
+		}
+
+		// the point exchange window: the item button it copies for its rows is a child of the window
+		static void PreparePointExchange()
+		{
+			var window = Resources.Load<PointCardWindow>("Prefabs/InvestigationView/WeaponGirlMakeDisp/PointExchange/IVItemExModal");
+			var f = Field(window, "btnItemBase");
+			var button = f.GetValue(window) as IVItemExButton;
+			if (button != null && button.transform.parent == window.transform) return;
+			if (button != null) Object.Destroy(button.gameObject);
+			f.SetValue(window, Put<IVItemExButton>(window.gameObject, "btnItemBase"));
 		}
 
 		// the deliverable's effect: the screen's button that goes on after it

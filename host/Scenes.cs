@@ -91,6 +91,7 @@ namespace Host
 			if (scene == "RepairLineView") RepairLineScene.SetCharaDisp(viewComponent);
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
 			if (scene == "ShopView") ShopScene.SetView(viewComponent);
+			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
 			root.SetActive(true);
 		}
 
