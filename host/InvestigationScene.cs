@@ -71,17 +71,26 @@ namespace Host
 			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the weapon girl make panel's popups: the fast make, the line purchase and the material purchase confirmations with
-		// their yes and no buttons, the purchases' done popups with their OK buttons; and the line purchase's second confirmation
-		// that the view loads from Resources
+		// the weapon girl make panel's popups: the fast make's confirmation with its yes and no buttons, and the material and
+		// line purchases' popups
 		static void PrepareWeaponGirlMake()
 		{
 			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
 			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
 			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
+			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its row) with
+			// its no button, the purchase's confirmation (the view loads it from Resources) and the done popup's button
+			Put<WGAddMaterialBtn>(Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject, "panel/makeItemPanel/wgAddMaterialBtn");
+			var goods = Prefab(make, "popupAddMaterialConfPrefab", "PopupWGMakeAddMaterialConf");
+			for (int row = 1; row <= 5; row++) Put<WGBuyMaterialBtn>(goods, "popupPanel/GoodsTableIV/Row" + row + "/btnBuy").itemNum = row;
+			Put<IVPopupNoBtn>(goods, "popupPanel/popupNoBtn");
+			Put<WGAddMaterialDoneBtn>(Prefab(make, "popupAddMaterialDonePrefab", "PopupWGMakeAddMaterialDone"), "popup/popupOKBtn");
+			// the line purchase: its first confirmation, the purchase's (loaded from Resources, as the material's) and the done
+			// popup's button
 			YesNo(Prefab(make, "popupAddLineConfPrefab", "PopupWGMakeAddLineConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupAddLineDonePrefab", "PopupWGMakeAddLineDone"), "popupPanel/popupOKBtn");
-			YesNo(Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf"));
+			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf").AddComponent<IVItemBuyPopup>();
+			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/popupWGMakeItemBuyConf").AddComponent<IVItemBuyPopup>();
 		}
 
 		// the arms make panel (found by its name: its mode tabs carry their scripts, which the panel asks for as menu buttons)
