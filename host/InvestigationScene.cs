@@ -71,13 +71,14 @@ namespace Host
 			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the weapon girl make panel's popups: the fast make's confirmation with its yes and no buttons, and the material and
-		// line purchases' popups
+		// the weapon girl make panel's popups: the fast make's confirmation with its yes and no buttons, the list of girls with
+		// its OK button, and the material and line purchases' popups
 		static void PrepareWeaponGirlMake()
 		{
 			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
 			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
 			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
+			Put<IVPopupOKBtn>(Prefab(make, "popupMakeListPrefab", "PopupWGMakeList"), "popupPanel/popupOKBtn");
 			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its row) with
 			// its no button, the purchase's confirmation (the view loads it from Resources) and the done popup's button
 			Put<WGAddMaterialBtn>(Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject, "panel/makeItemPanel/wgAddMaterialBtn");

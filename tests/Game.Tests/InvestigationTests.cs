@@ -4,8 +4,9 @@ namespace Game.Tests
 {
 	public class InvestigationTests
 	{
-		// from home into the investigation portal and its weapon girl make: a make on the free line spends the materials and
-		// runs; the fast make finishes the running line, whose girl is received with her effect; then back to the make's lines
+		// from home into the investigation portal and its weapon girl make, which opens on the limited make of the running
+		// event; on the normal make's tab, a make on the free line spends the materials and runs; the fast make finishes the
+		// running line, whose girl is received with her effect; then back to the make's lines
 		[Fact]
 		public void MakeFastMakeAndReceiveAWeaponGirl()
 		{
@@ -16,6 +17,11 @@ namespace Game.Tests
 					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
 					"tap btnInvestigation", "tap portalWGMakeBtn");
 				string screen = game.Show();
+				Assert.Contains("LimitedPanel/CharaPanel/NamePanel/txtCharaName: スカーレット", screen);
+				Assert.Contains("line2/statusArea/wgMakeStatusStandbyPrefab(Clone)/wgMakeStartBtn/Text: 限定製造開始", screen);
+
+				game.Do("tap wgModeNormalBtn");
+				screen = game.Show();
 				Assert.Contains("line1/effectArea/wgMakeEffTimeLeftPrefab(Clone)/time: 00:09:5", screen);
 				Assert.Contains("line2/statusArea/wgMakeStatusStandbyPrefab(Clone)/wgMakeStartBtn/Text: 製造開始", screen);
 
