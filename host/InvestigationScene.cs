@@ -53,7 +53,8 @@ namespace Host
 			view.AddComponent<TutorialResManager>();
 		}
 
-		// the portal: its menu (four panels with their buttons, the level-up button on the circle) and the level-up popups
+		// the portal: its menu (four panels with their buttons, the level-up button on the circle) and the level-up
+		// popups
 		static void PreparePortal()
 		{
 			var portal = Resources.Load<InvestigationPortal>(Roots + "InvestigationPortal");
@@ -71,31 +72,36 @@ namespace Host
 			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the weapon girl make panel's popups: the fast make's confirmation with its yes and no buttons, the list of girls with
-		// its OK button, and the material and line purchases' popups
+		// the weapon girl make panel's back button (each panel has one, back to the portal), its popups: the fast
+		// make's confirmation with its yes and no buttons, the list of girls with its OK button, and the material and
+		// line purchases' popups
 		static void PrepareWeaponGirlMake()
 		{
 			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
 			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
+			var panel = Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject;
+			Put<InvestigationBackGUIBtn>(panel, "btnBack");
 			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupMakeListPrefab", "PopupWGMakeList"), "popupPanel/popupOKBtn");
-			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its row) with
-			// its no button, the purchase's confirmation (the view loads it from Resources) and the done popup's button
-			Put<WGAddMaterialBtn>(Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject, "panel/makeItemPanel/wgAddMaterialBtn");
+			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its
+			// row) with its no button, the purchase's confirmation (the view loads it from Resources) and the done
+			// popup's button
+			Put<WGAddMaterialBtn>(panel, "panel/makeItemPanel/wgAddMaterialBtn");
 			var goods = Prefab(make, "popupAddMaterialConfPrefab", "PopupWGMakeAddMaterialConf");
 			for (int row = 1; row <= 5; row++) Put<WGBuyMaterialBtn>(goods, "popupPanel/GoodsTableIV/Row" + row + "/btnBuy").itemNum = row;
 			Put<IVPopupNoBtn>(goods, "popupPanel/popupNoBtn");
 			Put<WGAddMaterialDoneBtn>(Prefab(make, "popupAddMaterialDonePrefab", "PopupWGMakeAddMaterialDone"), "popup/popupOKBtn");
-			// the line purchase: its first confirmation, the purchase's (loaded from Resources, as the material's) and the done
-			// popup's button
+			// the line purchase: its first confirmation, the purchase's (loaded from Resources, as the material's) and
+			// the done popup's button
 			YesNo(Prefab(make, "popupAddLineConfPrefab", "PopupWGMakeAddLineConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupAddLineDonePrefab", "PopupWGMakeAddLineDone"), "popupPanel/popupOKBtn");
 			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf").AddComponent<IVItemBuyPopup>();
 			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/popupWGMakeItemBuyConf").AddComponent<IVItemBuyPopup>();
 		}
 
-		// the arms make panel (found by its name: its mode tabs carry their scripts, which the panel asks for as menu buttons)
-		// and its popups: the list of plans with its OK button, the make's result with its OK button
+		// the arms make panel (found by its name: its mode tabs carry their scripts, which the panel asks for as menu
+		// buttons; its back button) and its popups: the list of plans with its OK button, the make's result with its OK
+		// button
 		static void PrepareArmsMake()
 		{
 			var make = Resources.Load<ArmsMake>(Roots + "ArmsMakeDisp");
@@ -103,18 +109,20 @@ namespace Host
 			var panel = Prefab(make, "arMakePanelPrefab", "arMakePanel");
 			Put<ARModeNormalBtn>(panel, "arModeNormalBtn");
 			Put<ARModeSpecialBtn>(panel, "arModeSpecialBtn");
+			Put<InvestigationBackGUIBtn>(panel, "btnBack");
 			Put<IVPopupOKBtn>(Prefab(make, "popupMakeDonePrefab", "PopupARMakeDone"), "popupPanel/popupOKBtn");
 			var list = Prefab(make, "popupMakeListPrefab", "PopupARMakeList");
 			list.AddComponent<ARMakePopupPlanList>();
 			Put<IVPopupOKBtn>(list, "popupPanel/popupOKBtn");
 		}
 
-		// the arms develop panel's popups: the develop confirmation with its start and no buttons, the develop's result with its
-		// OK button (shown when its effect is over)
+		// the arms develop panel's list panel with its back button, its popups: the develop confirmation with its start
+		// and no buttons, the develop's result with its OK button (shown when its effect is over)
 		static void PrepareArmsDevelop()
 		{
 			var develop = Resources.Load<ArmsDevelop>(Roots + "ArmsDevelopDisp");
 			if (Prepared(develop, "popupDevArmsInfoPrefab", "PopupARDevConf")) return;
+			Put<InvestigationBackGUIBtn>(Prefab(develop, "arDevelopListPanelPrefab", "arDevelopListPanel"), "btnBack");
 			var conf = Prefab(develop, "popupDevArmsInfoPrefab", "PopupARDevConf");
 			Put<IVPopupStartBtn>(conf, "popupPanel/popupStartBtn");
 			Put<IVPopupNoBtn>(conf, "popupPanel/popupNoBtn");
@@ -122,12 +130,13 @@ namespace Host
 			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the arms discard panel's popups: the discard confirmation with its yes and no buttons, the discard's result with its
-		// OK button
+		// the arms discard panel's list panel with its back button, its popups: the discard confirmation with its yes
+		// and no buttons, the discard's result with its OK button
 		static void PrepareArmsDiscard()
 		{
 			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
 			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
+			Put<InvestigationBackGUIBtn>(Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel"), "btnBack");
 			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
 			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
 		}
