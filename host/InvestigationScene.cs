@@ -7,9 +7,10 @@ namespace Host
 {
 	/// <summary>
 	/// What the InvestigationView scene carries besides its view: the canvases the view and its panels find by name ("root"
-	/// with "Canvas" and its raycaster, "Canvas_Popup", "Canvas_Caution"), and the panel prefabs the view loads from Resources
-	/// with the prefabs of their fields: the buttons and popups their scripts find at their paths (the portal's menu and its
-	/// level-up popups).
+	/// with "Canvas" and its raycaster, "Canvas_Popup", "Canvas_Caution"), the resource managers on the view's object, and
+	/// the panel prefabs the view loads from Resources (the portal, weapon girl make, deliverable effect, arms make, develop
+	/// and discard) with the prefabs of their fields: the buttons that no script asks for by its type, at the paths the
+	/// scripts use where they name one, and the popups with their buttons; and the point exchange window.
 	/// </summary>
 	static class InvestigationScene
 	{
