@@ -85,6 +85,7 @@ namespace Host
 			if (scene == "OrderListView") OrderListScene.Build(root);
 			if (scene == "ShopView") ShopScene.Build();
 			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
+			if (scene == "InvestigationView") InvestigationScene.Build(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -92,6 +93,7 @@ namespace Host
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
 			if (scene == "ShopView") ShopScene.SetView(viewComponent);
 			if (scene == "UnitOrganizationView") OrganizationScene.SetPrefabs(viewComponent);
+			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
 			root.SetActive(true);
 		}
 

@@ -1202,7 +1202,7 @@ public class UnitDetailPopup : BaseView
 		}
 		else
 		{
-			GameObject.Find("MainCamera").SendMessage("ShowLoadCircle");
+			GameObject.Find("MainCamera").GetComponent<InvestigationView>().ShowLoadCircle();
 		}
 	}
 
@@ -1219,7 +1219,7 @@ public class UnitDetailPopup : BaseView
 		}
 		else
 		{
-			GameObject.Find("MainCamera").SendMessage("HideLoadCircle");
+			GameObject.Find("MainCamera").GetComponent<InvestigationView>().HideLoadCircle();
 		}
 	}
 
@@ -1235,7 +1235,7 @@ public class UnitDetailPopup : BaseView
 			}
 			else
 			{
-				GameObject.Find("MainCamera").SendMessage("CloseCharaDetailPopup");
+				GameObject.Find("MainCamera").GetComponent<InvestigationView>().CloseCharaDetailPopup();
 			}
 		}
 	}
