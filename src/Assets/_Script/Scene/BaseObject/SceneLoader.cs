@@ -73,7 +73,7 @@ public class SceneLoader : SingletonMonoBehaviour<SceneLoader>
 	/// <param name="sceneName">次のシーン</param>
 	/// <param name="type">切り替えの演出</param>
 	/// <param name="delay">読み込みを始めるまでの時間</param>
-	public void LoadNextScene(string sceneName, SwitchType type, float delay = 0f)
+	public void LoadNextScene(string sceneName, SwitchType type = SwitchType.DEFAULT_MODE, float delay = 0f)
 	{
 		if (isLoading)
 		{

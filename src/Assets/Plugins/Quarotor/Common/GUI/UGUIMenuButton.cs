@@ -41,6 +41,9 @@ namespace Quarotor.Common.GUI
 		/// <summary>使用済み</summary>
 		protected bool isUsed = false;
 
+		/// <summary>Prepare()を済ませた</summary>
+		protected bool isPrepared = false;
+
 		protected float blinkLeftTime = 0f;
 		protected float nextBlinkTime = 0f;
 		protected Color overlayColor = new Color(1f, 1f, 1f, 0f);
@@ -229,6 +232,7 @@ namespace Quarotor.Common.GUI
 		/// <summary>押せる状態に戻す</summary>
 		public virtual void Prepare()
 		{
+			isPrepared = true;
 			isBlink = false;
 			isUsed = false;
 			isActionWait = false;

@@ -191,6 +191,8 @@ public class CDDefine : MonoBehaviour {
 	public const int CDTabBG = 2;
 	public const int CDTabEWG = 3;
 	public const int CDTabMG = 4;
+	public enum CDTabNo { AllCharaTab = CDTabAll, NaturalCharaTab = CDTabWG, RareCharaTab = CDTabBG, EwgCharaTab = CDTabEWG, MgCharaTab = CDTabMG }
+	public enum CDViewStat { ShowInfoPanel = 1 }
 	
 	
 	/// <summary>
