@@ -37,11 +37,11 @@ namespace Host
 			{ "BattleResultView", "BattleResultView" },
 			{ "ManeuverView", "ManeuverView" },
 			{ "PVPView", "PVPView" },
-			{ "RaidView", "RaidView" },
-			{ "FriendView", "FriendView" },
+			{ "RaidView", "Quarotor.Raid.RaidView" },
+			{ "FriendView", "Quarotor.Friend.FriendView" },
 			{ "CharaDictionaryView", "CharaDictionaryView" },
 			{ "RearrangeRoomView", "RearrangeRoomView" },
-			{ "ElectionView", "ElectionView" },
+			{ "ElectionView", "Quarotor.Election.ElectionView" },
 			{ "BlankScene", "" },
 		};
 
@@ -86,6 +86,8 @@ namespace Host
 			if (scene == "ShopView") ShopScene.Build();
 			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
 			if (scene == "InvestigationView") InvestigationScene.Build(root);
+			if (scene == "CharaDictionaryView") SmallScenes.BuildCharaDictionary(root);
+			if (scene == "RearrangeRoomView") SmallScenes.BuildRearrangeRoom(root);
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -94,6 +96,8 @@ namespace Host
 			if (scene == "ShopView") ShopScene.SetView(viewComponent);
 			if (scene == "UnitOrganizationView") OrganizationScene.SetPrefabs(viewComponent);
 			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
+			if (scene == "RearrangeRoomView") SmallScenes.SetRearrangeRoom(viewComponent);
+			if (scene == "FriendView") SmallScenes.SetFriend(viewComponent);
 			root.SetActive(true);
 		}
 
