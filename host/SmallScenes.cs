@@ -132,7 +132,7 @@ namespace Host
 		{
 			var f = Field(component, field);
 			var blank = f.GetValue(component) as Component;
-			if (blank != null && blank != value) Object.Destroy(blank.gameObject);
+			if (blank != null && blank != value) Object.DestroyImmediate(blank.gameObject);
 			f.SetValue(component, value);
 		}
 
