@@ -1,0 +1,65 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SmallScenesTests
+	{
+		const string Furniture = "Canvas/FurnitureListDisp/";
+		const string Election = "MainCamera/transCanvas/ElectionWindow(Clone)/";
+
+		// from home's side menu into the character dictionary, which lists the characters and shows one; into the room
+		// rearrangement, where an owned wall is set and another bought; from the home's event into the election, where a vote
+		// of two tickets is cast; each goes back home
+		[Fact]
+		public void DictionaryRearrangementAndElection()
+		{
+			using (var game = new GameRun())
+			{
+				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
+					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
+					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
+					"tap btnSideMenu", "tap btnDictionary");
+				string screen = game.Show();
+				Assert.Contains("CardPanel/Cards/card3/UnitInfo/UnitNum: 003", screen);
+				Assert.DoesNotContain("card4/UnitInfo", screen);
+
+				game.Do("tap card1");
+				screen = game.Show();
+				Assert.Contains("\"param\":{\"chid\":101}", game.Output.ToString());
+				Assert.Contains("CharaInfoPopRoot(Clone)/UnitInfo/UnitName: ミリア", screen);
+				Assert.Contains("CharaInfoPopRoot(Clone)/UnitInfo/UnitPanel/UnitParam/HP/Text: ：30", screen);
+
+				game.Do("tap btnClose", "tap btnBack", "tap btnClose", "tap btnSideMenu", "tap btnRearrangeRoom");
+				screen = game.Show();
+				Assert.Contains(Furniture + "rows/row2/Stat: 獲得済み", screen);
+				Assert.Contains(Furniture + "rows/row3/Stat: 100Ｒコイン", screen);
+
+				game.Do("tap row2", "tap btnChange");
+				screen = game.Show();
+				Assert.Contains("\"param\":{\"pid\":1,\"fid\":2,\"kind\":1}", game.Output.ToString());
+				Assert.Contains(Furniture + "rows/row1/Stat: 獲得済み", screen);
+				Assert.DoesNotContain(Furniture + "rows/row2/Stat", screen);
+				Assert.Contains("BundleName =/Images/Furniture/wall_002", game.Output.ToString());
+
+				game.Do("tap row3", "tap btnBuy");
+				Assert.Contains("RRBuyingPopup(Clone)/txtMessage: 「レンガの壁」を100Ｒコインで購入しますか？", game.Show());
+				game.Do("tap btnYes");
+				Assert.Contains(Furniture + "rows/row3/Stat: 獲得済み", game.Show());
+
+				game.Do("tap btnBack", "tap btnClose", "tap btnBanner", "tap btnElection");
+				screen = game.Show();
+				Assert.Contains(Election + "lblPollRightNum: 5枚", screen);
+				Assert.Contains("btnBase(Clone)/lblVote: 2,100票", screen);
+
+				game.Do("tap btnBase(Clone)", "tap btnPlus", "tap btnVote");
+				screen = game.Show();
+				Assert.Contains("\"param\":{\"eid\":1,\"cid\":501,\"num\":2}", game.Output.ToString());
+				Assert.Contains(Election + "lblPollRightNum: 3枚", screen);
+				Assert.Contains("btnBase(Clone)/lblVote: 2,102票", screen);
+
+				game.Do("tap btnCancel");
+				Assert.EndsWith("HomeView", string.Join(",", game.Scenes));
+			}
+		}
+	}
+}
