@@ -86,6 +86,7 @@ namespace Host
 			if (scene == "ShopView") ShopScene.Build();
 			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
 			if (scene == "InvestigationView") InvestigationScene.Build(root);
+			if (scene == "ManeuverView") ManeuverScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -94,6 +95,7 @@ namespace Host
 			if (scene == "ShopView") ShopScene.SetView(viewComponent);
 			if (scene == "UnitOrganizationView") OrganizationScene.SetPrefabs(viewComponent);
 			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
+			if (scene == "ManeuverView") ManeuverScene.SetView(viewComponent);
 			root.SetActive(true);
 		}
 
