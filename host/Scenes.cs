@@ -87,6 +87,7 @@ namespace Host
 			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
 			if (scene == "InvestigationView") InvestigationScene.Build(root);
 			if (scene == "ManeuverView") ManeuverScene.Build();
+			if (scene == "PVPView") PVPScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);

@@ -12,6 +12,7 @@ namespace Generated.Language { }
 namespace MasterDataTable { }
 namespace MatchData { }
 namespace PolyServer { }
+namespace PvpData { }
 namespace Quarotor.Common.Analytics { }
 namespace Quarotor.Common.CSV { }
 namespace Quarotor.Common.Check { }

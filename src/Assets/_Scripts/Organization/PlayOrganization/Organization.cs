@@ -483,6 +483,17 @@ public class Organization : BaseView
     }
     #endregion
 
+    #region 対人戦大隊の名前
+    /// <summary>
+    /// 対人戦大隊の名前入力のポップアップが閉じた。「はい」なら名前は変わったので読み直す
+    /// </summary>
+    public void DestroyPvPTeamNameInputPopup(PvPNameInputPopup.Action closeAction, string teamName)
+    {
+        Destroy(transform.parent.GetComponentInChildren<PvPNameInputPopup>().gameObject);
+        ClosePopup(closeAction == PvPNameInputPopup.Action.OK);
+    }
+    #endregion
+
     #region 隊員詳細
     private void OpenUnitDetailPopup(int index)
     {
