@@ -88,6 +88,8 @@ namespace Host
 			if (scene == "InvestigationView") InvestigationScene.Build(root);
 			if (scene == "CharaDictionaryView") SmallScenes.BuildCharaDictionary(root);
 			if (scene == "RearrangeRoomView") SmallScenes.BuildRearrangeRoom(root);
+			if (scene == "ManeuverView") ManeuverScene.Build();
+			if (scene == "PVPView") PVPScene.Build();
 			var viewComponent = root.AddComponent(type);
 			if (scene == "OpeningView") SetOpening(viewComponent);
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
@@ -98,6 +100,7 @@ namespace Host
 			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
 			if (scene == "RearrangeRoomView") SmallScenes.SetRearrangeRoom(viewComponent);
 			if (scene == "FriendView") SmallScenes.SetFriend(viewComponent);
+			if (scene == "ManeuverView") ManeuverScene.SetView(viewComponent);
 			root.SetActive(true);
 		}
 
