@@ -361,7 +361,7 @@ public class RepairBattalionPopup : BasePopup
         }
     }
 
-    public enum Action { Ok, Cancel }
+    public enum Action { Ok, Cancel, Yes = Ok }
 
 	public enum TargetScene {None, RaidView, PVPView}
 }

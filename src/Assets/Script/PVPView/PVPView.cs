@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using Quarotor.Common.Network;
 using Quarotor.Common.Purchase;
@@ -478,6 +479,48 @@ public class PVPView : BaseView
             Destroy(popupObj);
             popupObj = null;
         }
+    }
+    #endregion
+
+    #region 部隊修復ポップアップからの呼び出し
+    /// <summary>
+    /// 部隊修復の確認ポップアップが閉じた: 修復するなら修復して結果を出し、しないならメイン画面へ戻る
+    /// </summary>
+    public void NotifyCloseUnitsRepair(RepairBattalionPopup.Action act)
+    {
+        DestroyPopup();
+        if (act != RepairBattalionPopup.Action.Ok)
+        {
+            DoBackView();
+            return;
+        }
+        StartCoroutine(WaitForUnitsRepair());
+    }
+
+    private IEnumerator WaitForUnitsRepair()
+    {
+        PostRequest(WWWDef.APIType.RepairUnitDo);
+        while (!IsResponded())
+        {
+            yield return null;
+        }
+        if (netManager.Result != WWWDef.Result.Success)
+        {
+            ConnectionError();
+            yield break;
+        }
+        RepairBattalionResultPopup resultPopup = Instantiate(Resources.Load<RepairBattalionResultPopup>(PVPDef.PVPRepairBattalionResultPopupPrefabPath));
+        resultPopup.Init(RepairBattalionResultPopup.TargetView.PVP, CanvasTra);
+        popupObj = resultPopup.gameObject;
+    }
+
+    /// <summary>
+    /// 部隊修復の結果ポップアップが閉じた: 部隊が変わったので戦競ホーム情報を取り直す
+    /// </summary>
+    public void NotifyCloseUnitsRepairResult()
+    {
+        DestroyPopup();
+        ReturnToMain(PVPDef.PVPGS_MAIN_LOAD);
     }
     #endregion
 
