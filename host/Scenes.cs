@@ -88,6 +88,7 @@ namespace Host
 			if (scene == "InvestigationView") InvestigationScene.Build(root);
 			if (scene == "CharaDictionaryView") SmallScenes.BuildCharaDictionary(root);
 			if (scene == "RearrangeRoomView") SmallScenes.BuildRearrangeRoom(root);
+			if (scene == "RaidView") RaidScene.Build();
 			if (scene == "ManeuverView") ManeuverScene.Build();
 			if (scene == "PVPView") PVPScene.Build();
 			var viewComponent = root.AddComponent(type);
