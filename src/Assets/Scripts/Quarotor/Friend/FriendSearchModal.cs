@@ -31,7 +31,7 @@ namespace Quarotor.Friend
         [SerializeField]
         Text lblCaption;
 
-        public FriendView friendView;
+        public FriendView friendView { get; set; }
 
         List<FriendUnitRow> listUserRows = new List<FriendUnitRow>();
 
