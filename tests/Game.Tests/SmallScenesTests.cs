@@ -6,12 +6,15 @@ namespace Game.Tests
 	{
 		const string Furniture = "Canvas/FurnitureListDisp/";
 		const string Election = "MainCamera/transCanvas/ElectionWindow(Clone)/";
+		const string Friends = "MainCamera/transCanvas/FriendWindow(Clone)/";
+		const string Search = "MainCamera/transPopupCanvas/FriendSearchModal/";
 
 		// from home's side menu into the character dictionary, which lists the characters and shows one; into the room
 		// rearrangement, where an owned wall is set and another bought; from the home's event into the election, where a vote
-		// of two tickets is cast; each goes back home
+		// of two tickets is cast; from the raid into the friends, who are listed, one's unit shown, an unapproved one approved,
+		// and a recommended commander asked to be a friend; each goes back home
 		[Fact]
-		public void DictionaryRearrangementAndElection()
+		public void DictionaryRearrangementElectionAndFriends()
 		{
 			using (var game = new GameRun())
 			{
@@ -57,8 +60,31 @@ namespace Game.Tests
 				Assert.Contains(Election + "lblPollRightNum: 3枚", screen);
 				Assert.Contains("btnBase(Clone)/lblVote: 2,102票", screen);
 
-				game.Do("tap btnCancel");
-				Assert.EndsWith("HomeView", string.Join(",", game.Scenes));
+				game.Do("tap btnCancel", "tap btnClose", "tap btnRaid", "tap btnFriend");
+				screen = game.Show();
+				Assert.Contains(Friends + "lblFriendNum: 戦友数：2/30人", screen);
+				Assert.Contains(Friends + "scrFriends/Content/pnlFriendRow(Clone)/lblName: アキヤマ", screen);
+				Assert.Contains(Friends + "scrFriends/Content/pnlFriendRow(Clone)/btnAction/Label: 戦友解除", screen);
+
+				game.Do("tap btnDetail");
+				Assert.Contains("UnitCheckPopup(Clone)/playerUnitRow/UnitName: ナガセ隊", game.Show());
+
+				game.Do("tap UnitCheckPopup(Clone)/btnClose", "tap btnUnapproved");
+				Assert.Contains(Friends + "scrFriends/Content/pnlFriendRow(Clone)/btnAction/Label: 承認する", game.Show());
+				game.Do("tap btnAction");
+				Assert.Contains("\"param\":{\"other_pid\":1004,\"other_pf\":9}", game.Output.ToString());
+				Assert.Contains("DonePopup(Clone)/lblMessage: 承認しました。", game.Show());
+				game.Do("tap DonePopup(Clone)/btnClose");
+				Assert.DoesNotContain("pnlFriendRow", game.Show());
+
+				game.Do("tap btnUserSearch");
+				Assert.Contains(Search + "scrUsers/Content/pnlFriendRow(Clone)/lblName: サトウ", game.Show());
+				game.Do("tap btnAction");
+				Assert.Contains("\"param\":{\"other_pid\":1006,\"other_pf\":9}", game.Output.ToString());
+				Assert.Contains("DonePopup(Clone)/lblMessage: 申請しました。", game.Show());
+
+				game.Do("tap DonePopup(Clone)/btnClose", "tap FriendSearchModal/btnClose", "tap homeBtn");
+				Assert.EndsWith("RaidView,FriendView,HomeView", string.Join(",", game.Scenes));
 			}
 		}
 	}

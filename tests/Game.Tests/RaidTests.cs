@@ -1,0 +1,53 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RaidTests
+	{
+		const string Window = "MainCamera/transCanvas/RaidMainWindow(Clone)/";
+		const string Popups = "MainCamera/transPopupCanvas/";
+
+		// from home into the raid: its bosses are listed; the beaten one's reward is received; relief is asked for the own
+		// boss; the records and the rules are shown; the used-up raid cost is recovered with virtual money; then the battle
+		// with the own boss starts and goes into combat
+		[Fact]
+		public void BossesRewardReliefRecordsRulesCostAndBattle()
+		{
+			using (var game = new GameRun())
+			{
+				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
+					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
+					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnRaid");
+				string screen = game.Show();
+				Assert.Contains(Window + "playerUnitRow/UnitName: 第1大隊", screen);
+				Assert.Contains("RaidBossPanel(Clone)/lblEnclName: 発見者：Tester", screen);
+				Assert.Contains("RaidBossPanel(Clone)/lblTime: 討伐完了", screen);
+
+				game.Do("tap btnBtlAndRwd");
+				screen = game.Show();
+				Assert.Contains("\"param\":{\"rbid\":2}", game.Output.ToString());
+				Assert.Contains(Popups + "RaidRewardPopup(Clone)/RwdFuel/lblNum: 300", screen);
+				Assert.Contains("transRewards/RewardItem(Clone)/lblName: 弾薬", screen);
+
+				game.Do("tap btnClose", "tap btnRelief", "tap btnAllRelief");
+				Assert.Contains("\"param\":{\"rescue\":2,\"rbid\":1}", game.Output.ToString());
+				Assert.Contains(Popups + "DonePopup(Clone)/lblMessage: 救援要請を行いました", game.Show());
+
+				game.Do("tap btnClose", "tap btnRaidInfo");
+				Assert.Contains(Popups + "RaidRecordModal(Clone)/lblCrushNum: 4体", game.Show());
+
+				game.Do("tap RaidRecordModal(Clone)/btnClose", "tap btnRule");
+				Assert.Contains("BundleName =/Images/raid/tutorial", game.Output.ToString());
+
+				game.Do("tap RaidRulePopup(Clone)/btnClose", "tap btnRepair");
+				Assert.Contains(Popups + "PopupRCPurchaseConf(Clone)/lblItemName: 共闘コスト回復", game.Show());
+				game.Do("tap btnBuy");
+				Assert.Contains(Popups + "DonePopup(Clone)/lblMessage: 共闘コストが回復しました。", game.Show());
+
+				game.Do("tap btnClose", "tap btnBtlAndRwd", "tap btnYes");
+				Assert.Contains("\"param\":{\"rbid\":1}", game.Output.ToString());
+				Assert.EndsWith("RaidView,BlankScene,CombatView", string.Join(",", game.Scenes));
+			}
+		}
+	}
+}
