@@ -11,7 +11,6 @@ using Quarotor.Common.Network;
 /// </summary>
 public class FurnitureListDisp : MonoBehaviour
 {
-	public const int RR_LIST_BTN_NONE = 0;
 	public const int RR_LIST_BTN_BUY = 1;		// 購入
 	public const int RR_LIST_BTN_CHANGE = 2;	// 設置
 

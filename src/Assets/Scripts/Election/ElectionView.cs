@@ -12,14 +12,12 @@ namespace Quarotor.Election {
 		[SerializeField]
 		private Text lblTitle;				// 選挙名
 
-		private ElectionWindow electionWindow;
-
 		private void Start() {
 			soundManager.PlayBGM(GenAudioRes.BGMClips.MainMenu);
 			mainFunction.DispMenuList();
 			mainFunction.DispPlayerInfo();
 
-			electionWindow = Instantiate(Resources.Load<ElectionWindow>("Prefabs/ElectionView/ElectionWindow"));
+			ElectionWindow electionWindow = Instantiate(Resources.Load<ElectionWindow>("Prefabs/ElectionView/ElectionWindow"));
 			electionWindow.SetTransform(transCanvas);
 			electionWindow.electionView = this;
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Quarotor.Common.Network;
 
 /// <summary>
-/// 家具購入の確認ポップアップ. はい(1)・いいえ(0)でコールバックを呼ぶ(ボタンはpopup/panelの下: RRPopupYesBtn・RRPopupNoBtn)
+/// 家具購入の確認ポップアップ. はい(1)・いいえ(0)でコールバックを呼ぶ(ボタンはpanelの下: RRPopupYesBtn・RRPopupNoBtn)
 /// </summary>
 public class RRBuyingPopup : BasePopup {
 
