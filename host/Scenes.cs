@@ -37,11 +37,11 @@ namespace Host
 			{ "BattleResultView", "BattleResultView" },
 			{ "ManeuverView", "ManeuverView" },
 			{ "PVPView", "PVPView" },
-			{ "RaidView", "RaidView" },
-			{ "FriendView", "FriendView" },
+			{ "RaidView", "Quarotor.Raid.RaidView" },
+			{ "FriendView", "Quarotor.Friend.FriendView" },
 			{ "CharaDictionaryView", "CharaDictionaryView" },
 			{ "RearrangeRoomView", "RearrangeRoomView" },
-			{ "ElectionView", "ElectionView" },
+			{ "ElectionView", "Quarotor.Election.ElectionView" },
 			{ "BlankScene", "" },
 		};
 
@@ -83,6 +83,14 @@ namespace Host
 			if (scene == "HomeView") HomeScene.BuildMenus(root);
 			if (scene == "RepairLineView") RepairLineScene.Build();
 			if (scene == "OrderListView") OrderListScene.Build(root);
+			if (scene == "ShopView") ShopScene.Build();
+			if (scene == "UnitOrganizationView") OrganizationScene.BuildObjects(root);
+			if (scene == "InvestigationView") InvestigationScene.Build(root);
+			if (scene == "CharaDictionaryView") SmallScenes.BuildCharaDictionary(root);
+			if (scene == "RearrangeRoomView") SmallScenes.BuildRearrangeRoom(root);
+			if (scene == "RaidView") RaidScene.Build();
+			if (scene == "ManeuverView") ManeuverScene.Build();
+			if (scene == "PVPView") PVPScene.Build();
 			if (scene == "AreaSelectView") AreaSelectScene.Build();
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.Build(root);
 			if (scene == "CombatView") CombatScene.Build(root);
@@ -92,6 +100,12 @@ namespace Host
 			if (scene == "HomeView") HomeScene.SetPrefabs(viewComponent);
 			if (scene == "RepairLineView") RepairLineScene.SetCharaDisp(viewComponent);
 			if (scene == "OrderListView") OrderListScene.SetPrefabs(viewComponent);
+			if (scene == "ShopView") ShopScene.SetView(viewComponent);
+			if (scene == "UnitOrganizationView") OrganizationScene.SetPrefabs(viewComponent);
+			if (scene == "InvestigationView") InvestigationScene.SetView(viewComponent);
+			if (scene == "RearrangeRoomView") SmallScenes.SetRearrangeRoom(viewComponent);
+			if (scene == "FriendView") SmallScenes.SetFriend(viewComponent);
+			if (scene == "ManeuverView") ManeuverScene.SetView(viewComponent);
 			if (scene == "AreaSelectView") AreaSelectScene.SetPrefabs(viewComponent);
 			if (scene == "SallyUnitSelectView") SallyUnitSelectScene.SetPrefabs(viewComponent);
 			if (scene == "CombatView") CombatScene.SetValues(viewComponent);

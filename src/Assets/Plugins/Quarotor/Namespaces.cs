@@ -1,6 +1,7 @@
 // using で名前が挙がるが、呼ぶものを持たない名前空間
 namespace CsvReader.Emum { }
 namespace CsvReader.Path { }
+namespace DataDef { }
 namespace DataStore { }
 namespace GenApi { }
 namespace GenApi.GenResponse.BattleService { }
@@ -8,7 +9,10 @@ namespace GenDefine { }
 namespace GenGraphicsRes { }
 namespace GenMaster { }
 namespace Generated.Language { }
+namespace MasterDataTable { }
+namespace MatchData { }
 namespace PolyServer { }
+namespace PvpData { }
 namespace Quarotor.Common.Analytics { }
 namespace Quarotor.Common.CSV { }
 namespace Quarotor.Common.Check { }

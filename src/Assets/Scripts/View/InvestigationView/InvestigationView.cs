@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InvestigationView : BaseView
+public partial class InvestigationView : BaseView
 {
     // ===== 画面Define定義 =====
     public const int INVESTIGATION_VIEW_STAT_NONE = 0;
@@ -2291,7 +2291,7 @@ public class InvestigationView : BaseView
                 _ARDevTreeUnlock.lid = this.winArmsDevelopDisp.GetComponent<ArmsDevelop>().SelectedIconID;
                 this.netManager.PostRequest(type, _ARDevTreeUnlock);
                 break;
-            case (int)WWWDef.APIType.InvArmsOwnList:  // 装備破棄 所持一覧取得
+            case (int)WWWDef.APIType.InvArmsDestroy:  // 装備破棄 所持一覧取得
                 ARDiscardArmsIDList _ARDiscardArmsIDList = new ARDiscardArmsIDList();
                 _ARDiscardArmsIDList.arms = this.winArmsDiscardDisp.GetComponent<ArmsDiscard>().GetSelArmsList();
                 this.netManager.PostRequest(type, _ARDiscardArmsIDList);

@@ -23,6 +23,9 @@ namespace Quarotor.Common.GUI
 		[SerializeField]
 		protected float overlayAlpha = 0.5f;
 
+		/// <summary>押した時のSE</summary>
+		protected GenAudioRes.SEClips actPlaySound = GenAudioRes.SEClips.DecideNormal;
+
 		/// <summary>押せるか</summary>
 		public bool isEnable = true;
 
@@ -37,6 +40,9 @@ namespace Quarotor.Common.GUI
 
 		/// <summary>使用済み</summary>
 		protected bool isUsed = false;
+
+		/// <summary>Prepare()を済ませた</summary>
+		protected bool isPrepared = false;
 
 		protected float blinkLeftTime = 0f;
 		protected float nextBlinkTime = 0f;
@@ -92,6 +98,13 @@ namespace Quarotor.Common.GUI
 		public Text Label
 		{
 			get { return label ?? (label = transform.FindChild("Label").GetComponent<Text>()); }
+		}
+
+		/// <summary>ボタンのラベルの文字</summary>
+		public string Text
+		{
+			get { return Label.text; }
+			set { Label.text = value; }
 		}
 
 		protected virtual void Awake()
@@ -219,6 +232,7 @@ namespace Quarotor.Common.GUI
 		/// <summary>押せる状態に戻す</summary>
 		public virtual void Prepare()
 		{
+			isPrepared = true;
 			isBlink = false;
 			isUsed = false;
 			isActionWait = false;

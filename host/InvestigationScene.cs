@@ -1,0 +1,200 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the InvestigationView scene carries besides its view: the canvases the view and its panels find by name ("root"
+	/// with "Canvas" and its raycaster, "Canvas_Popup", "Canvas_Caution"), the resource managers on the view's object, and
+	/// the panel prefabs the view loads from Resources (the portal, weapon girl make, deliverable effect, arms make, develop
+	/// and discard) with the prefabs of their fields: the buttons that no script asks for by its type, at the paths the
+	/// scripts use where they name one, and the popups with their buttons; and the point exchange window.
+	/// </summary>
+	static class InvestigationScene
+	{
+		const string Roots = "Prefabs/InvestigationView/RoorPrefabs/";
+
+		/// <summary>The canvases, the resource managers on the view's object and the panels' prefabs, before the view wakes.</summary>
+		public static void Build(GameObject view)
+		{
+			AddResourceManagers(view);
+			var root = new GameObject("root");
+			root.transform.Find("Canvas").gameObject.AddComponent<GraphicRaycaster>();
+			root.transform.Find("Canvas_Popup");
+			root.transform.Find("Canvas_Caution");
+			PreparePortal();
+			PrepareWeaponGirlMake();
+			PrepareDeliverables();
+			PrepareArmsMake();
+			PrepareArmsDevelop();
+			PrepareArmsDiscard();
+			PreparePointExchange();
+		}
+
+		/// <summary>The view's popup canvas (where the point exchange opens), in place of the blank it was filled with.</summary>
+		public static void SetView(Component view)
+		{
+			var field = Field(view, "transPopupCanvas");
+			var blank = field.GetValue(view) as Transform;
+			if (blank != null) Object.Destroy(blank.gameObject);
+			field.SetValue(view, GameObject.Find("Canvas_Popup").transform);
+		}
+
+		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
+		static void AddResourceManagers(GameObject view)
+		{
+			view.AddComponent<GetDeliResManager>();
+			view.AddComponent<ARMakeResManager>();
+			view.AddComponent<WGMakeListResManager>();
+			view.AddComponent<WGMakeSPCharaResManager>();
+			view.AddComponent<ARMakeListResManager>();
+			view.AddComponent<ARDevResManager>();
+			view.AddComponent<TutorialResManager>();
+		}
+
+		// the portal: its menu (four panels with their buttons, the level-up button on the circle) and the level-up
+		// popups
+		static void PreparePortal()
+		{
+			var portal = Resources.Load<InvestigationPortal>(Roots + "InvestigationPortal");
+			if (Prepared(portal, "portalBtnGroupPrefab", "portalBtnGroup")) return;
+			var menu = Prefab(portal, "portalBtnGroupPrefab", "portalBtnGroup");
+			Put<PortalWGMakeBtn>(menu, "portalWGMakePanel/portalWGMakeBtn");
+			Put<PortalARMakeBtn>(menu, "portalARMakePanel/portalARMakeBtn");
+			Put<PortalARDevelopBtn>(menu, "portalARDevelopPanel/portalARDevelopBtn");
+			Put<PortalARDiscardBtn>(menu, "portalARDiscardPanel/portalARDiscardBtn");
+			Put<PortalLevelUpBtn>(menu, "panelCircle/portalLevelUpPanel/portalLevelUpBtn");
+			var levelUpConf = Prefab(portal, "popupLevelUpConfPrefab", "PopupLevelUpConf");
+			Put<IVPopupYesBtn>(levelUpConf, "popupPanel/popupYesBtn");
+			Put<IVPopupNoBtn>(levelUpConf, "popupPanel/popupNoBtn");
+			var levelUpDone = Prefab(portal, "popupLevelUpDonePrefab", "PopupLevelUpDone");
+			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
+		}
+
+		// the weapon girl make panel's back button (each panel has one, back to the portal), its popups: the fast
+		// make's confirmation with its yes and no buttons, the list of girls with its OK button, and the material and
+		// line purchases' popups
+		static void PrepareWeaponGirlMake()
+		{
+			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
+			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
+			var panel = Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject;
+			Put<InvestigationBackGUIBtn>(panel, "btnBack");
+			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
+			Put<IVPopupOKBtn>(Prefab(make, "popupMakeListPrefab", "PopupWGMakeList"), "popupPanel/popupOKBtn");
+			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its
+			// row) with its no button, the purchase's confirmation (the view loads it from Resources) and the done
+			// popup's button
+			Put<WGAddMaterialBtn>(panel, "panel/makeItemPanel/wgAddMaterialBtn");
+			var goods = Prefab(make, "popupAddMaterialConfPrefab", "PopupWGMakeAddMaterialConf");
+			for (int row = 1; row <= 5; row++) Put<WGBuyMaterialBtn>(goods, "popupPanel/GoodsTableIV/Row" + row + "/btnBuy").itemNum = row;
+			Put<IVPopupNoBtn>(goods, "popupPanel/popupNoBtn");
+			Put<WGAddMaterialDoneBtn>(Prefab(make, "popupAddMaterialDonePrefab", "PopupWGMakeAddMaterialDone"), "popup/popupOKBtn");
+			// the line purchase: its first confirmation, the purchase's (loaded from Resources, as the material's) and
+			// the done popup's button
+			YesNo(Prefab(make, "popupAddLineConfPrefab", "PopupWGMakeAddLineConf"));
+			Put<IVPopupOKBtn>(Prefab(make, "popupAddLineDonePrefab", "PopupWGMakeAddLineDone"), "popupPanel/popupOKBtn");
+			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/PopupWGMakeLineBuyConf").AddComponent<IVItemBuyPopup>();
+			Resources.Load<GameObject>("Prefabs/InvestigationView/WeaponGirlMakeDisp/Popup/popupWGMakeItemBuyConf").AddComponent<IVItemBuyPopup>();
+		}
+
+		// the arms make panel (found by its name: its mode tabs carry their scripts, which the panel asks for as menu
+		// buttons; its back button) and its popups: the list of plans with its OK button, the make's result with its OK
+		// button
+		static void PrepareArmsMake()
+		{
+			var make = Resources.Load<ArmsMake>(Roots + "ArmsMakeDisp");
+			if (Prepared(make, "arMakePanelPrefab", "arMakePanel")) return;
+			var panel = Prefab(make, "arMakePanelPrefab", "arMakePanel");
+			Put<ARModeNormalBtn>(panel, "arModeNormalBtn");
+			Put<ARModeSpecialBtn>(panel, "arModeSpecialBtn");
+			Put<InvestigationBackGUIBtn>(panel, "btnBack");
+			Put<IVPopupOKBtn>(Prefab(make, "popupMakeDonePrefab", "PopupARMakeDone"), "popupPanel/popupOKBtn");
+			var list = Prefab(make, "popupMakeListPrefab", "PopupARMakeList");
+			list.AddComponent<ARMakePopupPlanList>();
+			Put<IVPopupOKBtn>(list, "popupPanel/popupOKBtn");
+		}
+
+		// the arms develop panel's list panel with its back button, its popups: the develop confirmation with its start
+		// and no buttons, the develop's result with its OK button (shown when its effect is over)
+		static void PrepareArmsDevelop()
+		{
+			var develop = Resources.Load<ArmsDevelop>(Roots + "ArmsDevelopDisp");
+			if (Prepared(develop, "popupDevArmsInfoPrefab", "PopupARDevConf")) return;
+			Put<InvestigationBackGUIBtn>(Prefab(develop, "arDevelopListPanelPrefab", "arDevelopListPanel"), "btnBack");
+			var conf = Prefab(develop, "popupDevArmsInfoPrefab", "PopupARDevConf");
+			Put<IVPopupStartBtn>(conf, "popupPanel/popupStartBtn");
+			Put<IVPopupNoBtn>(conf, "popupPanel/popupNoBtn");
+			var done = Prefab(develop, "popupDevArmsDonePrefab", "PopupARDevDone");
+			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
+		}
+
+		// the arms discard panel's list panel with its back button, its popups: the discard confirmation with its yes
+		// and no buttons, the discard's result with its OK button
+		static void PrepareArmsDiscard()
+		{
+			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
+			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
+			Put<InvestigationBackGUIBtn>(Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel"), "btnBack");
+			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
+			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
+		}
+
+		// the point exchange window: the item button it copies for its rows is a child of the window
+		static void PreparePointExchange()
+		{
+			var window = Resources.Load<PointCardWindow>("Prefabs/InvestigationView/WeaponGirlMakeDisp/PointExchange/IVItemExModal");
+			var f = Field(window, "btnItemBase");
+			var button = f.GetValue(window) as IVItemExButton;
+			if (button != null && button.transform.parent == window.transform) return;
+			if (button != null) Object.Destroy(button.gameObject);
+			f.SetValue(window, Put<IVItemExButton>(window.gameObject, "btnItemBase"));
+		}
+
+		// the deliverable's effect: the screen's button that goes on after it
+		static void PrepareDeliverables()
+		{
+			var effect = Resources.Load<GetDeliverablesEffect>(Roots + "GetDeliverablesEffect");
+			if (Prepared(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn")) return;
+			Prefab(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn").AddComponent<GetDeliEffNextBtn>();
+		}
+
+		// a confirmation popup's yes and no buttons
+		static void YesNo(GameObject popup)
+		{
+			Put<IVPopupYesBtn>(popup, "popupPanel/popupYesBtn");
+			Put<IVPopupNoBtn>(popup, "popupPanel/popupNoBtn");
+		}
+
+		// whether the prefab field was given its prefab already (the Resources' prefabs live through the scenes)
+		static bool Prepared(Component owner, string field, string name)
+		{
+			var prefab = Field(owner, field).GetValue(owner) as GameObject;
+			return prefab != null && prefab.name == name;
+		}
+
+		// a blank prefab of that name given to the field, in place of the blank the field was filled with
+		static GameObject Prefab(Component owner, string field, string name)
+		{
+			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
+			var f = Field(owner, field);
+			var blank = f.GetValue(owner) as GameObject;
+			if (blank != null && blank != prefab) Object.Destroy(blank);
+			f.SetValue(owner, prefab);
+			return prefab;
+		}
+
+		// the component on the object at that path under the parent (made on look-up)
+		static T Put<T>(GameObject parent, string path) where T : Component
+		{
+			return parent.transform.Find(path).gameObject.AddComponent<T>();
+		}
+
+		static FieldInfo Field(Component component, string field)
+		{
+			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+	}
+}
