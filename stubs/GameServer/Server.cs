@@ -85,8 +85,9 @@ namespace GameServer
 				lock (afterAnswers)
 				{
 					if (afterAnswers.TryGetValue(script, out after)) afterAnswers.Remove(script);
-					// the answers recorded for the first call of a script after this one
-					foreach (var recorded in Directory.GetFiles(Path.Combine(DataRoot, "api"), "*.after." + script + ".json"))
+					// the answers recorded for the first call of a script after this one (a script of the api folder itself)
+					var recordedAfter = script.IndexOf('/') < 0 ? Directory.GetFiles(Path.Combine(DataRoot, "api"), "*.after." + script + ".json") : new string[0];
+					foreach (var recorded in recordedAfter)
 					{
 						string name = Path.GetFileName(recorded);
 						afterAnswers[name.Substring(0, name.IndexOf(".after."))] = recorded;
