@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CombatTests
+	{
+		// from home a sortie area and its map chip are chosen, a battalion is sent into combat; after the formation the
+		// battle plays on auto: units move over the hex map, the enemy acts, both sides take hits, the battle ends and its
+		// result (experience, items, spoils, a new girl, the area taken) leads back home
+		[Fact]
+		public void SortieIntoABattleOnAutoThenItsResultAndHome()
+		{
+			using (var game = new GameRun())
+			{
+				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
+					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
+					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
+					"tap btnSally", "tap btnJrsArea");
+				string screen = game.Show();
+				Assert.Contains("MapInfo(Clone)/info_prfName: 東京", screen);
+				Assert.Contains("MapInfo(Clone)/info_sortieName: 新宿", screen);
+
+				game.Do("tap ConfirmMapBtn(Clone)");
+				Assert.Contains("unitCharaGroupPrefab(Clone)/charaBanner1/charaName: ミリア", game.Show());
+
+				game.Do("tap BattleStartBtn(Clone)", "wait 600", "tap Wedge", "tap btnDeploy");
+				Assert.EndsWith("SallyUnitSelectView,BlankScene,CombatView", string.Join(",", game.Scenes));
+
+				// the units as the battle goes: where each stood when placed, whether it moved, whether it was hit
+				var placed = new Dictionary<CombatUnitObj, IntVector2>();
+				var moved = new HashSet<CombatUnitObj>();
+				var hit = new HashSet<CombatUnitObj>();
+				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
+				{
+					foreach (var unit in UnityEngine.Object.FindObjectsOfType<CombatUnitObj>())
+					{
+						if (unit.rideChip == null || unit.Data.unitType != UnitDef.UnitType.Controllable) continue;
+						if (!placed.ContainsKey(unit)) placed[unit] = unit.hexChipCoordinate;
+						else if (!placed[unit].Equals(unit.hexChipCoordinate)) moved.Add(unit);
+						if (unit.Data.currentHp < unit.Data.maxHp) hit.Add(unit);
+					}
+					// the auto button, once the bottom menu shows (a tap while the camera still moves is not taken)
+					var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
+					if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) game.Do("tap btnAuto");
+					Engine.RunFrame();
+				}
+				Assert.Contains(moved, u => u.position == CombatUnitObj.Position.Enemy);
+				Assert.Contains(moved, u => u.position == CombatUnitObj.Position.Player);
+				Assert.Contains(hit, u => u.position == CombatUnitObj.Position.Enemy);
+				Assert.Contains(hit, u => u.position == CombatUnitObj.Position.Player);
+				Assert.Contains("\"param\":{\"tkn\":50001,", game.Output.ToString());
+				Assert.Equal("BattleResultView", game.Scenes.Last());
+
+				var screens = new List<string>();
+				for (int i = 0; i < 40 && game.Scenes.Last() == "BattleResultView"; i++)
+				{
+					screens.Add(game.Show());
+					game.Do("wait 60", "tap NextBtn(Clone)", "tap BackHomeBtn(Clone)");
+				}
+				string result = string.Join("\n", screens);
+				Assert.Contains("CharaStat(Clone)/unitCharaBanner/charaName: ミリア", result);
+				Assert.Contains("spoilsCharaPrefab(Clone)/messageCanvas/imgPanelBack/Text: リナを鹵獲しました", result);
+				Assert.Contains("obtainCharaPrefab(Clone)/images/messageCanvas/imgPanelBack/Text: ユイを獲得しました！", result);
+				Assert.Equal("HomeView", game.Scenes.Last());
+			}
+		}
+	}
+}
