@@ -9,8 +9,9 @@ namespace Host
 	/// What the AreaSelectView scene carries besides its view: the canvases the view finds by name ("Canvas" with its
 	/// raycaster, "Canvas_Popup"), the common UI with its back button, the monitor frame, the sally and expedition tabs,
 	/// the view's four windows under the names their buttons find them by (JurisdictionAreaSelect, PrefecturesAreaSelect,
-	/// HexAreaSelect, ExpeditionAreaSelect) with the prefabs of their fields (the scroll lists and their node buttons, the hex
-	/// map's confirm button, the expedition's confirm button), and the expedition-done popup with its OK button.
+	/// HexAreaSelect, ExpeditionAreaSelect) with the prefabs of their fields (the scroll lists and their node buttons, the
+	/// prefectures' touch areas, the hex map's info and confirm button, the expedition's confirm button), and the
+	/// expedition-done popup with its OK button.
 	/// The objects the view keeps across scenes (BackupTransition, AreaSelectData) are made as the view makes them when they
 	/// are not there: the stand-in's GameObject.Find answers every name with a blank object, so the view never sees them
 	/// missing.
@@ -53,6 +54,21 @@ namespace Host
 			Set(jurisdiction, "jrsScrollNodePrefab", node.transform);
 
 			var prefectures = Window<PrefecturesAreaSel>(view, "winPrefecturesAreaSel", "PrefecturesAreaSelect");
+			var prefectureList = Prefab(prefectures, "prfScrollViewPrefab", "PrefectureScrollView");
+			prefectureList.AddComponent<ScrollRect>();
+			prefectureList.transform.Find("Content");
+			var prefectureNode = Prefab(prefectures, "prfScrollNodePrefab", "PrefectureNode");
+			Put<Text>(Put<PrfNodeBtn>(prefectureNode, "btnPrefecture").gameObject, "Text");
+			// the prefectures' touch areas on the area's map, one prefab each
+			foreach (var field in new[] { "prfTouchAreaJrs10Prefab", "prfTouchAreaJrs12Prefab", "prfTouchAreaJrs1Prefab", "prfTouchAreaJrs6Prefab", "prfTouchAreaJrs4Prefab" })
+			{
+				var areas = (GameObject[])Field(prefectures, field).GetValue(prefectures);
+				for (int i = 0; i < areas.Length; i++)
+				{
+					areas[i] = (GameObject)Blank.Asset(typeof(GameObject), field.Replace("Prefab", "") + "_" + i);
+					areas[i].AddComponent<PrefectureAreaBtn>();
+				}
+			}
 
 			var hex = Window<HexAreaSel>(view, "winHexAreaSel", "HexAreaSelect");
 			var mapInfo = Prefab(hex, "mapInfoPrefab", "MapInfo");

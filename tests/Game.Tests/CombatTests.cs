@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	public class CombatTests
 	{
-		// from home a sortie area and its map chip are chosen, a battalion is sent into combat; after the formation the
+		// from home a sortie area, its prefecture and a map chip are chosen, a battalion is sent into combat; after the formation the
 		// battle plays on auto: units move over the hex map, the enemy acts, both sides take hits, the battle ends and its
 		// result (experience, items, spoils, a new girl, the area taken) leads back home
 		[Fact]
@@ -19,6 +19,9 @@ namespace Game.Tests
 					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
 					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
 					"tap btnSally", "tap btnJrsArea");
+				Assert.Contains("PrefectureNode(Clone)/btnPrefecture/Text: 東京", game.Show());
+
+				game.Do("tap btnPrefecture");
 				string screen = game.Show();
 				Assert.Contains("MapInfo(Clone)/info_prfName: 東京", screen);
 				Assert.Contains("MapInfo(Clone)/info_sortieName: 新宿", screen);
