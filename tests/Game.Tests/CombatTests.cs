@@ -7,9 +7,9 @@ namespace Game.Tests
 {
 	public class CombatTests
 	{
-		// from home a sortie area, its prefecture and a map chip are chosen, a battalion is sent into combat; after the formation the
-		// battle plays on auto: units move over the hex map, the enemy acts, both sides take hits, the battle ends and its
-		// result (experience, items, spoils, a new girl, the area taken) leads back home
+		// from home a sortie area, its prefecture and a map chip are chosen, a battalion is sent into combat; after the
+		// formation the battle plays on auto: units move over the hex map, the enemy acts, both sides take hits, the battle
+		// ends and its result (experience, items, spoils, a new girl, the area taken) leads back home
 		[Fact]
 		public void SortieIntoABattleOnAutoThenItsResultAndHome()
 		{
