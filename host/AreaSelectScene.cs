@@ -1,7 +1,7 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -47,11 +47,11 @@ namespace Host
 		public static void SetPrefabs(Component view)
 		{
 			var jurisdiction = Window<JurisdictionAreaSel>(view, "winJurisdictionAreaSel", "JurisdictionAreaSelect");
-			var node = Prefab(jurisdiction, "jrsScrollNodePrefab", "jrsScrollNode");
+			var node = (GameObject)Blank.Asset(typeof(GameObject), "jrsScrollNode");
 			var nodeBtn = Put<JrsNodeBtn>(node, "btnJrsArea");
 			Put<Text>(nodeBtn.gameObject, "Text_AreaName");
 			Put<Image>(nodeBtn.gameObject, "AreaLogo");
-			Set(jurisdiction, "jrsScrollNodePrefab", node.transform);
+			Replace(jurisdiction, "jrsScrollNodePrefab", node.transform);
 
 			var prefectures = Window<PrefecturesAreaSel>(view, "winPrefecturesAreaSel", "PrefecturesAreaSelect");
 			var prefectureList = Prefab(prefectures, "prfScrollViewPrefab", "PrefectureScrollView");
@@ -76,7 +76,7 @@ namespace Host
 			{
 				Put<Text>(mapInfo, info);
 			}
-			Prefab(hex, "confirmMapBtnPrefab", "ConfirmMapBtn").AddComponent<ComfirmMapBtn>();
+			Prefab<ComfirmMapBtn>(hex, "confirmMapBtnPrefab", "ConfirmMapBtn");
 
 			var expedition = Window<ExpeditionAreaSel>(view, "winExpeditionAreaSel", "ExpeditionAreaSelect");
 			var scroll = Prefab(expedition, "expdScrollViewPrefab", "ExpeditionScrollView");
@@ -86,7 +86,7 @@ namespace Host
 			var expdBtn = Put<ExpdNodeBtn>(expdNode, "btnExpedition");
 			Put<Text>(expdBtn.gameObject, "Text_MissionName");
 			Put<Text>(expdBtn.gameObject, "Text_MissionTime");
-			Prefab(expedition, "confirmExpeditionBtnPrefab", "ConfirmExpeditionBtn").AddComponent<ConfirmExpeditionBtn>();
+			Prefab<ConfirmExpeditionBtn>(expedition, "confirmExpeditionBtnPrefab", "ConfirmExpeditionBtn");
 
 			var done = Prefab(view, "popupExpeditionDonePrefab", "PopupExpeditionDone");
 			done.AddComponent<Animator>();
@@ -99,33 +99,6 @@ namespace Host
 			var window = (T)Field(view, field).GetValue(view);
 			window.gameObject.name = name;
 			return window;
-		}
-
-		// a blank prefab given to the field, in place of the blank the field was filled with
-		static GameObject Prefab(Component component, string field, string name)
-		{
-			var f = Field(component, field);
-			var blank = f.GetValue(component) as Object;
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			if (blank != null) Object.Destroy(blank is Component c ? c.gameObject : blank);
-			if (f.FieldType == typeof(GameObject)) f.SetValue(component, prefab);
-			return prefab;
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		}
-
-		static void Set(Component component, string field, object value)
-		{
-			Field(component, field).SetValue(component, value);
 		}
 	}
 }

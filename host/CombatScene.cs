@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using static Host.Parts;
 
 namespace Host
 {
@@ -26,7 +26,7 @@ namespace Host
 			combatArea.CombatSounds.AddRange(Enum.GetNames(typeof(CombatDef.SE)).Select(n => new AudioClip { name = n }));
 			// the hex chip prefab of the map: the sprite riding a chip shows only where the chip puts one
 			var hexMap = combatArea.transform.Find("HexMap").gameObject.AddComponent<CombatHexMap>();
-			var chip = (HexChipObject)typeof(CombatHexMap).GetField("chipBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hexMap);
+			var chip = (HexChipObject)Field(hexMap, "chipBase").GetValue(hexMap);
 			chip.transform.Find("ChipRideSprite").gameObject.AddComponent<SpriteRenderer>().enabled = false;
 			// the prefabs leave the references that hold the battle's state (a chip's path parent, a unit's chip and AI) unset
 			chip.parentChip = null;
@@ -62,7 +62,7 @@ namespace Host
 			for (int i = 0; i < names.Length; i++)
 			{
 				var menu = formations.transform.Find("FormationList/" + names[i]).gameObject.AddComponent<FormationMenu>();
-				typeof(FormationMenu).GetField("tagNo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, i);
+				Set(menu, "tagNo", i);
 			}
 		}
 
@@ -78,12 +78,7 @@ namespace Host
 		/// <summary>The view's values as the scene sets them.</summary>
 		public static void SetValues(Component view)
 		{
-			Field(view, "noConnectingMode").SetValue(view, false);
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Set(view, "noConnectingMode", false);
 		}
 	}
 }

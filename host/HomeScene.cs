@@ -1,8 +1,7 @@
 using System.Collections;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using UnityEngine;
-using UnityEngine.StandIn;
+using static Host.Parts;
 
 namespace Host
 {
@@ -45,14 +44,14 @@ namespace Host
 		public static void SetPrefabs(Component view)
 		{
 			var rewardList = Prefab<HMPopupReward>(view, "popupRewardListPrefab", "RewardListPopup");
-			SetList(rewardList, "rowList", Rows<HMRewardDataRow>(rewardList, "popup/rows/rewardRow", 5));
-			SetList(rewardList, "pagerGuideBtn", Rows<PagerGuideBtn>(rewardList, "popup/pager/pagerGuideBtn", 5));
+			SetList(rewardList, "rowList", Rows<HMRewardDataRow>(rewardList.gameObject, "popup/rows/rewardRow", 5));
+			SetList(rewardList, "pagerGuideBtn", Rows<PagerGuideBtn>(rewardList.gameObject, "popup/pager/pagerGuideBtn", 5));
 			// the back button closes the popup and tells the home; the receive-all button tells the home
 			Set(rewardList, "btnBack", Put<HMPopupCloseBtn>(rewardList.gameObject, "popup/btnBack"));
 			Set(rewardList, "btnGetAll", Put<HMPopupGetRewardBtn>(rewardList.gameObject, "popup/btnGetAll"));
 
 			var rewardDone = Prefab<HMPopupRewardDone>(view, "popupRewardConfPrefab", "RewardDonePopup");
-			SetList(rewardDone, "rowList", Rows<HMRewardDataRow>(rewardDone, "popup/rows/receivedRow", 5));
+			SetList(rewardDone, "rowList", Rows<HMRewardDataRow>(rewardDone.gameObject, "popup/rows/receivedRow", 5));
 			Set(rewardDone, "btnClose", Put<HMPopupCloseBtn>(rewardDone.gameObject, "popup/btnClose"));
 
 			var record = Prefab<RecordPopup>(view, "popupRecordPrefab", "RecordPopup");
@@ -93,47 +92,9 @@ namespace Host
 
 			var serialList = Prefab<HMPopupEventSerialCodeList>(view, "popupEventSerialCodeListPrefab", "EventSerialCodeListPopup");
 			serialList.gameObject.AddComponent<EventResourceManager>();
-			Rows<HMEventSerialDataStat>(serialList, "popup/stats/stat", 3);
+			Rows<HMEventSerialDataStat>(serialList.gameObject, "popup/stats/stat", 3);
 
 			Prefab<HMPopupLifeCyclePopup>(view, "popupLifeCyclePrefab", "LifeCyclePopup");
-		}
-
-		// a blank prefab carrying the popup's script, given to the view's field (in place of the blank the field was filled with)
-		static T Prefab<T>(Component view, string field, string name) where T : Component
-		{
-			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var blank = f.GetValue(view) as GameObject;
-			if (blank != null) Object.Destroy(blank);
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			var script = prefab.AddComponent<T>();
-			f.SetValue(view, prefab);
-			return script;
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		// rows named path1, path2 ... carrying that component
-		static ArrayList Rows<T>(Component owner, string path, int count) where T : Component
-		{
-			var rows = new ArrayList();
-			for (int i = 1; i <= count; i++) rows.Add(Put<T>(owner.gameObject, path + i));
-			return rows;
-		}
-
-		static void Set(Component component, string field, object value)
-		{
-			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
-		}
-
-		static void SetList(Component component, string field, ArrayList items)
-		{
-			var list = (IList)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
-			list.Clear();
-			foreach (var item in items) list.Add(item);
 		}
 	}
 }

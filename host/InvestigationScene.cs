@@ -1,7 +1,6 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -36,10 +35,7 @@ namespace Host
 		/// <summary>The view's popup canvas (where the point exchange opens), in place of the blank it was filled with.</summary>
 		public static void SetView(Component view)
 		{
-			var field = Field(view, "transPopupCanvas");
-			var blank = field.GetValue(view) as Transform;
-			if (blank != null) Object.Destroy(blank.gameObject);
-			field.SetValue(view, GameObject.Find("Canvas_Popup").transform);
+			Replace(view, "transPopupCanvas", GameObject.Find("Canvas_Popup").transform);
 		}
 
 		// the resource managers the view and its panels ask of the view's object, and reach by their Instance
@@ -146,11 +142,9 @@ namespace Host
 		static void PreparePointExchange()
 		{
 			var window = Resources.Load<PointCardWindow>("Prefabs/InvestigationView/WeaponGirlMakeDisp/PointExchange/IVItemExModal");
-			var f = Field(window, "btnItemBase");
-			var button = f.GetValue(window) as IVItemExButton;
+			var button = Field(window, "btnItemBase").GetValue(window) as IVItemExButton;
 			if (button != null && button.transform.parent == window.transform) return;
-			if (button != null) Object.Destroy(button.gameObject);
-			f.SetValue(window, Put<IVItemExButton>(window.gameObject, "btnItemBase"));
+			Replace(window, "btnItemBase", Put<IVItemExButton>(window.gameObject, "btnItemBase"));
 		}
 
 		// the deliverable's effect: the screen's button that goes on after it
@@ -158,7 +152,7 @@ namespace Host
 		{
 			var effect = Resources.Load<GetDeliverablesEffect>(Roots + "GetDeliverablesEffect");
 			if (Prepared(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn")) return;
-			Prefab(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn").AddComponent<GetDeliEffNextBtn>();
+			Prefab<GetDeliEffNextBtn>(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn");
 		}
 
 		// a confirmation popup's yes and no buttons
@@ -173,28 +167,6 @@ namespace Host
 		{
 			var prefab = Field(owner, field).GetValue(owner) as GameObject;
 			return prefab != null && prefab.name == name;
-		}
-
-		// a blank prefab of that name given to the field, in place of the blank the field was filled with
-		static GameObject Prefab(Component owner, string field, string name)
-		{
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			var f = Field(owner, field);
-			var blank = f.GetValue(owner) as GameObject;
-			if (blank != null && blank != prefab) Object.Destroy(blank);
-			f.SetValue(owner, prefab);
-			return prefab;
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 	}
 }

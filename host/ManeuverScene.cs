@@ -1,7 +1,7 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -58,23 +58,11 @@ namespace Host
 
 		static T Window<T>(Component view, string field, Transform canvas) where T : Component
 		{
-			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-			var blank = (Component)f.GetValue(view);
-			if (blank != null) Object.Destroy(blank.gameObject);
 			var window = new GameObject(typeof(T).Name);
 			window.transform.SetParent(canvas, false);
 			var component = window.AddComponent<T>();
-			f.SetValue(view, component);
+			Replace(view, field, component);
 			return component;
-		}
-
-		// a prefab field set to that prefab, in place of the blank one the field was filled with
-		static void Replace(Component component, string field, GameObject prefab)
-		{
-			var f = component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var blank = f.GetValue(component) as GameObject;
-			if (blank != null && blank != prefab) Object.Destroy(blank);
-			f.SetValue(component, prefab);
 		}
 	}
 }

@@ -1,9 +1,8 @@
 using System.Collections;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using UnityEngine;
-using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -47,7 +46,7 @@ namespace Host
 			back.AddComponent<UGUIMenuButton>();
 			back.AddComponent<OLGUIBackHomeBtn>();
 
-			var info = Prefab<OLPopupInfo>(view, "popupInfoPrefab", "PopupOrderInfo", "popup");
+			var info = Put<OLPopupInfo>(Prefab(view, "popupInfoPrefab", "PopupOrderInfo"), "popup");
 			info.gameObject.AddComponent<OLPopupAnimCtrl>();
 			Put<OLPopupOrderInfoSet>(info.gameObject, "Order");
 			RewardSet(info.gameObject, "popupReward");
@@ -56,7 +55,7 @@ namespace Host
 			Put<OLRewardBtn>(info.gameObject, "popupRewardBtn");
 			Put<OLPopupCloseBtn>(info.gameObject, "popupCloseBtn");
 
-			var reward = Prefab<OLPopupReward>(view, "popupRewardPrefab", "PopupOrderReward", "popup");
+			var reward = Put<OLPopupReward>(Prefab(view, "popupRewardPrefab", "PopupOrderReward"), "popup");
 			reward.gameObject.AddComponent<OLPopupAnimCtrl>();
 			RewardSet(reward.gameObject, "popupInside");
 			Put<OLPopupCloseBtn>(reward.gameObject, "popupCloseBtn");
@@ -69,42 +68,12 @@ namespace Host
 			SetList(set, "rewardList", Rows(set, "reward", 4));
 		}
 
-		// a blank prefab given to the view's field (in place of the blank the field was filled with), its script on the
-		// object at that path in it
-		static T Prefab<T>(Component view, string field, string name, string path = null) where T : Component
-		{
-			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-			var blank = f.GetValue(view) as GameObject;
-			if (blank != null) Object.Destroy(blank);
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			f.SetValue(view, prefab);
-			return path == null ? prefab.AddComponent<T>() : Put<T>(prefab, path);
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
 		// rows named name1, name2 ... under the owner
 		static ArrayList Rows(Component owner, string name, int count)
 		{
 			var rows = new ArrayList();
 			for (int i = 1; i <= count; i++) rows.Add(owner.transform.Find(name + i).gameObject);
 			return rows;
-		}
-
-		static void Set(Component component, string field, object value)
-		{
-			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
-		}
-
-		static void SetList(Component component, string field, ArrayList items)
-		{
-			var list = (IList)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component);
-			list.Clear();
-			foreach (var item in items) list.Add(item);
 		}
 	}
 }

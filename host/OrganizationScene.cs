@@ -1,11 +1,10 @@
 using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Quarotor.Common.Audio;
 using Quarotor.Common.GUI;
 using UnityEngine;
-using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -70,29 +69,5 @@ namespace Host
 
 		/// <summary>The ability rows' level icons (an ability has five levels at most).</summary>
 		const int AbilityLevels = 5;
-
-		// a blank prefab carrying the window's script, given to the view's field (in place of the blank the field was filled with)
-		static T Prefab<T>(Component view, string field, string name) where T : Component
-		{
-			var f = view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var blank = f.GetValue(view) as GameObject;
-			if (blank != null) Object.Destroy(blank);
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			var script = prefab.AddComponent<T>();
-			f.SetValue(view, prefab);
-			return script;
-		}
-
-		static void Set(object component, string field, object value)
-		{
-			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
-		}
-
-		static void SetList(Component component, string field, ArrayList items)
-		{
-			var list = (IList)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
-			list.Clear();
-			foreach (var item in items) list.Add(item);
-		}
 	}
 }

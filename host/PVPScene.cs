@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using UnityEngine;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -38,11 +38,8 @@ namespace Host
 			arrow.SetValue(ranking, positions);
 
 			var scroll = ranking.transform.Find("pnlRanking/scrRanking").gameObject.AddComponent<ScrollRect>();
-			Field(ranking, "scrRanking").SetValue(ranking, scroll);
-			var blankRow = (Component)Field(ranking, "pnlRankingRowBase").GetValue(ranking);
-			if (blankRow != null) Object.Destroy(blankRow.gameObject);
-			var row = scroll.content.Find("RankingRow").gameObject.AddComponent<PVPRankingRow>();
-			Field(ranking, "pnlRankingRowBase").SetValue(ranking, row);
+			Set(ranking, "scrRanking", scroll);
+			Replace(ranking, "pnlRankingRowBase", scroll.content.Find("RankingRow").gameObject.AddComponent<PVPRankingRow>());
 		}
 
 		// the rule: a page button for each page of the rule's pictures, numbered from 0
@@ -54,7 +51,7 @@ namespace Host
 			for (int i = 0; i < 4; i++)
 			{
 				var page = rule.transform.Find("pager/btnPage" + (i + 1)).gameObject.AddComponent<RadioButtonObj>();
-				Field(page, "tagNo").SetValue(page, i);
+				Set(page, "tagNo", i);
 				pages.Add(page);
 			}
 		}
@@ -65,19 +62,7 @@ namespace Host
 			var exchange = Resources.Load<PVPItemExModal>(PVPDef.PVPItemExPrefabPath);
 			var baseButton = (Component)Field(exchange, "btnItemBase").GetValue(exchange);
 			if (baseButton != null && baseButton.transform.parent == exchange.transform.Find("ItemList")) return;
-			if (baseButton != null) Object.Destroy(baseButton.gameObject);
-			var button = exchange.transform.Find("ItemList/btnItem").gameObject.AddComponent<PVPItemExButton>();
-			Field(exchange, "btnItemBase").SetValue(exchange, button);
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			for (var t = component.GetType(); t != null; t = t.BaseType)
-			{
-				var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) return f;
-			}
-			return null;
+			Replace(exchange, "btnItemBase", Put<PVPItemExButton>(exchange.gameObject, "ItemList/btnItem"));
 		}
 	}
 }

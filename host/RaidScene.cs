@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using Quarotor.Raid;
 using UnityEngine;
+using static Host.Parts;
 
 namespace Host
 {
@@ -21,8 +21,7 @@ namespace Host
 			var repair = (Component)Field(window, "btnRepair").GetValue(window);
 			if (repair == null || repair.transform.parent != window.transform)
 			{
-				if (repair != null) Object.Destroy(repair.gameObject);
-				Field(window, "btnRepair").SetValue(window, window.transform.Find("btnRepair").gameObject.AddComponent<UGUIMenuButton>());
+				Replace(window, "btnRepair", window.transform.Find("btnRepair").gameObject.AddComponent<UGUIMenuButton>());
 			}
 
 			var rule = Resources.Load<RaidRulePopup>("Prefabs/RaidView/Popup/RaidRulePopup");
@@ -31,14 +30,9 @@ namespace Host
 			for (int i = 0; i < RulePages; i++)
 			{
 				var page = rule.transform.Find("pager/btnPage" + (i + 1)).gameObject.AddComponent<RadioButtonObj>();
-				Field(page, "tagNo").SetValue(page, i);
+				Set(page, "tagNo", i);
 				pages.Add(page);
 			}
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 	}
 }

@@ -1,8 +1,8 @@
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -29,11 +29,8 @@ namespace Host
 		/// <summary>The view's button panel, with its popups.</summary>
 		public static void SetCharaDisp(Component view)
 		{
-			var field = view.GetType().GetField("winRepairCharaDisp", BindingFlags.Instance | BindingFlags.NonPublic);
-			var blank = (Component)field.GetValue(view);
-			if (blank != null) Object.Destroy(blank.gameObject);
 			var charaDisp = GameObject.Find("Canvas").transform.Find("RepairCharaDisp").gameObject.AddComponent<RepairCharaDisp>();
-			field.SetValue(view, charaDisp);
+			Replace(view, "winRepairCharaDisp", charaDisp);
 
 			var repairConf = Popup(charaDisp, "popupRepairConfPrefab", "PopupRepairConf");
 			repairConf.transform.Find("popup").gameObject.AddComponent<RLRepairUnitPop>();
@@ -92,26 +89,6 @@ namespace Host
 			if (prefab.transform.childCount > 0) return;
 			Put<RLPopupYesBtn>(prefab, "popup/popupYesBtn");
 			Put<RLPopupNoBtn>(prefab, "popup/popupNoBtn");
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		}
-
-		// a prefab field set to that prefab, in place of the blank one the field was filled with
-		static void Replace(Component component, string field, GameObject prefab)
-		{
-			var f = Field(component, field);
-			var blank = f.GetValue(component) as GameObject;
-			if (blank != null && blank != prefab) Object.Destroy(blank);
-			f.SetValue(component, prefab);
 		}
 	}
 }

@@ -1,7 +1,6 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -47,7 +46,7 @@ namespace Host
 			for (int i = 0; i < Scouts.Length; i++)
 			{
 				var scout = Put<ScoutSelBtn>(info, "scoutSelect/" + Scouts[i]);
-				Field(scout, "type").SetValue(scout, i);
+				Set(scout, "type", i);
 			}
 			Put<SupportRequestBtn>(info, "supportRequest");
 
@@ -55,28 +54,6 @@ namespace Host
 			Put<Text>(qualification, "qualificationText");
 			var notSally = Prefab(window, "notSallyExplainEffPrefab", "NotSallyExplain");
 			Put<Text>(notSally, "str");
-		}
-
-		// a blank prefab given to the field, in place of the blank the field was filled with
-		static GameObject Prefab(Component component, string field, string name)
-		{
-			var f = Field(component, field);
-			var blank = f.GetValue(component) as GameObject;
-			if (blank != null) Object.Destroy(blank);
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			f.SetValue(component, prefab);
-			return prefab;
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 	}
 }

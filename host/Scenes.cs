@@ -8,6 +8,7 @@ using Quarotor.Common.Resource;
 using Quarotor.Foundation;
 using UnityEngine;
 using UnityEngine.StandIn;
+using static Host.Parts;
 
 namespace Host
 {
@@ -160,12 +161,6 @@ namespace Host
 		static List<AudioClip> Clips(Type names)
 		{
 			return Enum.GetNames(names).Select(n => new AudioClip { name = n }).ToList();
-		}
-
-		// a serialized field as the scene sets it
-		static void Set(object component, string field, object value)
-		{
-			component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
 		}
 	}
 }

@@ -1,9 +1,8 @@
 using System.Collections;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using UnityEngine;
-using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -78,60 +77,6 @@ namespace Host
 				coins.Add(button);
 			}
 			SetList(vmList, "btnConfirm", coins);
-		}
-
-		// a blank prefab carrying the popup's script, given to the field (in place of the blank the field was filled with)
-		static T Prefab<T>(Component owner, string field, string name) where T : Component
-		{
-			var prefab = (GameObject)Blank.Asset(typeof(GameObject), name);
-			var script = prefab.AddComponent<T>();
-			Replace(owner, field, prefab);
-			return script;
-		}
-
-		// sets the field, destroying the blank it was filled with (before it wakes)
-		static void Replace(Component component, string field, Object value)
-		{
-			var f = Field(component, field);
-			var blank = f.GetValue(component) as Object;
-			if (blank != null && blank != value)
-			{
-				var go = blank as GameObject ?? ((Component)blank).gameObject;
-				go.SetActive(false);
-				Object.Destroy(go);
-			}
-			f.SetValue(component, value);
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		// objects named path1, path2 ... carrying that component
-		static ArrayList Rows<T>(GameObject owner, string path, int count) where T : Component
-		{
-			var rows = new ArrayList();
-			for (int i = 1; i <= count; i++) rows.Add(Put<T>(owner, path + i));
-			return rows;
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		}
-
-		static void Set(Component component, string field, object value)
-		{
-			Field(component, field).SetValue(component, value);
-		}
-
-		static void SetList(Component component, string field, ArrayList items)
-		{
-			var list = (IList)Field(component, field).GetValue(component);
-			list.Clear();
-			foreach (var item in items) list.Add(item);
 		}
 	}
 }

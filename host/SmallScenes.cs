@@ -1,8 +1,8 @@
 using System.Collections;
-using System.Reflection;
 using Quarotor.Common.GUI;
 using UnityEngine;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -111,46 +111,6 @@ namespace Host
 			var prefab = Resources.Load<GameObject>(path);
 			if (prefab.GetComponentsInChildren<T>(true).Length > 0) return null;
 			return prefab.AddComponent<T>();
-		}
-
-		// the component on the object at that path under the parent (made on look-up)
-		static T Put<T>(GameObject parent, string path) where T : Component
-		{
-			return parent.transform.Find(path).gameObject.AddComponent<T>();
-		}
-
-		// objects named path1, path2 ... carrying that component
-		static ArrayList Rows<T>(GameObject parent, string path, int count) where T : Component
-		{
-			var rows = new ArrayList();
-			for (int i = 1; i <= count; i++) rows.Add(Put<T>(parent, path + i));
-			return rows;
-		}
-
-		// a field set to that value, in place of the blank it was filled with
-		static void Replace(Component component, string field, Object value)
-		{
-			var f = Field(component, field);
-			var blank = f.GetValue(component) as Component;
-			if (blank != null && blank != value) Object.DestroyImmediate(blank.gameObject);
-			f.SetValue(component, value);
-		}
-
-		static void Set(Component component, string field, object value)
-		{
-			Field(component, field).SetValue(component, value);
-		}
-
-		static void SetList(Component component, string field, ArrayList items)
-		{
-			var list = (IList)Field(component, field).GetValue(component);
-			list.Clear();
-			foreach (var item in items) list.Add(item);
-		}
-
-		static FieldInfo Field(Component component, string field)
-		{
-			return component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 	}
 }
