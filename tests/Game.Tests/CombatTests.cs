@@ -15,10 +15,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
-					"tap btnSally", "tap btnJrsArea");
+				game.ReachHome();
+				game.Do("tap btnSally", "tap btnJrsArea");
 				Assert.Contains("PrefectureNode(Clone)/btnPrefecture/Text: 東京", game.Show());
 
 				game.Do("tap btnPrefecture");

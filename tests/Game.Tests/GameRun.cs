@@ -36,6 +36,14 @@ namespace Game.Tests
 			foreach (var c in commands) Host.Program.Command(c, Output);
 		}
 
+		/// <summary>A new player named Tester through the title, the post and the opening to home, with its popups closed.</summary>
+		public void ReachHome()
+		{
+			Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
+				"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
+				"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose");
+		}
+
 		/// <summary>The screen: the active texts with their paths.</summary>
 		public string Show()
 		{

@@ -12,10 +12,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
-					"tap btnInvestigation", "tap portalWGMakeBtn");
+				game.ReachHome();
+				game.Do("tap btnInvestigation", "tap portalWGMakeBtn");
 				string screen = game.Show();
 				Assert.Contains("LimitedPanel/CharaPanel/NamePanel/txtCharaName: スカーレット", screen);
 				Assert.Contains("line2/statusArea/wgMakeStatusStandbyPrefab(Clone)/wgMakeStartBtn/Text: 限定製造開始", screen);

@@ -19,9 +19,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnPvP");
+				game.ReachHome();
+				game.Do("tap btnPvP");
 				string screen = game.Show();
 				Assert.Contains("PopupClassReset(Clone)/lblMsg: 前回の成績により\n高速修理材2個、\nチャレンジメダル100枚獲得しました。\n今回は【Cクラス】からスタートです!", screen);
 				Assert.Contains(Main + "PlayerPanel/RecordClassInfo/ItemExchange/CoinNum: ×450", screen);

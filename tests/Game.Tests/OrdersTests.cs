@@ -15,9 +15,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnOrder");
+				game.ReachHome();
+				game.Do("tap btnOrder");
 				string screen = game.Show();
 				Assert.Contains(Chip + "1/OrderContet/OrderMsg: 初陣", screen);
 				Assert.DoesNotContain(Chip + "2/OrderContet/OrderMsg", screen);

@@ -15,9 +15,8 @@ namespace Game.Tests
 			{
 				try
 				{
-					game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-						"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-						"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnForm");
+					game.ReachHome();
+					game.Do("tap btnForm");
 					Assert.Contains("UnitOrganizationView", game.Scenes);
 					string battalion = game.Show();
 					Assert.Contains("Organization(Clone)/lblBattalionName: 第1大隊", battalion);

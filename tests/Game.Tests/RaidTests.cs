@@ -15,9 +15,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnRaid");
+				game.ReachHome();
+				game.Do("tap btnRaid");
 				string screen = game.Show();
 				Assert.Contains(Window + "playerUnitRow/UnitName: 第1大隊", screen);
 				Assert.Contains("RaidBossPanel(Clone)/lblEnclName: 発見者：Tester", screen);

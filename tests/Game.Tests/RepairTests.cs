@@ -13,9 +13,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnRepair");
+				game.ReachHome();
+				game.Do("tap btnRepair");
 				string screen = game.Show();
 				Assert.Contains(Line + "1/PurchasedLine(Clone)/RepairInfomation/CharacterInfo/Name: カレン", screen);
 				Assert.Contains("UnitList/unit1/LVBack/LV: Lv.12", screen);

@@ -11,9 +11,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnShop");
+				game.ReachHome();
+				game.Do("tap btnShop");
 				string screen = game.Show();
 				Assert.Contains("ShopViewPanel/rows/row1/txtItemName: 資材まとめ買いセット", screen);
 				Assert.Contains("btnVMBuy/Label: 1000", screen);

@@ -18,10 +18,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose",
-					"tap btnSideMenu", "tap btnDictionary");
+				game.ReachHome();
+				game.Do("tap btnSideMenu", "tap btnDictionary");
 				string screen = game.Show();
 				Assert.Contains("CardPanel/Cards/card3/UnitInfo/UnitNum: 003", screen);
 				Assert.DoesNotContain("card4/UnitInfo", screen);

@@ -14,9 +14,8 @@ namespace Game.Tests
 		{
 			using (var game = new GameRun())
 			{
-				game.Do("tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-					"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-					"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose", "tap btnSally");
+				game.ReachHome();
+				game.Do("tap btnSally");
 				Assert.Contains("jrsScrollNode(Clone)/btnJrsArea/Text_AreaName: 関東", game.Show());
 
 				game.Do("tap expeditionTabBtn", "tap btnJrsArea");
