@@ -22,7 +22,7 @@ namespace GameServer
 		const string ApiRoot = "/api_qap/";
 		const string AssetRoot = "/assetbundles/";
 		static readonly string DataRoot = Path.Combine(AppContext.BaseDirectory, "GameServerData");
-		readonly HttpListener listener = new HttpListener();
+		readonly HttpListener listener;
 		readonly System.Collections.Generic.Dictionary<string, int> calls = new System.Collections.Generic.Dictionary<string, int>();
 		readonly System.Collections.Generic.Dictionary<string, string> afterAnswers = new System.Collections.Generic.Dictionary<string, string>();
 
@@ -34,13 +34,26 @@ namespace GameServer
 
 		public Server()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port;
-			listener.Prefixes.Add(Url + "/");
-			listener.Start();
+			// a free port, asked again where another program takes it before the listener starts
+			while (true)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				Url = "http://127.0.0.1:" + port;
+				listener = new HttpListener();
+				listener.Prefixes.Add(Url + "/");
+				try
+				{
+					listener.Start();
+					break;
+				}
+				catch (HttpListenerException)
+				{
+					listener.Close();
+				}
+			}
 			Task.Run(Serve);
 		}
 

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: WWW, doing real HTTP. The code's URLs stay as written; the setting GAME_SERVER_URL
 // (e.g. http://127.0.0.1:5080) points every host they name at this machine: the scheme, host and port are replaced by it.
+// A request's end is made known at the start of the next frame, as Unity changes a request's state between frames.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -14,7 +15,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
 		readonly string urlValue;
-		volatile bool done;
+		bool done;
 		string errorValue;
 		byte[] data = new byte[0];
 		Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -78,8 +79,7 @@ namespace UnityEngine
 			}
 			finally
 			{
-				done = true;
-				Engine.RequestEnded();
+				Engine.RequestEnded(() => done = true);
 			}
 		}
 

@@ -3,6 +3,7 @@
 // and advances time by a fixed step.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -29,6 +30,7 @@ namespace UnityEngine.StandIn
 		static string pendingScene;
 		static AsyncOperation pendingSceneOperation;
 		static int requestsInFlight;
+		static readonly ConcurrentQueue<Action> requestsEnded = new ConcurrentQueue<Action>();
 
 		/// <summary>The scene table: scene name -> what builds that scene's objects. The host fills it.</summary>
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
@@ -49,7 +51,9 @@ namespace UnityEngine.StandIn
 
 		internal static void RequestStarted() { Interlocked.Increment(ref requestsInFlight); }
 
-		internal static void RequestEnded() { Interlocked.Decrement(ref requestsInFlight); }
+		/// <summary>A request's end (from its thread), made known at the start of the next frame: Unity changes a request's
+		/// state between frames, so the code sees it the same all through a frame.</summary>
+		internal static void RequestEnded(Action end) { requestsEnded.Enqueue(end); }
 
 		public static void RunFrame()
 		{
@@ -57,6 +61,11 @@ namespace UnityEngine.StandIn
 			if (Volatile.Read(ref requestsInFlight) > 0) Thread.Sleep((int)(TimeStep * 1000));
 			Time.Advance(TimeStep);
 			Input.NextFrame();
+			while (requestsEnded.TryDequeue(out var end))
+			{
+				end();
+				Interlocked.Decrement(ref requestsInFlight);
+			}
 			if (pendingScene != null) OpenPendingScene();
 			RunStarts();
 			var later = nextFrame.ToArray();

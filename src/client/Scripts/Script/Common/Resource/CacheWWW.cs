@@ -144,8 +144,11 @@ namespace Quarotor.Common.Resource
 			}
 			public byte[] Load( string path )
 			{
-				if (refSaveCache.ContainsKey(path))
-					return refSaveCache[path].saveBuff;
+				lock (syncObj)
+				{
+					if (refSaveCache.ContainsKey(path))
+						return refSaveCache[path].saveBuff;
+				}
 
 				byte[] binaly	= null;
 				if(File.Exists(path))
@@ -172,12 +175,15 @@ namespace Quarotor.Common.Resource
 			public void SaveAsync( string path, byte[] buff )
 			{
 
-				if ( refSaveCache.ContainsKey( path ) )
+				lock ( syncObj )
 				{
-					queueTotalSize -= refSaveCache[ path ].saveBuff.Length;
-					refSaveCache[ path ].saveBuff = buff;
-					queueTotalSize += buff.Length;
-					return;
+					if ( refSaveCache.ContainsKey( path ) )
+					{
+						queueTotalSize -= refSaveCache[ path ].saveBuff.Length;
+						refSaveCache[ path ].saveBuff = buff;
+						queueTotalSize += buff.Length;
+						return;
+					}
 				}
 
 				CacheRecord rec	= null;
