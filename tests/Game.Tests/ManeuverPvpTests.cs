@@ -11,7 +11,8 @@ namespace Game.Tests
 		const string Opponent = "Content/OpponentNode(Clone)/opponentNodeBody/infoPanel/info/";
 
 		// from home into PvP: the new season's class reset greets the player, the home shows the class's points, medals and
-		// record, the ranking lists the class; back home, the maneuver lists its opponents, shows the chosen one's unit
+		// record; the battalion repair's popup closes on No, the ranking lists the class, the repair's Yes sends the repair
+		// (the recorded home allows it); back home, the maneuver lists its opponents, shows the chosen one's unit
 		// beside the player's and starts the battle: combat opens with the player's unit against the opponent's (the start
 		// data as it stands when the combat scene opens)
 		[Fact]
@@ -27,12 +28,19 @@ namespace Game.Tests
 				Assert.Contains(Main + "lblClsUPNum: 100", screen);
 				Assert.Contains(Main + "playerUnitRow/UnitName: 戦競部隊", screen);
 
-				game.Do("tap PopupClassReset(Clone)/btnClose", "tap btnRanking");
+				game.Do("tap PopupClassReset(Clone)/btnClose", "tap btnUnitRepair");
+				Assert.Contains("RepairBattalionConfPopup(Clone)/popup/popupInside/UnitInfo/UnitName: 戦競部隊", game.Show());
+				game.Do("tap popupNoBtn", "tap btnRanking");
 				screen = game.Show();
+				Assert.DoesNotContain("RepairBattalionConfPopup", screen);
 				Assert.Contains(Row + "lblName: 九条", screen);
 				Assert.Contains(Row + "lblRank: 5位", screen);
 
-				game.Do("tap PVPRankingModal(Clone)/btnBack", "tap PVPMainRoot(Clone)/btnClose", "tap btnClose", "tap btnClose",
+				game.Do("tap PVPRankingModal(Clone)/btnBack", "tap btnUnitRepair", "tap popupYesBtn");
+				Assert.Equal(PVPDef.PVPGS_UNIT_REPAIR_DONE, UnityEngine.Object.FindObjectOfType<PVPView>().pvpstep);
+
+				// the scene's back button closes the repair's result popup, then the PvP home goes home
+				game.Do("tap btnBack", "tap PVPMainRoot(Clone)/btnClose", "tap btnClose", "tap btnClose",
 					"tap btnManeuvers");
 				screen = game.Show();
 				Assert.Contains(Opponent + "opponent_name: 佐久間", screen);

@@ -6,7 +6,7 @@ using Quarotor.Common.Purchase;
 
 /// <summary>
 /// 戦競画面
-/// メイン(クラス・成績・戦競コスト・部隊)から、ランキング・ルール説明・交換所・戦競コスト補充・クラスリセット・物語を開き、
+/// メイン(クラス・成績・戦競コスト・部隊)から、ランキング・ルール説明・交換所・戦競コスト補充・クラスリセット・物語・部隊修復を開き、
 /// 対戦相手が決まったら戦闘画面へ進む
 /// </summary>
 public class PVPView : BaseView
@@ -143,6 +143,9 @@ public class PVPView : BaseView
                     ShowModal<PVPStoryPanel>(PVPDef.PVPStoryPrefabPath);
                     pvpstep = PVPDef.PVPGS_STORY_MAIN;
                 }
+                break;
+            case PVPDef.PVPGM_UNIT_REPAIR:
+                UpdateUnitRepair();
                 break;
         }
     }
@@ -482,7 +485,60 @@ public class PVPView : BaseView
     }
     #endregion
 
-    #region 部隊修復ポップアップからの呼び出し
+    #region 部隊修復
+    private void UpdateUnitRepair()
+    {
+        switch (pvpstep)
+        {
+            case PVPDef.PVPGS_UNIT_REPAIR_INIT:
+                pvpstate = PVPDef.PVP_VIEW_STAT_NONE;
+                mainFunction.LockMenuBtn(true);
+                pvpstep = PVPDef.PVPGS_UNIT_REPAIR_CONF_INIT;
+                break;
+
+            case PVPDef.PVPGS_UNIT_REPAIR_CONF_INIT:
+                // 確認ポップアップは閉じるとNotifyCloseUnitsRepairを呼ぶ
+                RepairBattalionPopup confPopup = Instantiate(Resources.Load<RepairBattalionPopup>(PVPDef.PVPRepairBattalionConfPopupPrefabPath));
+                confPopup.transform.SetParent(CanvasTra);
+                confPopup.Init(RepairBattalionPopup.TargetScene.PVPView, resPVPBase.repair, resPVPBase.unit.name);
+                popupObj = confPopup.gameObject;
+                pvpstep = PVPDef.PVPGS_UNIT_REPAIR_CONF;
+                break;
+
+            case PVPDef.PVPGS_UNIT_REPAIR_CONF:
+                // 修復が決まった
+                if (pvpstate != PVPDef.PVP_VIEW_STAT_DONE)
+                {
+                    return;
+                }
+                if (!isConnecting)
+                {
+                    PostRequest(WWWDef.APIType.RepairUnitDo);
+                    return;
+                }
+                if (!IsResponded())
+                {
+                    return;
+                }
+                if (netManager.Result != WWWDef.Result.Success)
+                {
+                    ConnectionError();
+                    return;
+                }
+                pvpstate = PVPDef.PVP_VIEW_STAT_NONE;
+                pvpstep = PVPDef.PVPGS_UNIT_REPAIR_DONE_INIT;
+                break;
+
+            case PVPDef.PVPGS_UNIT_REPAIR_DONE_INIT:
+                // 結果ポップアップは閉じるとNotifyCloseUnitsRepairResultを呼ぶ
+                RepairBattalionResultPopup resultPopup = Instantiate(Resources.Load<RepairBattalionResultPopup>(PVPDef.PVPRepairBattalionResultPopupPrefabPath));
+                resultPopup.Init(RepairBattalionResultPopup.TargetView.PVP, CanvasTra);
+                popupObj = resultPopup.gameObject;
+                pvpstep = PVPDef.PVPGS_UNIT_REPAIR_DONE;
+                break;
+        }
+    }
+
     /// <summary>
     /// 部隊修復の確認ポップアップが閉じた: 修復するなら修復して結果を出し、しないならメイン画面へ戻る
     /// </summary>
@@ -494,24 +550,7 @@ public class PVPView : BaseView
             DoBackView();
             return;
         }
-        StartCoroutine(WaitForUnitsRepair());
-    }
-
-    private IEnumerator WaitForUnitsRepair()
-    {
-        PostRequest(WWWDef.APIType.RepairUnitDo);
-        while (!IsResponded())
-        {
-            yield return null;
-        }
-        if (netManager.Result != WWWDef.Result.Success)
-        {
-            ConnectionError();
-            yield break;
-        }
-        RepairBattalionResultPopup resultPopup = Instantiate(Resources.Load<RepairBattalionResultPopup>(PVPDef.PVPRepairBattalionResultPopupPrefabPath));
-        resultPopup.Init(RepairBattalionResultPopup.TargetView.PVP, CanvasTra);
-        popupObj = resultPopup.gameObject;
+        pvpstate = PVPDef.PVP_VIEW_STAT_DONE;
     }
 
     /// <summary>
