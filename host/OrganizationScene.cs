@@ -28,7 +28,7 @@ namespace Host
 		/// <summary>The window prefabs of the view's fields.</summary>
 		public static void SetPrefabs(Component view)
 		{
-			// the organization window: the tabs of the four battalions
+			// the organization window: the tabs of the four battalions and the PvP battalion's
 			var organization = Prefab<Organization>(view, "winOrganization", "Organization");
 			var tabs = new ArrayList();
 			for (int i = 0; i < UODef.MaxOfBattalion; i++)
@@ -37,6 +37,9 @@ namespace Host
 				Set(tab, "battalionNo", i);
 				tabs.Add(tab);
 			}
+			var pvpTab = organization.transform.Find("tabs/btnTagPvP").gameObject.AddComponent<BtnTagBattlation>();
+			Set(pvpTab, "battalionNo", (int)UODef.BattalionNo.PvPBattalion);
+			tabs.Add(pvpTab);
 			SetList(organization, "btnTagBattalions", tabs);
 
 			Prefab<UnitList>(view, "winUnitList", "UnitList");
@@ -50,17 +53,19 @@ namespace Host
 			}
 			SetList(ability, "btnTabMenues", abilityTabs);
 
-			// a member panel of the organization window: the member's texts are under unitParameter, which an empty slot hides;
-			// an ability row: its level icons
+			// a member panel of the organization window (and of the PvP battalion): the member's texts are under unitParameter,
+			// which an empty slot hides; an ability row: its level icons
 			if (!unitPanelBuilt)
 			{
 				unitPanelBuilt = true;
 				var abilityRow = Resources.Load<GameObject>("Prefabs/UnitOrganizationView/Organization/PvP/AbilityDataRow");
 				for (int i = 0; i < AbilityLevels; i++) abilityRow.transform.Find("SkillLv/lv" + (i + 1)).gameObject.AddComponent<Image>();
 				var panel = Resources.Load<GameObject>(UODef.OrganizationUnitObjPrefabPath).AddComponent<UnitInformationObj>();
+				var pvpPanel = Resources.Load<GameObject>(UODef.PvPOrganizationUnitObjPrefabPath).AddComponent<PvPUnitInformationObj>();
 				foreach (var field in new[] { "charaNameVal", "charaLevelVal", "prmArmorVal", "prmVsInfantryVal", "prmVsArmorVal", "prmVsAviationVal", "prmHpVal" })
 				{
 					Set(panel, field, panel.transform.Find("unitParameter/" + field).gameObject.AddComponent<Text>());
+					Set(pvpPanel, field, pvpPanel.transform.Find("unitParameter/" + field).gameObject.AddComponent<Text>());
 				}
 			}
 		}

@@ -7,7 +7,8 @@ namespace Game.Tests
 	public class OrganizationTests
 	{
 		// from home into the organization: the first battalion and its members; a member added to an empty slot; a member's
-		// detail; the unit list sorted by another key
+		// detail; the PvP battalion's tab, a member added to it and its name changed (cut to 14 bytes); the unit list sorted
+		// by another key
 		[Fact]
 		public void BattalionShowsItsMembersTakesANewMemberShowsADetailAndTheUnitListSorts()
 		{
@@ -33,6 +34,18 @@ namespace Game.Tests
 					Assert.Contains("UnitDetailPopup(Clone)/nameVal: ミリア", game.Show());
 					game.Do("tap UnitDetailPopup(Clone)/btnPopupClose");
 					Assert.DoesNotContain("UnitDetailPopup(Clone)", game.Show());
+
+					game.Do("tap btnTagPvP");
+					string pvp = game.Show();
+					Assert.Contains("Organization(Clone)/lblBattalionName: 戦競部隊", pvp);
+					Assert.Contains("pvpUnit2/unitParameter/charaNameVal: カエデ", pvp);
+					Assert.DoesNotContain("pvpUnit3/unitParameter/charaNameVal", pvp);
+					game.Do("tap pvpUnit3/btnAdd", "tap unitListArea/unitInformationLong(Clone)/btnListSelect", "tap btnPopupYes");
+					Assert.Contains("\"param\":{\"pid\":1,\"uidx\":5,\"midx\":3,\"bcid\":0,\"ecid\":5}", game.Output.ToString());
+					Assert.Contains("pvpUnit3/unitParameter/charaNameVal: ツバキ", game.Show());
+					game.Do("tap btnPvPTeamName", "type nameField 戦競部隊アルファ", "tap input/btnYes");
+					Assert.Contains("\"param\":{\"name\":\"戦競部隊アルフ\"}", game.Output.ToString());
+					Assert.DoesNotContain("PvPNameInputPopup", game.Show());
 
 					game.Do("tap btnUnitList");
 					Assert.Contains("UnitList(Clone)/unitListArea/unit1/charaNameVal: ミリア", game.Show());

@@ -9,6 +9,7 @@ using Quarotor.Common.Network;
 /// 大隊のタブで大隊を選び、その大隊の隊員6人をパネルで表示する。
 /// パネルから隊員の追加・変更（ReplacementPopup）、隊員詳細（UnitDetailPopup）を開き、
 /// 大隊の解散、解体、隊員一覧、能力への切り替えを行う。
+/// 対人戦大隊のタブでは対人戦大隊の隊員を対人戦用のパネル（PvPUnitInformationObj）で表示し、名前も変えられる。
 /// </summary>
 public class Organization : BaseView
 {
@@ -27,6 +28,7 @@ public class Organization : BaseView
         DoDissolve,
         ViewDischargePopup,
         ViewPlayerAbilityPopup,
+        ViewPvPNameInputPopup,
     }
 
     private enum LoadStep
@@ -35,6 +37,8 @@ public class Organization : BaseView
         WaitResponce,
         End
     }
+
+    private const string PvPNameInputPopupPrefabPath = UODef.OrganizationPrefabPath + "Popup/PvPNameInputPopup";
 
     // 隊員パネルの位置（2列×3行）
     private static readonly float[,] UnitPanelPos = new float[,] {
@@ -46,7 +50,7 @@ public class Organization : BaseView
         { 232f, -154f }
     };
 
-    // 大隊のタブ（第1～第4大隊）
+    // 大隊のタブ（第1～第4大隊、対人戦大隊）
     [SerializeField] private List<BtnTagBattlation> btnTagBattalions = new List<BtnTagBattlation>();
     [SerializeField] private Text lblBattalionName;
     // 隊員一覧へ
@@ -57,15 +61,18 @@ public class Organization : BaseView
     [SerializeField] private UGUIMenuButton btnDischarge;
     // 能力
     [SerializeField] private UGUIMenuButton btnAbility;
+    // 対人戦大隊の名前変更
+    [SerializeField] private UGUIMenuButton btnPvPTeamName;
 
     private ViewPhase currentViewPhase = ViewPhase.None;
     private LoadStep loadStep;
     private WWWDef.APIType api;
     private bool isFirstLoad = true;
 
-    // 表示中の大隊（0～3）
+    // 表示中の大隊（0～3、対人戦大隊は4）
     private int battalionNo;
     private UnitOrganizationJSONData unitJSONData;
+    private PvPUnitOrganizationJSONData pvpUnitJSONData;
 
     private List<UnitInformationObj> battalionUnits = new List<UnitInformationObj>();
     private List<PvPUnitInformationObj> pvpBattalionUnits = new List<PvPUnitInformationObj>();
@@ -242,6 +249,10 @@ public class Organization : BaseView
                 // PlayerAbilityPopupからDestroyPlayerAbilityPopupが呼ばれるのを待つ
                 break;
 
+            case ViewPhase.ViewPvPNameInputPopup:
+                // PvPNameInputPopupからDestroyPvPTeamNameInputPopupが呼ばれるのを待つ
+                break;
+
             case ViewPhase.ViewDischargePopup:
                 if (dischargePopup != null && dischargePopup.IsClose)
                 {
@@ -261,6 +272,30 @@ public class Organization : BaseView
     private void UpdateOrganization()
     {
         BtnLockManager.CheckIsBlink();
+
+        // 表示していない大隊のパネルは非表示なので押されない
+        for (int i = 0; i < pvpBattalionUnits.Count; i++)
+        {
+            PvPUnitInformationObj panel = pvpBattalionUnits[i];
+            if (panel.BtnAdd.ClickAction())
+            {
+                panel.Select = PvPUnitInformationObj.SelectedBtn.Add;
+                OpenReplacementPopup(i);
+                return;
+            }
+            if (panel.BtnChange.ClickAction())
+            {
+                panel.Select = PvPUnitInformationObj.SelectedBtn.Change;
+                OpenReplacementPopup(i);
+                return;
+            }
+            if (panel.BtnDetail.ClickAction())
+            {
+                panel.Select = PvPUnitInformationObj.SelectedBtn.Detail;
+                OpenUnitDetailPopup(i);
+                return;
+            }
+        }
 
         for (int i = 0; i < battalionUnits.Count; i++)
         {
@@ -305,6 +340,11 @@ public class Organization : BaseView
             OpenPlayerAbilityPopup();
             return;
         }
+        if (btnPvPTeamName.ClickAction())
+        {
+            OpenPvPTeamNameInputPopup();
+            return;
+        }
     }
 
     /// <summary>
@@ -323,7 +363,7 @@ public class Organization : BaseView
     }
 
     /// <summary>
-    /// 隊員パネルを6つ作る
+    /// 隊員パネルを6つ作る（対人戦大隊のパネルも6つ）
     /// </summary>
     private void MakeUnitPanels()
     {
@@ -332,11 +372,30 @@ public class Organization : BaseView
         {
             UnitInformationObj panel = Instantiate(Resources.Load<UnitInformationObj>(UODef.OrganizationUnitObjPrefabPath));
             panel.name = "unit" + (i + 1);
-            panel.transform.SetParent(parent);
-            panel.transform.localScale = Vector3.one;
-            panel.transform.localPosition = new Vector3(UnitPanelPos[i, 0], UnitPanelPos[i, 1], 0f);
+            PlaceUnitPanel(panel.transform, parent, i);
             battalionUnits.Add(panel);
+
+            PvPUnitInformationObj pvpPanel = Instantiate(Resources.Load<PvPUnitInformationObj>(UODef.PvPOrganizationUnitObjPrefabPath));
+            pvpPanel.name = "pvpUnit" + (i + 1);
+            PlaceUnitPanel(pvpPanel.transform, parent, i);
+            pvpPanel.gameObject.SetActive(false);
+            pvpBattalionUnits.Add(pvpPanel);
         }
+    }
+
+    private void PlaceUnitPanel(Transform panel, Transform parent, int index)
+    {
+        panel.SetParent(parent);
+        panel.localScale = Vector3.one;
+        panel.localPosition = new Vector3(UnitPanelPos[index, 0], UnitPanelPos[index, 1], 0f);
+    }
+
+    /// <summary>
+    /// 表示中の大隊のindex番目のパネルの隊員
+    /// </summary>
+    private BattalionMember PanelUnit(int index)
+    {
+        return IsPvPBattalionMode ? pvpBattalionUnits[index].UnitData : battalionUnits[index].UnitData;
     }
 
     /// <summary>
@@ -344,6 +403,11 @@ public class Organization : BaseView
     /// </summary>
     private void SetUnitData()
     {
+        if (IsPvPBattalionMode)
+        {
+            SetPvPUnitData();
+            return;
+        }
         for (int i = 0; i < battalionUnits.Count; i++)
         {
             battalionUnits[i].SetUnitData(null);
@@ -361,11 +425,42 @@ public class Organization : BaseView
         }
     }
 
+    private void SetPvPUnitData()
+    {
+        for (int i = 0; i < pvpBattalionUnits.Count; i++)
+        {
+            pvpBattalionUnits[i].SetUnitData(null);
+        }
+        if (pvpUnitJSONData.unit.member == null)
+        {
+            return;
+        }
+        foreach (BattalionMember member in pvpUnitJSONData.unit.member)
+        {
+            if (member != null && member.idx >= 1 && member.idx <= pvpBattalionUnits.Count)
+            {
+                pvpBattalionUnits[member.idx - 1].SetUnitData(member);
+            }
+        }
+    }
+
     /// <summary>
-    /// 各パネルを表示する
+    /// 各パネルを表示する（表示中の大隊のパネルだけを出す）
     /// </summary>
     private void MakePanels()
     {
+        for (int i = 0; i < battalionUnits.Count; i++)
+        {
+            battalionUnits[i].gameObject.SetActive(!IsPvPBattalionMode);
+            pvpBattalionUnits[i].gameObject.SetActive(IsPvPBattalionMode);
+        }
+        btnPvPTeamName.gameObject.SetActive(IsPvPBattalionMode);
+        if (IsPvPBattalionMode)
+        {
+            MakePvPPanels();
+            return;
+        }
+
         int state = unitJSONData.unit.state;
         lblBattalionName.text = unitJSONData.unit.name;
         for (int i = 0; i < battalionUnits.Count; i++)
@@ -385,15 +480,36 @@ public class Organization : BaseView
         btnDissolve.IsEnable = state != (int)UODef.BattalionState.OnMission;
     }
 
+    private void MakePvPPanels()
+    {
+        int state = pvpUnitJSONData.unit.state;
+        lblBattalionName.text = pvpUnitJSONData.unit.name;
+        for (int i = 0; i < pvpBattalionUnits.Count; i++)
+        {
+            PvPUnitInformationObj panel = pvpBattalionUnits[i];
+            BattalionMember member = panel.UnitData;
+            if (member == null)
+            {
+                panel.ClearPanel();
+            }
+            panel.SetBattalionNo(i + 1);
+            panel.SetUnitData(member);
+            panel.MakePanel(state);
+        }
+
+        btnDissolve.IsEnable = state != (int)UODef.BattalionState.OnMission;
+    }
+
     /// <summary>
-    /// 選択中の大隊のタブを押せなくし、未放出の大隊のタブを無効にする
+    /// 選択中の大隊のタブを押せなくし、未放出の大隊のタブを無効にする（対人戦大隊のタブは放出に関わらない）
     /// </summary>
     private void ReloadTabs()
     {
         foreach (var tab in btnTagBattalions)
         {
             tab.Prepare();
-            tab.IsEnable = tab.BattalionNo != battalionNo && tab.BattalionNo < unitJSONData.unit.act_num;
+            tab.IsEnable = tab.BattalionNo != battalionNo
+                && (tab.BattalionNo == (int)UODef.BattalionNo.PvPBattalion || tab.BattalionNo < unitJSONData.unit.act_num);
         }
     }
 
@@ -444,7 +560,7 @@ public class Organization : BaseView
         bool isFirstBattalionLeader = battalionNo == (int)UODef.BattalionNo.Battalion1 && index == 0;
         ReplacementPopup popup = CreatePopup<ReplacementPopup>(UODef.OrganizationReplacementPopupPrefabPath);
         popup.ParentObj = gameObject;
-        popup.init(battalionUnits[index].UnitData, battalionNo, isFirstBattalionLeader);
+        popup.init(PanelUnit(index), battalionNo, isFirstBattalionLeader, IsPvPBattalionMode);
         replacementPopupObj = popup.gameObject;
         currentViewPhase = ViewPhase.ViewReplacementPopup;
     }
@@ -485,6 +601,17 @@ public class Organization : BaseView
 
     #region 対人戦大隊の名前
     /// <summary>
+    /// 対人戦大隊の名前入力のポップアップを開く（ポップアップは編成画面の親から編成画面を探す）
+    /// </summary>
+    private void OpenPvPTeamNameInputPopup()
+    {
+        LockForPopup();
+        PvPNameInputPopup popup = CreatePopup<PvPNameInputPopup>(PvPNameInputPopupPrefabPath);
+        popup.Show(null);
+        currentViewPhase = ViewPhase.ViewPvPNameInputPopup;
+    }
+
+    /// <summary>
     /// 対人戦大隊の名前入力のポップアップが閉じた。「はい」なら名前は変わったので読み直す
     /// </summary>
     public void DestroyPvPTeamNameInputPopup(PvPNameInputPopup.Action closeAction, string teamName)
@@ -500,7 +627,7 @@ public class Organization : BaseView
         LockForPopup();
         bool isFirstBattalionLeader = battalionNo == (int)UODef.BattalionNo.Battalion1 && index == 0;
         unitDetailPopup = CreatePopup<UnitDetailPopup>(UODef.OrganizationUnitDetailPopupPrefabPath);
-        unitDetailPopup.Init(battalionUnits[index].UnitData, isFirstBattalionLeader, UnitDetailPopup.OpenMode.SelectedBattalion);
+        unitDetailPopup.Init(PanelUnit(index), isFirstBattalionLeader, UnitDetailPopup.OpenMode.SelectedBattalion);
         currentViewPhase = ViewPhase.ViewUnitDetailPopup;
     }
     #endregion
@@ -563,21 +690,29 @@ public class Organization : BaseView
         switch (loadStep)
         {
             case LoadStep.GetData:
+                // 対人戦大隊は一つだけなので、大隊の番号を送らない（隊員変更は同じ形で送る）
+                bool isPvP = battalionNo == (int)UODef.BattalionNo.PvPBattalion;
                 switch (currentViewPhase)
                 {
                     case ViewPhase.DoMemberChange:
-                        api = WWWDef.APIType.OrganizationUnitMemberDo;
+                        api = isPvP ? WWWDef.APIType.PvPOrganizationUnitMemberDo : WWWDef.APIType.OrganizationUnitMemberDo;
                         UODef.UnitMemberDo memberDo = new UODef.UnitMemberDo();
                         memberDo.pid = 1;
                         memberDo.uidx = battalionNo + 1;
                         memberDo.midx = selectedPanelIndex + 1;
-                        BattalionMember before = battalionUnits[selectedPanelIndex].UnitData;
+                        BattalionMember before = PanelUnit(selectedPanelIndex);
                         memberDo.bcid = before != null ? before.uid : 0;
                         // 今の隊員が選ばれたら（解除）外す
                         memberDo.ecid = before != null && before.uid == replacementUnit.uid ? 0 : replacementUnit.uid;
                         netManager.PostRequest<UODef.UnitMemberDo>(api, memberDo);
                         break;
                     case ViewPhase.DoDissolve:
+                        if (isPvP)
+                        {
+                            api = WWWDef.APIType.PvPOrganizationUnitDisband;
+                            netManager.PostRequest(api);
+                            break;
+                        }
                         api = WWWDef.APIType.OrganizationUnitDisband;
                         UODef.UnitDisband disband = new UODef.UnitDisband();
                         disband.pid = 1;
@@ -585,6 +720,12 @@ public class Organization : BaseView
                         netManager.PostRequest<UODef.UnitDisband>(api, disband);
                         break;
                     default:
+                        if (isPvP)
+                        {
+                            api = WWWDef.APIType.PvPOrganizationUnitInfo;
+                            netManager.PostRequest(api);
+                            break;
+                        }
                         api = WWWDef.APIType.OrganizationUnitInfo;
                         UODef.UnitSettingInfo info = new UODef.UnitSettingInfo();
                         info.pid = 1;
@@ -605,14 +746,22 @@ public class Organization : BaseView
                         View.HideLoadCircle();
                         if (unitJSONData != null)
                         {
-                            battalionNo = unitJSONData.unit.idx - 1;
+                            battalionNo = IsPvPBattalionMode ? (int)UODef.BattalionNo.PvPBattalion : unitJSONData.unit.idx - 1;
                             ClosePopup(false);
                         }
                         return false;
                     }
-                    unitJSONData = JsonUtil.Deserialize<UnitOrganizationJSONData>(netManager.GetReponsJSON());
                     // 受け取った大隊を表示する
-                    battalionNo = unitJSONData.unit.idx - 1;
+                    if (battalionNo == (int)UODef.BattalionNo.PvPBattalion)
+                    {
+                        pvpUnitJSONData = JsonUtil.Deserialize<PvPUnitOrganizationJSONData>(netManager.GetReponsJSON());
+                    }
+                    else
+                    {
+                        unitJSONData = JsonUtil.Deserialize<UnitOrganizationJSONData>(netManager.GetReponsJSON());
+                        battalionNo = unitJSONData.unit.idx - 1;
+                    }
+                    IsPvPBattalionMode = battalionNo == (int)UODef.BattalionNo.PvPBattalion;
                     loadStep = LoadStep.End;
                 }
                 break;

@@ -76,6 +76,8 @@ public class PvPNameInputPopup : BasePopup
 
         var basePanel = transform.FindChild("imgPanelBack");
         nameField   = basePanel.FindChild("input/nameField").GetComponent<InputField>();
+        nameField.onValueChanged.AddListener((string s) => { ChangeInputFieldValue(); });
+        nameField.onEndEdit.AddListener((string s) => { OnInputFieldFocusOut(); });
 
         btnYes      = basePanel.FindChild("input/btnYes").GetComponent<UGUIMenuButton>();
         btnNo       = basePanel.FindChild("input/btnNo").GetComponent<UGUIMenuButton>();
