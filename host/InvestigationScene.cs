@@ -78,6 +78,7 @@ namespace Host
 			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
 			var panel = Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject;
 			Put<InvestigationBackGUIBtn>(panel, "btnBack");
+			Put<WGCharaDetailBtn>(panel, "panel/LimitedPanel/CharaPanel/wgCharaDetailBtn");
 			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupMakeListPrefab", "PopupWGMakeList"), "popupPanel/popupOKBtn");
 			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its
@@ -133,7 +134,10 @@ namespace Host
 		{
 			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
 			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
-			Put<InvestigationBackGUIBtn>(Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel"), "btnBack");
+			var list = Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel");
+			Put<InvestigationBackGUIBtn>(list, "btnBack");
+			Put<ARDiscardAllCheckBtn>(list, "mainPanel/arDiscardAllCheckBtn");
+			Put<ARDiscardAllNonCheckBtn>(list, "mainPanel/arDiscardAllNonCheckBtn");
 			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
 			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
 		}
