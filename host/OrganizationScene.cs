@@ -63,11 +63,30 @@ namespace Host
 					Set(panel, field, panel.transform.Find("unitParameter/" + field).gameObject.AddComponent<Text>());
 				}
 			}
+			PrepareItemWindows();
 		}
 
 		static bool unitPanelBuilt;
 
 		/// <summary>The ability rows' level icons (an ability has five levels at most).</summary>
 		const int AbilityLevels = 5;
+
+		// the item window (chocolate) and the marriage's ring window: the item button each copies for its rows is a child
+		// of its window, so the copies go with it
+		static void PrepareItemWindows()
+		{
+			var items = Resources.Load<UseItemListModal>("Prefabs/UnitOrganizationView/Organization/Popup/ItemListModal");
+			var item = Field(items, "btnitemBase").GetValue(items) as UseItemButton;
+			if (item == null || item.transform.parent != items.transform)
+			{
+				Replace(items, "btnitemBase", Put<UseItemButton>(items.gameObject, "btnitemBase"));
+			}
+			var rings = Resources.Load<MariageModal>("Prefabs/UnitOrganizationView/Organization/Popup/Marriage/MarriageModal");
+			var ring = Field(rings, "btnItemBase").GetValue(rings) as UseRingButton;
+			if (ring == null || ring.transform.parent != rings.transform)
+			{
+				Replace(rings, "btnItemBase", Put<UseRingButton>(rings.gameObject, "btnItemBase"));
+			}
+		}
 	}
 }
