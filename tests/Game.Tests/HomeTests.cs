@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -11,57 +9,22 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerReachesHomeAndReceivesAPresent()
 		{
-			string data = Path.Combine(Path.GetTempPath(), "home-test-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-			var output = new StringWriter();
-			try
+			using (var game = new GameRun())
 			{
-				using (var server = new GameServer.Server())
-				{
-					Host.Program.Start(server, output);
-					foreach (var line in new[]
-					{
-						"tap btnGameStart", "type nameField Tester", "tap btnNext", "tap btnYes", "wait 900",
-						"tap btnToyama", "wait 300", "tap btnDecide", "wait 300",
-						"tap MessageBox", "tap MessageBox", "tap MessageBox",
-						"tap btnClose", "tap btnClose", "show",
-					})
-					{
-						Host.Program.Command(line, output);
-					}
-					string home = output.ToString();
-					Assert.Contains("[scene] HomeView", home);
-					Assert.Contains("PlayerInfoPanel/lblName: Tester", home);
-					Assert.Contains("FuelInfoPanel/lblNum: 1500", home);
-					Assert.Contains("btnReward/baloon/dispNumText: 3", home);
+				game.ReachHome();
+				Assert.Contains("HomeView", game.Scenes);
+				string home = game.Show();
+				Assert.Contains("PlayerInfoPanel/lblName: Tester", home);
+				Assert.Contains("FuelInfoPanel/lblNum: 1500", home);
+				Assert.Contains("btnReward/baloon/dispNumText: 3", home);
 
-					output.GetStringBuilder().Clear();
-					foreach (var line in new[] { "tap btnReward", "tap rewardRow1", "show" })
-					{
-						Host.Program.Command(line, output);
-					}
-					Assert.Contains("receivedRow1/txtName: 燃料", output.ToString());
-					Assert.Contains("btnReward/baloon/dispNumText: 2", output.ToString());
+				game.Do("tap btnReward", "tap rewardRow1");
+				string received = game.Show();
+				Assert.Contains("receivedRow1/txtName: 燃料", received);
+				Assert.Contains("btnReward/baloon/dispNumText: 2", received);
 
-					output.GetStringBuilder().Clear();
-					foreach (var line in new[] { "tap RewardDonePopup(Clone)/popup/btnClose", "show" })
-					{
-						Host.Program.Command(line, output);
-					}
-					Assert.Contains("FuelInfoPanel/lblNum: 1800", output.ToString());
-				}
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-				// the bundle cache may still be writing in its own thread: what it leaves stays in the temp folder
-				try
-				{
-					Directory.Delete(data, true);
-				}
-				catch (IOException)
-				{
-				}
+				game.Do("tap RewardDonePopup(Clone)/popup/btnClose");
+				Assert.Contains("FuelInfoPanel/lblNum: 1800", game.Show());
 			}
 		}
 	}

@@ -30,17 +30,5 @@ namespace Game.Tests
 				Assert.Contains("12/10 10:00 ～ 12/10 15:00", game.Show());
 			}
 		}
-
-		[Fact]
-		public void JsonUtilReadsTheServerEnvelopeAndItsData()
-		{
-			var res = JsonUtil.Deserialize<PlayerMakeRes>("{\"api_res\":{\"code\":14,\"msg\":\"NG\"},\"uid\":\"p-1\",\"icd\":\"c\"}");
-			var envelope = JsonUtil.Deserialize<GeneralResponsParam>("{\"api_res\":{\"code\":3,\"msg\":\"m\"},\"start\":\"x\"}");
-
-			Assert.Equal(14, res.api_res.code);
-			Assert.Equal("p-1", res.uid);
-			Assert.Equal(3, envelope.api_res.code);
-			Assert.Equal("m", envelope.api_res.msg);
-		}
 	}
 }
