@@ -7,7 +7,8 @@ namespace Game.Tests
 	public class OrganizationTests
 	{
 		// from home into the organization: the first battalion and its members; a member added to an empty slot; a member's
-		// detail; the unit list sorted by another key
+		// detail, whose item window takes its buttons when it closes; a garrison girl's remodeling lists the materials and
+		// sends the chosen one; the unit list sorted by another key
 		[Fact]
 		public void BattalionShowsItsMembersTakesANewMemberShowsADetailAndTheUnitListSorts()
 		{
@@ -31,8 +32,21 @@ namespace Game.Tests
 
 					game.Do("tap unit1/btnDetail");
 					Assert.Contains("UnitDetailPopup(Clone)/nameVal: ミリア", game.Show());
+					game.Do("tap btnUseItem");
+					Assert.Contains("ItemListModal(Clone)/btnitemBase(Clone)/lblName: チョコレート", game.Show());
+					game.Do("tap btnCancel");
+					Assert.DoesNotContain("btnitemBase(Clone)", game.Show());
 					game.Do("tap UnitDetailPopup(Clone)/btnPopupClose");
 					Assert.DoesNotContain("UnitDetailPopup(Clone)", game.Show());
+
+					game.Do("tap unit2/btnDetail", "tap btnRemodeling");
+					Assert.Contains("RemodelingPopup(Clone)/listArea/UnitInfomationMaterial(Clone)/charaNameVal: 素材人形", game.Show());
+					game.Do("tap UnitInfomationMaterial(Clone)/btnListSelect", "tap RemodelingPopup(Clone)/btnPopupYes",
+						"tap RemodelingCheckPopup(Clone)/btnPopupYes");
+					Assert.Contains("\"ucid\":3,\"cids\":\"8\"", game.Output.ToString());
+					Assert.DoesNotContain("[Exception]", game.Output.ToString());
+					game.Do("tap RemodelingResultPopup(Clone)/btnPopupYes", "tap RemodelingPopup(Clone)/btnPopupNo",
+						"tap UnitDetailPopup(Clone)/btnPopupClose");
 
 					game.Do("tap btnUnitList");
 					Assert.Contains("UnitList(Clone)/unitListArea/unit1/charaNameVal: ミリア", game.Show());
