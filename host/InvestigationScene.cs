@@ -69,9 +69,9 @@ namespace Host
 			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the weapon girl make panel's back button (each panel has one, back to the portal), its popups: the fast
-		// make's confirmation with its yes and no buttons, the list of girls with its OK button, and the material and
-		// line purchases' popups
+		// the weapon girl make panel's back button (each panel has one, back to the portal), the limited make's girl detail
+		// button, its popups: the fast make's confirmation with its yes and no buttons, the list of girls with its OK
+		// button, and the material and line purchases' popups
 		static void PrepareWeaponGirlMake()
 		{
 			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
@@ -128,8 +128,8 @@ namespace Host
 			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the arms discard panel's list panel with its back button, its popups: the discard confirmation with its yes
-		// and no buttons, the discard's result with its OK button
+		// the arms discard panel's list panel with its back button and its select-all and select-none buttons, its popups:
+		// the discard confirmation with its yes and no buttons, the discard's result with its OK button
 		static void PrepareArmsDiscard()
 		{
 			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
