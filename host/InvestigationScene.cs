@@ -69,15 +69,16 @@ namespace Host
 			Put<IVPopupOKBtn>(levelUpDone, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the weapon girl make panel's back button (each panel has one, back to the portal), its popups: the fast
-		// make's confirmation with its yes and no buttons, the list of girls with its OK button, and the material and
-		// line purchases' popups
+		// the weapon girl make panel's back button (each panel has one, back to the portal), the limited make's girl detail
+		// button, its popups: the fast make's confirmation with its yes and no buttons, the list of girls with its OK
+		// button, and the material and line purchases' popups
 		static void PrepareWeaponGirlMake()
 		{
 			var make = Resources.Load<WeaponGirlMake>(Roots + "WeaponGirlMakeDisp");
 			if (Prepared(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf")) return;
 			var panel = Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject;
 			Put<InvestigationBackGUIBtn>(panel, "btnBack");
+			Put<WGCharaDetailBtn>(panel, "panel/LimitedPanel/CharaPanel/wgCharaDetailBtn");
 			YesNo(Prefab(make, "popupMakeFastConfPrefab", "PopupWGMakeFastConf"));
 			Put<IVPopupOKBtn>(Prefab(make, "popupMakeListPrefab", "PopupWGMakeList"), "popupPanel/popupOKBtn");
 			// the material purchase: the panel's add button, the goods table (a buy button in each row, the item of its
@@ -127,13 +128,16 @@ namespace Host
 			Put<IVPopupOKBtn>(done, "popupPanel/popupOKBtn").gameObject.SetActive(false);
 		}
 
-		// the arms discard panel's list panel with its back button, its popups: the discard confirmation with its yes
-		// and no buttons, the discard's result with its OK button
+		// the arms discard panel's list panel with its back button and its select-all and select-none buttons, its popups:
+		// the discard confirmation with its yes and no buttons, the discard's result with its OK button
 		static void PrepareArmsDiscard()
 		{
 			var discard = Resources.Load<ArmsDiscard>(Roots + "ArmsDiscardDisp");
 			if (Prepared(discard, "popupDisArmsConfPrefab", "PopupARDisConf")) return;
-			Put<InvestigationBackGUIBtn>(Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel"), "btnBack");
+			var list = Prefab(discard, "armsDiscardListPanelPrefab", "armsDiscardListPanel");
+			Put<InvestigationBackGUIBtn>(list, "btnBack");
+			Put<ARDiscardAllCheckBtn>(list, "mainPanel/arDiscardAllCheckBtn");
+			Put<ARDiscardAllNonCheckBtn>(list, "mainPanel/arDiscardAllNonCheckBtn");
 			YesNo(Prefab(discard, "popupDisArmsConfPrefab", "PopupARDisConf"));
 			Put<IVPopupOKBtn>(Prefab(discard, "popupDisArmsDonePrefab", "PopupARDisDone"), "popupPanel/popupOKBtn");
 		}
