@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClickBlinksThenActsOnceAndALockedButtonDoesNothing()
+		public void ClickBlinksThenActsOnceAndAgainUnlessUsedAndALockedButtonDoesNothing()
 		{
 			using (new GameRun())
 			{
@@ -36,13 +36,17 @@ namespace Game.Tests
 				Pointer.Tap(button.gameObject);
 				Assert.Equal(1, Frames(button, 30));
 				Assert.Equal(1, events);
-				Assert.True(button.IsUsed);
 
+				// pressable again once its click is read (home's menus); used by its caller, it is not until prepared
+				Pointer.Tap(button.gameObject);
+				Assert.Equal(1, Frames(button, 30));
+				button.IsUsed = true;
 				Pointer.Tap(button.gameObject);
 				Assert.Equal(0, Frames(button, 30));
 				button.Prepare();
 				Pointer.Tap(button.gameObject);
 				Assert.Equal(1, Frames(button, 30));
+				Assert.Equal(3, events);
 			}
 		}
 	}

@@ -5,7 +5,8 @@ namespace Game.Tests
 	public class ShopTests
 	{
 		// from home into the shop: the items by category; buying virtual money answers unpaid (no coins added) and the shop
-		// goes on; buying the second item of a category with virtual money spends it and shows that item; back home
+		// goes on; buying the second item of a category with virtual money spends it and shows that item; an owned item
+		// tapped; back home
 		[Fact]
 		public void ListBuyVirtualMoneyUnpaidBuyAnItemThenGoHome()
 		{
@@ -41,6 +42,10 @@ namespace Game.Tests
 				screen = game.Show();
 				Assert.Contains("btnVMBuy/Label: 900", screen);
 				Assert.Contains("SteelInfoPanel/lblNum: 1900", screen);
+
+				// an owned item's row takes no tap: the tabs and back still work
+				game.Do("tap btnOwnItem", "tap row1", "tap btnArms");
+				Assert.Contains("ShopViewPanel/rows/row1/txtItemName: 試作小銃", game.Show());
 
 				game.Do("tap btnBack", "wait 200");
 				Assert.Equal("HomeView", game.Scenes[game.Scenes.Length - 1]);

@@ -1,13 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Quarotor.Common.Audio;
+using Quarotor.Foundation;
 
 namespace Quarotor.Common.GUI
 {
 	/// <summary>
 	/// uGUIのメニューボタン.
-	/// 離すと点滅し、点滅が終わるとActionDone()とonClickを呼ぶ(Update()とClickAction()のどちらが先に読んでも).
-	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(使用済みになる. ActionDone()の中で押せる状態に戻されていればならない).
-	/// 使用済み・点滅後のボタンはPrepare()かIsUsed = falseで再び押せるようになる.
+	/// 離すと(押せる時だけOnClickUp()が呼ばれて)SEを鳴らして点滅し、点滅が終わるとActionDone()とonClickを呼ぶ(Update()とClickAction()のどちらが先に読んでも).
+	/// ClickAction()は毎フレーム呼ばれて、点滅の終わりを一度だけtrueで返す(ActionDone()の中で押せる状態に戻されていても). 返した後はまた押せる.
+	/// 使用済み(IsUsed = true)のボタンは押せない. Prepare()かIsUsed = falseで再び押せるようになる.
 	/// </summary>
 	public class UGUIMenuButton : ClickableObj
 	{
@@ -143,7 +145,7 @@ namespace Quarotor.Common.GUI
 			{
 				OnClicking();
 			}
-			if (ActionClickUp())
+			if (ActionClickUp() && isEnable && !isUsed)
 			{
 				OnClickUp();
 			}
@@ -171,7 +173,7 @@ namespace Quarotor.Common.GUI
 		}
 
 		/// <summary>
-		/// クリックの判定. 点滅が終わった時に一度だけtrueを返し、使用済みになる.
+		/// クリックの判定. 点滅が終わった時に一度だけtrueを返す.
 		/// </summary>
 		public virtual bool ClickAction()
 		{
@@ -201,7 +203,6 @@ namespace Quarotor.Common.GUI
 						}
 					}
 					isBlink = false;
-					isUsed = true;
 					return true;
 				}
 				return false;
@@ -327,6 +328,7 @@ namespace Quarotor.Common.GUI
 
 		private void StartBlink()
 		{
+			SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(actPlaySound);
 			isClickPending = false;
 			isFocuce = false;
 			isSelect = false;
