@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Quarotor.Foundation;
 using Quarotor.Common.GUI;
 using Quarotor.Common.Network;
@@ -8,6 +9,7 @@ using Quarotor.Common.Network;
 /// <summary>
 /// メインメニュー. GlobalBoxのmainFunctionCanvasに常駐する.
 /// 各画面へのメニューボタン(横のメニューリスト)、上のプレイヤー情報、資源情報を出し入れする.
+/// メニューは開いている画面に合わせる(その画面のボタンは押せない. メニューにない画面ではすべて押せる).
 /// </summary>
 public class MainFunction : SingletonMonoBehaviour<MainFunction>
 {
@@ -42,6 +44,7 @@ public class MainFunction : SingletonMonoBehaviour<MainFunction>
 	private PlayerInfoPanel playerInfoPanel;
 	private MaterialPanelSet materialInfoPanel;
 	private MenuId currentMenu = MenuId.MenuNone;
+	private string openScene;
 
 	/// <summary>アニメーション中でボタンがロックされている</summary>
 	public bool IsButtonLockInAnimation { get; set; }
@@ -116,6 +119,13 @@ public class MainFunction : SingletonMonoBehaviour<MainFunction>
 
 	private void Update()
 	{
+		// 画面が変わった: メニューをその画面に合わせる(どの画面から開かれても)
+		string scene = SceneManager.GetActiveScene().name;
+		if (scene != openScene)
+		{
+			openScene = scene;
+			BtnChange((MenuId)System.Array.IndexOf(MenuSceneNames, scene));
+		}
 		for (int i = 0; i < menuBtns.Length; i++)
 		{
 			if (!menuBtns[i].ClickAction())

@@ -14,7 +14,8 @@ namespace Game.Tests
 			using (var game = new GameRun())
 			{
 				game.ReachHome();
-				game.Do("tap btnRepair");
+				// the menu's home button, once used from another scene, still works here
+				game.Do("tap btnPvP", "tap homeBtn", "tap btnClose", "tap btnClose", "tap btnRepair");
 				string screen = game.Show();
 				Assert.Contains(Line + "1/PurchasedLine(Clone)/RepairInfomation/CharacterInfo/Name: カレン", screen);
 				Assert.Contains("UnitList/unit1/LVBack/LV: Lv.12", screen);
