@@ -8,7 +8,8 @@ namespace Host
 	/// <summary>
 	/// What the HomeView scene carries besides its view: the menus under Canvas/basePanel, which the view collects when it
 	/// wakes (so they must be there before), and the popup prefabs the scene gives the view's fields, each a blank prefab
-	/// carrying its popup's script, with the buttons and rows the script finds by path or holds in its lists.
+	/// carrying its popup's script, with the buttons and rows the script finds by path or holds in its lists; and the rows of
+	/// the serial code popup, a prefab of Resources.
 	/// </summary>
 	static class HomeScene
 	{
@@ -95,6 +96,14 @@ namespace Host
 			Rows<HMEventSerialDataStat>(serialList.gameObject, "popup/stats/stat", 3);
 
 			Prefab<HMPopupLifeCyclePopup>(view, "popupLifeCyclePrefab", "LifeCyclePopup");
+
+			// the serial code popup, a prefab of Resources the side menu loads: its result panel's rows show the rewards
+			// (built once: the prefab stays loaded between visits)
+			var serialCode = Resources.Load<CreateSerialCodePopup>("Prefabs/SerialCode/CreateSerialCodePopup");
+			if (((IList)Field(serialCode, "rowList").GetValue(serialCode)).Count == 0)
+			{
+				SetList(serialCode, "rowList", Rows<SerialDataRow>(serialCode.gameObject, "pnlResult/rows/row", 5));
+			}
 		}
 	}
 }

@@ -7,7 +7,8 @@ namespace Game.Tests
 	public class HomeTests
 	{
 		// a new player's way from the title into home, then the present box: receiving one present lowers the count on the
-		// home's present button, and the list that follows brings the materials the server now tells
+		// home's present button, and the list that follows brings the materials the server now tells; the box opens again
+		// after it was closed; a serial code sent from the side menu shows the reward the server answers
 		[Fact]
 		public void NewPlayerReachesHomeAndReceivesAPresent()
 		{
@@ -49,6 +50,20 @@ namespace Game.Tests
 						Host.Program.Command(line, output);
 					}
 					Assert.Contains("FuelInfoPanel/lblNum: 1800", output.ToString());
+
+					// the box (the list that follows) closed, it opens again; a serial code's reward shows in the result's rows
+					output.GetStringBuilder().Clear();
+					foreach (var line in new[]
+					{
+						"tap RewardListPopup(Clone)/popup/btnBack", "tap btnReward", "tap RewardListPopup(Clone)/popup/btnBack",
+						"tap btnSideMenu", "tap btnSerialCode", "type txtSerialCode ABCD1234", "tap btnSend", "show",
+					})
+					{
+						Host.Program.Command(line, output);
+					}
+					Assert.Contains("報酬一覧リクエスト", output.ToString());
+					Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtName: 燃料", output.ToString());
+					Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtNum: 個数: 500", output.ToString());
 				}
 			}
 			finally
