@@ -5,7 +5,8 @@ namespace Game.Tests
 	public class HomeTests
 	{
 		// a new player's way from the title into home, then the present box: receiving one present lowers the count on the
-		// home's present button, and the list that follows brings the materials the server now tells
+		// home's present button, and the list that follows brings the materials the server now tells; the box opens again
+		// after it was closed; a serial code sent from the side menu shows the reward the server answers
 		[Fact]
 		public void NewPlayerReachesHomeAndReceivesAPresent()
 		{
@@ -25,6 +26,15 @@ namespace Game.Tests
 
 				game.Do("tap RewardDonePopup(Clone)/popup/btnClose");
 				Assert.Contains("FuelInfoPanel/lblNum: 1800", game.Show());
+
+				// the box (the list that follows) closed, it opens again; a serial code's reward shows in the result's rows
+				int opened = game.Output.ToString().Split("報酬一覧リクエスト").Length;
+				game.Do("tap RewardListPopup(Clone)/popup/btnBack", "tap btnReward", "tap RewardListPopup(Clone)/popup/btnBack",
+					"tap btnSideMenu", "tap btnSerialCode", "type txtSerialCode ABCD1234", "tap btnSend");
+				Assert.True(game.Output.ToString().Split("報酬一覧リクエスト").Length > opened);
+				string serial = game.Show();
+				Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtName: 燃料", serial);
+				Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtNum: 個数: 500", serial);
 			}
 		}
 	}
