@@ -194,6 +194,7 @@ public class PVPView : BaseView
                 sceneLoader.CloseLoader();
                 mainFunction.DispMenuList();
                 mainFunction.DispTopInfo();
+                mainFunction.LockMenuBtn(false);
                 pvpstep = PVPDef.PVPGS_MAIN;
                 break;
 
