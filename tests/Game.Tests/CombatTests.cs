@@ -68,5 +68,24 @@ namespace Game.Tests
 				Assert.Equal("HomeView", game.Scenes.Last());
 			}
 		}
+
+		// a sortie with the helicopter scout, which succeeds (the battalion's search): the enemy is deployed first, then the
+		// formation menu; in the battle the hidden menu's retreat ends it as a retreat (res 3), posted before the result view
+		[Fact]
+		public void HelicopterScoutThenRetreatFromTheHiddenMenu()
+		{
+			using (var game = new GameRun())
+			{
+				game.ReachHome();
+				game.Do("tap btnSally", "tap btnJrsArea", "tap btnPrefecture", "tap ConfirmMapBtn(Clone)", "tap helicopter",
+					"tap BattleStartBtn(Clone)", "wait 600", "tap Wedge", "tap btnDeploy", "wait 300", "tap btnShowHideMenu");
+				Assert.Contains("category:CombatItem action:Heli", game.Output.ToString());
+				Assert.Contains("basePanel/HideMenu/imgHideMenuBack/btnSupportBombing/lblSub", game.Show());
+
+				game.Do("tap btnEvacuation", "wait 300");
+				Assert.Contains("\"param\":{\"tkn\":50001,\"res\":3,", game.Output.ToString());
+				Assert.Equal("BattleResultView", game.Scenes.Last());
+			}
+		}
 	}
 }

@@ -3,8 +3,9 @@
 // The events that the project's clips call when they end are read from AnimationEvents.tsv beside the program (the
 // project's src/Assets/Animations/AnimationEvents.tsv), a row a clip event: the class of a script on the animated object,
 // the state played (or "parameter=value" set, or a trigger's name, or "Entry" for the default state the Animator enters
-// when it becomes active), the method. When that state starts, the clip being over at once, the method is sent to the
-// object on the next frame, as the clip's event would.
+// when it becomes active), the method, and optionally the clip's length in seconds. When that state starts, the method is
+// sent to the object on the next frame (the clip being over at once), or once its length has passed, as the clip's event
+// would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -140,7 +141,7 @@ namespace UnityEngine
 
 		internal override void EngineEnabled() { SendEvents("Entry"); }
 
-		// the events of the clip that starts: sent on the next frame, the clip being over at once
+		// the events of the clip that starts: sent on the next frame, the clip being over at once, or after its listed length
 		void SendEvents(string key)
 		{
 			if (key == null || gameObject == null) return;
@@ -153,7 +154,14 @@ namespace UnityEngine
 					if (c.GetType().Name != row[0]) continue;
 					var target = c;
 					string method = row[2];
-					StandIn.Engine.NextFrame(() => { if (target != null && target.gameObject.activeInHierarchy) target.SendMessage(method); });
+					float end = Time.time + (row.Length > 3 ? float.Parse(row[3], System.Globalization.CultureInfo.InvariantCulture) : 0f);
+					Action send = null;
+					send = () =>
+					{
+						if (Time.time < end) StandIn.Engine.NextFrame(send);
+						else if (target != null && target.gameObject.activeInHierarchy) target.SendMessage(method);
+					};
+					StandIn.Engine.NextFrame(send);
 				}
 			}
 		}
