@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Quarotor.Foundation;
 using Xunit;
 
 namespace Game.Tests
@@ -62,6 +63,23 @@ namespace Game.Tests
 				catch (IOException)
 				{
 				}
+			}
+		}
+
+		// the settings' takeover code: the typed password is sent, the code the answer carries is shown and saved
+		[Fact]
+		public void TakeoverCodeIsMadeWithTheTypedPassword()
+		{
+			using (var game = new GameRun())
+			{
+				game.ReachHome();
+				game.Do("tap btnSideMenu", "tap btnOption", "tap btnTakeover", "type txtPassword pass1234", "tap btnSend");
+				Assert.Contains("\"param\":{\"pwd\":\"pass1234\"}", game.Output.ToString());
+				Assert.Contains("pnlFinish/lblCode: TK7Q-2M9X-48LD", game.Show());
+				Assert.Equal("TK7Q-2M9X-48LD", SingletonMonoBehaviour<AppData>.Instance.savedata.takeoverCode);
+
+				game.Do("tap pnlFinish/btnClose");
+				Assert.DoesNotContain("CreateTakeoverCodePopup", game.Show());
 			}
 		}
 	}

@@ -8,8 +8,8 @@ namespace Game.Tests
 		const string Popups = "MainCamera/transPopupCanvas/";
 
 		// from home into the raid: its bosses are listed; the beaten one's reward is received; relief is asked for the own
-		// boss; the records and the rules are shown; the used-up raid cost is recovered with virtual money; then the battle
-		// with the own boss starts and goes into combat
+		// boss; the records and the rules are shown; the battalion repair popup closes on No; the used-up raid cost is
+		// recovered with virtual money; then the battle with the own boss starts and goes into combat
 		[Fact]
 		public void BossesRewardReliefRecordsRulesCostAndBattle()
 		{
@@ -38,7 +38,10 @@ namespace Game.Tests
 				game.Do("tap RaidRecordModal(Clone)/btnClose", "tap btnRule");
 				Assert.Contains("BundleName =/Images/raid/tutorial", game.Output.ToString());
 
-				game.Do("tap RaidRulePopup(Clone)/btnClose", "tap btnRepair");
+				game.Do("tap RaidRulePopup(Clone)/btnClose", "tap btnUnitsRepair");
+				Assert.Contains(Popups + "RepairBattalionConfPopup(Clone)/popup/popupInside/UnitInfo/UnitName: 第1大隊", game.Show());
+				game.Do("tap popupNoBtn", "tap btnRepair");
+				Assert.DoesNotContain("RepairBattalionConfPopup", game.Show());
 				Assert.Contains(Popups + "PopupRCPurchaseConf(Clone)/lblItemName: 共闘コスト回復", game.Show());
 				game.Do("tap btnBuy");
 				Assert.Contains(Popups + "DonePopup(Clone)/lblMessage: 共闘コストが回復しました。", game.Show());

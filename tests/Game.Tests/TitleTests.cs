@@ -9,16 +9,18 @@ namespace Game.Tests
 	{
 		static readonly string[] NameInput = { "tap btnGameStart", "type nameField テスト司令", "tap btnNext", "tap btnYes" };
 
-		static readonly string[] PostAndOpening = { "wait 900", "tap btnToyama", "wait 300", "tap btnDecide", "wait 300", "tap MessageBox", "tap MessageBox", "tap MessageBox" };
-
 		[Fact]
 		public void NewPlayerGetsANameAPostAndReachesHome()
 		{
 			using (var game = new GameRun())
 			{
 				game.Do(NameInput);
-				game.Do(PostAndOpening);
+				// the next post (Ishikawa) after Toyama, its character decided
+				game.Do("wait 900", "tap btnToyama", "wait 300", "tap btnNext", "wait 300");
+				Assert.Contains("areaInfoPanel(Clone)/imgPanelBack/namePanel: 石川担当", game.Show());
+				game.Do("tap btnDecide", "wait 300", "tap MessageBox", "tap MessageBox", "tap MessageBox");
 
+				Assert.Contains("\"param\":{\"cid\":201}", game.Output.ToString());
 				Assert.Equal(new[] { "TitleView", "PostSelectionView", "OpeningView", "HomeView" }, game.Scenes);
 				Assert.Equal("p-0001", SingletonMonoBehaviour<AppData>.Instance.PlayerID);
 				Assert.True(SingletonMonoBehaviour<AppData>.Instance.savedata.isPostSelected);
