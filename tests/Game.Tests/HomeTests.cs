@@ -1,3 +1,4 @@
+using Quarotor.Foundation;
 using Xunit;
 
 namespace Game.Tests
@@ -6,7 +7,8 @@ namespace Game.Tests
 	{
 		// a new player's way from the title into home, then the present box: receiving one present lowers the count on the
 		// home's present button, and the list that follows brings the materials the server now tells; the box opens again
-		// after it was closed; a serial code sent from the side menu shows the reward the server answers
+		// after it was closed; a serial code sent from the side menu shows the reward the server answers; the settings'
+		// takeover code is made with the typed password
 		[Fact]
 		public void NewPlayerReachesHomeAndReceivesAPresent()
 		{
@@ -35,6 +37,15 @@ namespace Game.Tests
 				string serial = game.Show();
 				Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtName: 燃料", serial);
 				Assert.Contains("CreateSerialCodePopup/pnlResult/rows/row1/txtNum: 個数: 500", serial);
+
+				// the settings' takeover code: the typed password is sent, the code the answer carries is shown and saved
+				game.Do("tap pnlResult/btnOK", "tap btnSideMenu", "tap btnOption", "tap btnTakeover",
+					"type txtPassword pass1234", "tap btnSend");
+				Assert.Contains("\"param\":{\"pwd\":\"pass1234\"}", game.Output.ToString());
+				Assert.Contains("pnlFinish/lblCode: TK7Q-2M9X-48LD", game.Show());
+				Assert.Equal("TK7Q-2M9X-48LD", SingletonMonoBehaviour<AppData>.Instance.savedata.takeoverCode);
+				game.Do("tap pnlFinish/btnClose");
+				Assert.DoesNotContain("CreateTakeoverCodePopup", game.Show());
 			}
 		}
 	}
