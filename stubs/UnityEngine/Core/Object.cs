@@ -116,6 +116,7 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
+		// as Unity: the objects and components of active GameObjects, disabled behaviours included
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
@@ -125,7 +126,7 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) { found.Add(go); continue; }
 				foreach (var c in go.components)
 				{
-					if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) found.Add(c);
+					if (type.IsInstanceOfType(c)) found.Add(c);
 				}
 			}
 			return found.ToArray();
