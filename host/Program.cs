@@ -1,11 +1,14 @@
 // The start: plays Unity's part. Starts the game-server stand-in, points the code's server hosts at it (GAME_SERVER_URL),
 // opens the title scene with what it carries, runs frames, prints each scene it opens and what Debug.Log prints, and reads
 // commands from standard input, each after the game is idle (no request in flight, no scene loading) or a frame limit:
-//   tap NAME         click the active object of that name or path
+//   tap NAME [N]     touch the active object of that name or path (from the scene root, or its end after a `/`): the last
+//                    one found, or the N-th in the order show prints them; a click, and a touch on its colliders
 //   type NAME TEXT   set that InputField's text and end the edit
+//   slide NAME V     set that Slider's value to V as a drag does (its onValueChanged fires)
 //   show             print the active texts, input fields and sliders with their object paths (the screen)
 //   wait N           run N frames
 //   quit
+// With GAME_SERVER_MAINTENANCE=1 the server stand-in answers every API with the maintenance.
 using System;
 using System.Linq;
 using System.Text;
@@ -25,6 +28,7 @@ namespace Host
 			Console.OutputEncoding = Encoding.UTF8;
 			using (var server = new GameServer.Server())
 			{
+				server.Maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
 				Start(server, Console.Out);
 				string line;
 				while (!Application.quitRequested && (line = Console.ReadLine()) != null)
@@ -74,14 +78,21 @@ namespace Host
 					return true;
 				case "tap":
 				case "type":
-					var target = parts.Length < 2 ? null : Find(parts[1]);
+				case "slide":
+					int nth = 0;
+					if (parts[0] == "tap" && parts.Length > 2 && (!int.TryParse(parts[2], out nth) || nth < 1))
+					{
+						output.WriteLine("usage: tap NAME [N]");
+						return true;
+					}
+					var target = parts.Length < 2 ? null : Find(parts[1], nth);
 					if (target == null)
 					{
-						output.WriteLine("no active object " + (parts.Length < 2 ? "" : parts[1]));
+						output.WriteLine("no active object " + (parts.Length < 2 ? "" : parts[1]) + (nth > 0 ? " " + nth : ""));
 						return true;
 					}
 					if (parts[0] == "tap") Pointer.Tap(target);
-					else
+					else if (parts[0] == "type")
 					{
 						var field = target.GetComponents<InputField>().FirstOrDefault();
 						if (field == null)
@@ -92,19 +103,33 @@ namespace Host
 						field.text = parts.Length > 2 ? parts[2] : "";
 						field.DeactivateInputField();
 					}
+					else
+					{
+						var slider = target.GetComponents<Slider>().FirstOrDefault();
+						float value;
+						if (slider == null || parts.Length < 3 || !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+						{
+							output.WriteLine("usage: slide NAME VALUE, on a Slider");
+							return true;
+						}
+						// a drag moves only an active, interactable slider
+						if (!slider.IsActive() || !slider.IsInteractable()) output.WriteLine(parts[1] + " is not interactable");
+						else slider.value = value;
+					}
 					for (int i = 0; i < MinFrames; i++) Engine.RunFrame();
 					Engine.RunUntilIdle(MaxFrames);
 					return true;
 				default:
-					output.WriteLine("commands: tap NAME, type NAME TEXT, show, wait N, quit");
+					output.WriteLine("commands: tap NAME [N], type NAME TEXT, slide NAME VALUE, show, wait N, quit");
 					return true;
 			}
 		}
 
-		// the active object of that name, or whose path ends with it
-		static GameObject Find(string nameOrPath)
+		// the active object of that name, or whose path is it or ends with it: the last, or the n-th (from 1) in the scene's order
+		static GameObject Find(string nameOrPath, int n)
 		{
-			return Engine.SceneObjects().LastOrDefault(g => g.activeInHierarchy && (g.name == nameOrPath || PathOf(g).EndsWith("/" + nameOrPath)));
+			var found = Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == nameOrPath || PathOf(g) == nameOrPath || PathOf(g).EndsWith("/" + nameOrPath)));
+			return n > 0 ? found.Skip(n - 1).FirstOrDefault() : found.LastOrDefault();
 		}
 
 		static string PathOf(GameObject go)
