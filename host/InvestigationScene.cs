@@ -1,4 +1,6 @@
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Host.Parts;
 
@@ -9,7 +11,8 @@ namespace Host
 	/// with "Canvas" and its raycaster, "Canvas_Popup", "Canvas_Caution"), the resource managers on the view's object, and
 	/// the panel prefabs the view loads from Resources (the portal, weapon girl make, deliverable effect, arms make, develop
 	/// and discard) with the prefabs of their fields: the buttons that no script asks for by its type, at the paths the
-	/// scripts use where they name one, and the popups with their buttons; and the point exchange window.
+	/// scripts use where they name one, and the popups with their buttons; the point exchange window; and the weapon girl
+	/// and arms make's material sliders with their scripts.
 	/// </summary>
 	static class InvestigationScene
 	{
@@ -30,6 +33,7 @@ namespace Host
 			PrepareArmsDevelop();
 			PrepareArmsDiscard();
 			PreparePointExchange();
+			PrepareMaterialSliders();
 		}
 
 		/// <summary>The view's popup canvas (where the point exchange opens), in place of the blank it was filled with.</summary>
@@ -153,6 +157,27 @@ namespace Host
 			var effect = Resources.Load<GetDeliverablesEffect>(Roots + "GetDeliverablesEffect");
 			if (Prepared(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn")) return;
 			Prefab<GetDeliEffNextBtn>(effect, "getDeliEffNextBtnPrefab", "GetDeliEffNextBtn");
+		}
+
+		// the material sliders of the weapon girl make and the arms make: each slider's script (its material: 0 fuel, 1
+		// ammunition, 2 steel) is called when the slider moves, as the prefabs' sliders call it
+		static void PrepareMaterialSliders()
+		{
+			var girls = Resources.Load<WGmakePanel>("Prefabs/InvestigationView/WeaponGirlMakeDisp/wgMakePanel").gameObject;
+			MaterialSliders(girls, (slider, type) => { var s = slider.AddComponent<WGInvestSlider>(); s.type = type; return s.OnMove; });
+			var arms = Resources.Load<ArmsMake>(Roots + "ArmsMakeDisp");
+			MaterialSliders((GameObject)Field(arms, "arMakePanelPrefab").GetValue(arms), (slider, type) => { var s = slider.AddComponent<ARInvestSlider>(); s.type = type; return s.OnMove; });
+		}
+
+		static void MaterialSliders(GameObject panel, System.Func<GameObject, int, UnityAction> script)
+		{
+			var materials = new[] { "fuel", "ammunition", "steel" };
+			for (int i = 0; i < materials.Length; i++)
+			{
+				var slider = panel.transform.Find("panel/basePanel/inputInvest/" + materials[i] + "Modulate/slider").gameObject;
+				if (slider.GetComponents<Slider>().Length > 0) return;
+				UnityEventTools.AddVoidPersistentListener(slider.AddComponent<Slider>().onValueChanged, script(slider, i));
+			}
 		}
 
 		// a confirmation popup's yes and no buttons

@@ -1,5 +1,8 @@
-// Stands in for the Unity engine: UnityEngine.Events (UnityAction, UnityEvent).
+// Stands in for the Unity engine: UnityEngine.Events (UnityAction, UnityEvent). An event calls the listeners a scene or
+// prefab sets (its persistent calls: a method of an object, copied by Instantiate to the object's copy), then those added
+// at run time.
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -10,6 +13,29 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
+		readonly List<KeyValuePair<Object, MethodInfo>> persistentCalls = new List<KeyValuePair<Object, MethodInfo>>();
+
+		internal void AddPersistentCall(Object target, MethodInfo method)
+		{
+			persistentCalls.Add(new KeyValuePair<Object, MethodInfo>(target, method));
+		}
+
+		/// <summary>Gives the copy of this event the persistent calls, to the copies of their objects where they were copied.</summary>
+		internal void CopyPersistentCalls(UnityEventBase copy, IDictionary<Object, Object> copies)
+		{
+			foreach (var c in persistentCalls)
+			{
+				copy.AddPersistentCall(copies.TryGetValue(c.Key, out var target) ? target : c.Key, c.Value);
+			}
+		}
+
+		protected void InvokePersistentCalls(object[] args)
+		{
+			foreach (var c in persistentCalls.ToArray())
+			{
+				if (c.Key != null) c.Value.Invoke(c.Key, c.Value.GetParameters().Length == 0 ? null : args);
+			}
+		}
 	}
 
 	public class UnityEvent : UnityEventBase
@@ -24,6 +50,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistentCalls(null);
 			foreach (var c in calls.ToArray()) c();
 		}
 	}
@@ -40,6 +67,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistentCalls(new object[] { arg0 });
 			foreach (var c in calls.ToArray()) c(arg0);
 		}
 	}

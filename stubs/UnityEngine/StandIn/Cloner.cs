@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: Object.Instantiate. Copies a hierarchy as Unity does: each object with its components;
-// of a script, its serialized fields (references inside the copied hierarchy point at the copies); Awake and OnEnable run
+// of a script, its serialized fields (references inside the copied hierarchy point at the copies, as do the persistent
+// calls of its events); Awake and OnEnable run
 // on the copy before Instantiate returns, when it is active.
 using System;
 using System.Collections;
@@ -96,6 +97,11 @@ namespace UnityEngine.StandIn
 				bool engine = Blank.IsEngineType(t);
 				foreach (var f in t.GetFields(Fields))
 				{
+					if (f.IsInitOnly && f.GetValue(src) is UI.EventSlot slot)
+					{
+						slot.Event.CopyPersistentCalls(((UI.EventSlot)f.GetValue(dst)).Event, map);
+						continue;
+					}
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!engine && !Blank.IsSerialized(f)) continue;
 					f.SetValue(dst, Copy(f.GetValue(src), map, 0));
@@ -109,8 +115,13 @@ namespace UnityEngine.StandIn
 			if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
 			if (depth > 8) return value;
 			var type = value.GetType();
-			// listeners added at run time are not copied: the copy gets its own event
-			if (value is Events.UnityEventBase) return Activator.CreateInstance(type, true);
+			// listeners added at run time are not copied: the copy gets its own event, with the persistent calls
+			if (value is Events.UnityEventBase e)
+			{
+				var copy = (Events.UnityEventBase)Activator.CreateInstance(type, true);
+				e.CopyPersistentCalls(copy, map);
+				return copy;
+			}
 			if (value is Array array)
 			{
 				var copy = Array.CreateInstance(type.GetElementType(), array.Length);

@@ -1,15 +1,22 @@
 // Stands in for the Unity engine: UnityEngine.UI Selectable, Button, Slider, InputField (their state and events; nothing is drawn).
 // Their events live in a readonly slot, so that a copy made by Instantiate gets its own events, as in Unity, where the
-// listeners added at run time are not copied.
+// listeners added at run time are not copied (the persistent ones are).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	sealed class EventSlot<T> where T : new()
+	abstract class EventSlot
+	{
+		public abstract UnityEventBase Event { get; }
+	}
+
+	sealed class EventSlot<T> : EventSlot where T : UnityEventBase, new()
 	{
 		public T value = new T();
+
+		public override UnityEventBase Event { get { return value; } }
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
