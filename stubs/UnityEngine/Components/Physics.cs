@@ -1,5 +1,10 @@
-// Stands in for the Unity engine: the colliders, Physics and Physics2D. Nothing is simulated: a collider keeps its settings,
-// and a ray or point query hits nothing.
+// Stands in for the Unity engine: the colliders, Physics and Physics2D. Nothing is simulated and there is no geometry: a
+// collider keeps its settings, and a ray or point query, whatever its ray or point, hits the enabled colliders under the
+// touch the host gives (StandIn/Pointer: those of the touched object, of its children and of the objects beside its
+// parents), nearest first; between touches it hits nothing.
+using System.Linq;
+using UnityEngine.StandIn;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -54,21 +59,25 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			hitInfo = default(RaycastHit);
-			return false;
+			var hits = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = hits.FirstOrDefault();
+			return hits.Length > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity); }
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			return Pointer.Hits<Collider>(layerMask).Select(c => new RaycastHit { collider = c, point = c.transform.position }).ToArray();
+		}
 	}
 
 	public static class Physics2D
 	{
-		public static Collider2D[] OverlapPointAll(Vector2 point) { return new Collider2D[0]; }
+		public static Collider2D[] OverlapPointAll(Vector2 point) { return OverlapPointAll(point, Physics.DefaultRaycastLayers); }
 
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) { return new Collider2D[0]; }
+		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) { return Pointer.Hits<Collider2D>(layerMask); }
 	}
 }
