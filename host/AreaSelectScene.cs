@@ -10,7 +10,8 @@ namespace Host
 	/// raycaster, "Canvas_Popup"), the common UI with its back button, the monitor frame, the sally and expedition tabs,
 	/// the view's four windows under the names their buttons find them by (JurisdictionAreaSelect, PrefecturesAreaSelect,
 	/// HexAreaSelect, ExpeditionAreaSelect) with the prefabs of their fields (the scroll lists and their node buttons, the
-	/// prefectures' touch areas, the hex map's info and confirm button, the expedition's confirm button), and the
+	/// prefectures' touch areas with their colliders, the hex map with its chip's collider, the flick area with its collider,
+	/// the hex map's info and confirm button, the expedition's confirm button), and the
 	/// expedition-done popup with its OK button.
 	/// The objects the view keeps across scenes (BackupTransition, AreaSelectData) are made as the view makes them when they
 	/// are not there: the stand-in's GameObject.Find answers every name with a blank object, so the view never sees them
@@ -67,10 +68,15 @@ namespace Host
 				{
 					areas[i] = (GameObject)Blank.Asset(typeof(GameObject), field.Replace("Prefab", "") + "_" + i);
 					areas[i].AddComponent<PrefectureAreaBtn>();
+					areas[i].AddComponent<PolygonCollider2D>();
 				}
 			}
 
 			var hex = Window<HexAreaSel>(view, "winHexAreaSel", "HexAreaSelect");
+			// the hex map (its copy found by its name) with its chip's touch collider, and the flick area under the map
+			var map = Prefab<PrfHexMap>(hex, "prfHexMapPrefab", "PrfHexMap");
+			((Component)Field(map, "chipBase_l").GetValue(map)).gameObject.AddComponent<PolygonCollider2D>();
+			Prefab<HexMapFlickMove>(hex, "flickMoveAreaPrefab", "FlickMoveArea").gameObject.AddComponent<BoxCollider2D>();
 			var mapInfo = Prefab(hex, "mapInfoPrefab", "MapInfo");
 			foreach (var info in new[] { "info_sortieName", "info_operationName", "info_difficult", "info_enemyLv", "info_captureLv" })
 			{

@@ -75,6 +75,18 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>What the battle draws on a hex chip, told beside its touch collider on the screen (`show`): the unit
+		/// standing on it with its life, or that the unit in focus can move there.</summary>
+		public static string OnChip(GameObject collider)
+		{
+			var chip = collider.transform.parent == null ? null : collider.transform.parent.GetComponents<HexChipObject>().FirstOrDefault();
+			if (chip == null) return "";
+			var unit = chip.placementUnit;
+			if (unit != null) return ": " + (unit.name + " " + unit.Data.nickName).Trim() + " HP " + unit.Data.currentHp + "/" + unit.Data.maxHp;
+			var area = UnityEngine.Object.FindObjectOfType<MovableArea>();
+			return area != null && area.MovableChipList.Contains(chip) ? ": movable" : "";
+		}
+
 		/// <summary>The view's values as the scene sets them.</summary>
 		public static void SetValues(Component view)
 		{

@@ -2,10 +2,12 @@
 // opens the title scene with what it carries, runs frames, prints each scene it opens and what Debug.Log prints, and reads
 // commands from standard input, each after the game is idle (no request in flight, no scene loading) or a frame limit:
 //   tap NAME [N]     touch the active object of that name or path (from the scene root, or its end after a `/`): the last
-//                    one found, or the N-th in the order show prints them; a click, and a touch on its colliders
+//                    one found, or the N-th in the order show prints them: it is clicked, and physics finds the touch on
+//                    its colliders (StandIn/Pointer)
 //   type NAME TEXT   set that InputField's text and end the edit
 //   slide NAME V     set that Slider's value to V as a drag does (its onValueChanged fires)
-//   show             print the active texts, input fields and sliders with their object paths (the screen)
+//   show             print the active texts, input fields, sliders and colliders with their object paths (the screen;
+//                    a combat chip's collider with what stands on it)
 //   wait N           run N frames
 //   quit
 // With GAME_SERVER_MAINTENANCE=1 the server stand-in answers every API with the maintenance.
@@ -74,6 +76,7 @@ namespace Host
 						if (input != null) output.WriteLine(PathOf(go) + " [input]: " + input.text);
 						var slider = go.GetComponents<Slider>().FirstOrDefault();
 						if (slider != null) output.WriteLine(PathOf(go) + " [slider]: " + slider.value);
+						if (go.GetComponents<Collider>().Any(c => c.enabled) || go.GetComponents<Collider2D>().Any(c => c.enabled)) output.WriteLine(PathOf(go) + " [collider]" + CombatScene.OnChip(go));
 					}
 					return true;
 				case "tap":

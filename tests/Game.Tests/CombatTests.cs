@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Quarotor.Foundation;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -7,9 +8,10 @@ namespace Game.Tests
 {
 	public class CombatTests
 	{
-		// from home a sortie area, its prefecture and a map chip are chosen, a battalion is sent into combat; after the
-		// formation the battle plays on auto: units move over the hex map, the enemy acts, both sides take hits, the battle
-		// ends and its result (experience, items, spoils, a new girl, the area taken) leads back home
+		// from home a sortie area, its prefecture and a map chip (by a tap on the hex map) are chosen, a battalion is sent
+		// into combat; after the formation a unit moves and attacks by taps on the hex chips, then the battle plays on
+		// auto: units move over the hex map, the enemy acts, both sides take hits, the battle ends and its result
+		// (experience, items, spoils, a new girl, the area taken) leads back home
 		[Fact]
 		public void SortieIntoABattleOnAutoThenItsResultAndHome()
 		{
@@ -23,6 +25,8 @@ namespace Game.Tests
 				string screen = game.Show();
 				Assert.Contains("MapInfo(Clone)/info_prfName: 東京", screen);
 				Assert.Contains("MapInfo(Clone)/info_sortieName: 新宿", screen);
+				game.Do("tap chip_1306");
+				Assert.Contains("MapInfo(Clone)/info_sortieName: 品川", game.Show());
 
 				game.Do("tap ConfirmMapBtn(Clone)");
 				Assert.Contains("unitCharaGroupPrefab(Clone)/charaBanner1/charaName: ミリア", game.Show());
@@ -34,7 +38,7 @@ namespace Game.Tests
 				var placed = new Dictionary<CombatUnitObj, IntVector2>();
 				var moved = new HashSet<CombatUnitObj>();
 				var hit = new HashSet<CombatUnitObj>();
-				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
+				void Watch()
 				{
 					foreach (var unit in UnityEngine.Object.FindObjectsOfType<CombatUnitObj>())
 					{
@@ -43,6 +47,32 @@ namespace Game.Tests
 						else if (!placed[unit].Equals(unit.hexChipCoordinate)) moved.Add(unit);
 						if (unit.Data.currentHp < unit.Data.maxHp) hit.Add(unit);
 					}
+				}
+
+				// by taps on the hex chips: the player picks a unit, moves it beside an enemy and attacks that enemy
+				var combat = UnityEngine.Object.FindObjectOfType<CombatManager>();
+				var data = SingletonMonoBehaviour<AppData>.Instance.combatGameData;
+				for (int frame = 0; frame < 3000 && (combat.GetCombatStep != CombatDef.CombatStep.PlayerTurn || data.currentTurnStep != CombatDef.TurnStep.UnitSelect); frame++)
+				{
+					Watch();
+					Engine.RunFrame();
+				}
+				game.Do("wait 60");
+				var units = UnityEngine.Object.FindObjectsOfType<CombatUnitObj>().Where(u => u.rideChip != null && u.Data.unitType == UnitDef.UnitType.Controllable).ToArray();
+				var mover = units.First(u => u.position == CombatUnitObj.Position.Player);
+				game.Do("tap " + mover.rideChip.name);
+				var to = UnityEngine.Object.FindObjectOfType<MovableArea>().MovableChipList.First(c => c.placementUnit == null && units.Any(e => e.position == CombatUnitObj.Position.Enemy && CombatHexMap.GetChipDistance(c, e.rideChip) == 1));
+				var enemy = units.First(e => e.position == CombatUnitObj.Position.Enemy && CombatHexMap.GetChipDistance(to, e.rideChip) == 1);
+				int enemyHp = enemy.Data.currentHp;
+				game.Do("tap " + to.name);
+				Assert.Equal(to.Coordinate, mover.hexChipCoordinate);
+				game.Do("tap " + enemy.rideChip.name, "wait 60");
+				Assert.True(enemy.Data.currentHp < enemyHp || enemy.transform.Find("DamageTextRoot/DamageText").GetComponent<UnityEngine.TextMesh>().text == "MISS");
+
+				// then on auto
+				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
+				{
+					Watch();
 					// the auto button, once the bottom menu shows (a tap while the camera still moves is not taken)
 					var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
 					if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) game.Do("tap btnAuto");
