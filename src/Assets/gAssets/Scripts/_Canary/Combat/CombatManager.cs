@@ -1080,7 +1080,7 @@ public class CombatManager : MonoBehaviour
 
 		for (int i = 0; i < unitObjs.Count; i++)
 		{
-			if (unitObjs[i].Data.unitType == UnitDef.UnitType.Headquarters)
+			if (unitObjs[i].Data.unitType == UnitDef.UnitType.Headquarters || unitObjs[i].Data.unitType == UnitDef.UnitType.RaidBoss)
 				continue;
 
 			unitObjs[i].gameObject.SetActive(true);
