@@ -6,9 +6,10 @@ using static Host.Parts;
 namespace Host
 {
 	/// <summary>
-	/// What the BattleResultView scene carries besides its view: the canvas the displays put their panels on ("Canvas"), the
-	/// view's next and back-home buttons (prefabs of its fields), its sounds, and the prefabs of the experience display: the
-	/// unit panel, whose "no entry" cover shows only on an empty slot, and the damage mark with its icon.
+	/// What the BattleResultView scene carries besides its view: the canvas the displays put their panels on ("Canvas", also
+	/// the view's canvas field, under which the raid's reward window opens), the view's next and back-home buttons (prefabs
+	/// of its fields), its sounds, and the prefabs of the experience display: the unit panel, whose "no entry" cover shows
+	/// only on an empty slot, and the damage mark with its icon.
 	/// </summary>
 	static class BattleResultScene
 	{
@@ -21,6 +22,7 @@ namespace Host
 		/// <summary>The prefabs of the view's fields and of its displays.</summary>
 		public static void SetPrefabs(Component view)
 		{
+			Replace(view, "transCanvas", GameObject.Find("Canvas").transform);
 			Prefab<BRNextBtn>(view, "nextBtnPrefab", "NextBtn");
 			Prefab<BRNextBtn>(view, "backHomeBtnPrefab", "BackHomeBtn");
 
