@@ -13,7 +13,8 @@ namespace Game.Tests
 		// from home into PvP: the new season's class reset greets the player, the home shows the class's points, medals and
 		// record, the ranking lists the class; back home, the maneuver lists its opponents, shows the chosen one's unit
 		// beside the player's and starts the battle: combat opens with the player's unit against the opponent's (the start
-		// data as it stands when the combat scene opens)
+		// data as it stands when the combat scene opens); on the game's auto button the battle runs to its end, its result is
+		// posted with the start's token and the chosen opponent, and the result screen leads home
 		[Fact]
 		public void PvPHomeAndRankingThenManeuverStartsABattle()
 		{
@@ -53,6 +54,17 @@ namespace Game.Tests
 				Assert.Equal(2, handed.enemy_unit.enemy.Count);
 				Assert.Equal("第1部隊", handed.sallyUnit.selectUnitName);
 				Assert.Equal(20002, handed.sortieid);
+
+				game.Do("wait 600", "tap Wedge", "tap btnDeploy");
+				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
+				{
+					var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
+					if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) game.Do("tap btnAuto");
+					Engine.RunFrame();
+				}
+				Assert.Matches("\"param\":\\{\"tkn\":60001,\"res\":\\d,\"dtl\":\\d+,\"opid\":20002,", game.Output.ToString());
+				for (int i = 0; i < 40 && Engine.ActiveScene == "BattleResultView"; i++) game.Do("wait 60", "tap NextBtn(Clone)");
+				Assert.Equal("HomeView", game.Scenes[game.Scenes.Length - 1]);
 			}
 		}
 	}
