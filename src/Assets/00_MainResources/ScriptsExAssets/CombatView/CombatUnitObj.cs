@@ -780,7 +780,7 @@ public class CombatUnitObj : MonoBehaviour
 	public void SetDamage(int _damage, CombatUnitObj attackedUnit, bool isCritical, bool isHit)
 	{
 		//ユニットがある本部なら、持っているユニットのダメージを表示させる
-		if (Data.unitType == UnitDef.UnitType.Headquarters) {
+		if (Data.unitType == UnitDef.UnitType.Headquarters && LinkBanner != null) {
 			LinkBanner.SetDamage (_damage, attackedUnit);
 		}
 
