@@ -70,14 +70,7 @@ namespace Game.Tests
 				Assert.True(enemy.Data.currentHp < enemyHp || enemy.transform.Find("DamageTextRoot/DamageText").GetComponent<UnityEngine.TextMesh>().text == "MISS");
 
 				// then on auto
-				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
-				{
-					Watch();
-					// the auto button, once the bottom menu shows (a tap while the camera still moves is not taken)
-					var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
-					if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) game.Do("tap btnAuto");
-					Engine.RunFrame();
-				}
+				game.PlayOnAuto(Watch);
 				Assert.Contains(moved, u => u.position == CombatUnitObj.Position.Enemy);
 				Assert.Contains(moved, u => u.position == CombatUnitObj.Position.Player);
 				Assert.Contains(hit, u => u.position == CombatUnitObj.Position.Enemy);

@@ -44,6 +44,19 @@ namespace Game.Tests
 				"tap MessageBox", "tap MessageBox", "tap MessageBox", "tap btnClose", "tap btnClose");
 		}
 
+		/// <summary>The battle after its formation on the game's auto button (tapped once the bottom menu shows), until combat
+		/// ends; each frame calls watch.</summary>
+		public void PlayOnAuto(Action watch = null)
+		{
+			for (int frame = 0; frame < 9000 && UnityEngine.StandIn.Engine.ActiveScene == "CombatView"; frame++)
+			{
+				watch?.Invoke();
+				var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
+				if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) Do("tap btnAuto");
+				UnityEngine.StandIn.Engine.RunFrame();
+			}
+		}
+
 		/// <summary>The screen: the active texts with their paths.</summary>
 		public string Show()
 		{

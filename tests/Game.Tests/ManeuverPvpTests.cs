@@ -64,12 +64,7 @@ namespace Game.Tests
 				Assert.Equal(20002, handed.sortieid);
 
 				game.Do("wait 600", "tap Wedge", "tap btnDeploy");
-				for (int frame = 0; frame < 9000 && Engine.ActiveScene == "CombatView"; frame++)
-				{
-					var btnAuto = UnityEngine.GameObject.Find("MainCamera/MainCanvas/basePanel/BottomMenus/Menus/btnAuto");
-					if (btnAuto.activeInHierarchy && !btnAuto.GetComponent<OnOffSwitchButton>().IsOn) game.Do("tap btnAuto");
-					Engine.RunFrame();
-				}
+				game.PlayOnAuto();
 				Assert.Matches("\"param\":\\{\"tkn\":60001,\"res\":\\d,\"dtl\":\\d+,\"opid\":20002,", game.Output.ToString());
 				for (int i = 0; i < 40 && Engine.ActiveScene == "BattleResultView"; i++) game.Do("wait 60", "tap NextBtn(Clone)");
 				Assert.Equal("HomeView", game.Scenes[game.Scenes.Length - 1]);

@@ -9,7 +9,8 @@ namespace Game.Tests
 
 		// from home into the raid: its bosses are listed; the beaten one's reward is received; relief is asked for the own
 		// boss; the records and the rules are shown; the battalion repair popup closes on No; the used-up raid cost is
-		// recovered with virtual money; then the battle with the own boss starts and goes into combat
+		// recovered with virtual money; then the battle with the own boss goes into combat, is won on the game's auto
+		// button, its result is posted with the boss's id and the raid shows the boss beaten
 		[Fact]
 		public void BossesRewardReliefRecordsRulesCostAndBattle()
 		{
@@ -49,6 +50,13 @@ namespace Game.Tests
 				game.Do("tap btnClose", "tap btnBtlAndRwd", "tap btnYes");
 				Assert.Contains("\"param\":{\"rbid\":1}", game.Output.ToString());
 				Assert.EndsWith("RaidView,BlankScene,CombatView", string.Join(",", game.Scenes));
+
+				game.Do("wait 600", "tap Wedge", "tap btnDeploy");
+				game.PlayOnAuto();
+				Assert.Matches("\"param\":\\{\"res\":1,.*\"rbid\":1,", game.Output.ToString());
+				game.Do("wait 3000");
+				Assert.EndsWith("CombatView,BattleResultView,RaidView", string.Join(",", game.Scenes));
+				Assert.Contains("RaidBossPanel(Clone)/lblTime: 討伐完了", game.Show());
 			}
 		}
 	}
