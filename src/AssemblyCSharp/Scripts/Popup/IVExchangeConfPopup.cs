@@ -190,7 +190,7 @@ public class IVExchangeConfPopup : BasePopup {
 		btnPlus.IsEnable = CanExchange(exchangeItemNum + 1);      
 
 		// 交換制限数に達したらそれ以上交換できない
-		if(exchangeParam.item.max != 0 && exchangeParam.item.max <= (exchangeItemNum + 1))
+		if(exchangeParam.item.max != 0 && (exchangeParam.item.max - exchangeParam.item.now) <= exchangeItemNum)
 			btnPlus.IsEnable = false;
 	}
 
