@@ -37,7 +37,7 @@ public class AESEncrypter : MonoBehaviour
 		byte[] debase64Bytes = new byte[encryptBytes.Length];
 		System.IO.MemoryStream mStream = new System.IO.MemoryStream(encryptBytes);
 		CryptoStream ctStream = new CryptoStream(mStream, decryptor, CryptoStreamMode.Read);
-		ctStream.ReadAtLeast(debase64Bytes, debase64Bytes.Length, false);
-		return System.Text.Encoding.UTF8.GetString(debase64Bytes);
+		int readCount = ctStream.ReadAtLeast(debase64Bytes, debase64Bytes.Length, false);
+		return System.Text.Encoding.UTF8.GetString(debase64Bytes, 0, readCount);
 	}
 }
