@@ -109,13 +109,24 @@ public class AutoMessage : MonoBehaviour
             {
                 string[] commands = message.Split('|');
                 string copyMsg = string.Empty;
+                int pos = 0;
+                int startShift = 0;
+                int endShift = 0;
                 for (int i = 0; i < commands.Length; i++)
                 {
                     if (i % 2 == 0)
                     {
                         copyMsg += commands[i];
                     }
+                    else
+                    {
+                        if (pos - 1 < tagStartIndex) startShift += commands[i].Length + 2;
+                        if (pos - 1 < tagEndIndex) endShift += commands[i].Length + 2;
+                    }
+                    pos += commands[i].Length + 1;
                 }
+                tagStartIndex -= startShift;
+                tagEndIndex -= endShift;
                 message = copyMsg;
                 stringIndex = currentIndex = message.Length;
             }
@@ -146,6 +157,8 @@ public class AutoMessage : MonoBehaviour
                 {
                     waitTime += float.Parse(command.Replace("|", string.Empty)); 
                 }
+                if (currentIndex < tagStartIndex) tagStartIndex -= comnadEndIndex - currentIndex + 1;
+                if (currentIndex < tagEndIndex) tagEndIndex -= comnadEndIndex - currentIndex + 1;
                 message = message.Remove(currentIndex, comnadEndIndex - currentIndex + 1);
             }
         }
