@@ -440,6 +440,11 @@ public class TitleView : BaseView
                     appData.SessionID = res.gsid;
                     StartStepDecision();
                 }
+                else if (netManager.WWWState == WWWDef.WWWState.Finish)
+                {
+                    //再トライとする。
+                    netManager.PostRequest(WWWDef.APIType.SessionStart, null);
+                }
                 break;
             case ViewStep.Finish:
                 break;
