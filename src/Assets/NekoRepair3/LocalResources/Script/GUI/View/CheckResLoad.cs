@@ -250,7 +250,9 @@ public class CheckResLoad : BaseWindow
 		yield return WaitForResouceLoad();
 
 		loadPanel.Hide(0);
-		isLoad = true;
+		isLoad = listStandSprite.Count > 0;
+		if(!isLoad)
+			yield break;
 		cardGradeCount = 0;
 		stateCount = 0;
 		UpdateShowRes();
