@@ -162,9 +162,9 @@ public class PostAreaInfoPanel : BasePopup {
 			}
 			break;
 		case ViewStep.InterLudeNameToSpeek:
-			if( waitTimeCount > 0.0f ){
+			if( waitTimeCount >= 0.0f ){
 				waitTimeCount -= Time.deltaTime;
-				if( waitTimeCount < 0.0f ){
+				if( waitTimeCount <= 0.0f ){
 					waitTimeCount = 0.0f;
 					descPanel.ShowMessage (areaInfo.characterSpeak);
 					viewStep = ViewStep.ShowSpeek;
