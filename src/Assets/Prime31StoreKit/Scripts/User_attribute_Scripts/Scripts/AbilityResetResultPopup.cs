@@ -48,7 +48,7 @@ public class AbilityResetResultPopup : BasePopup
 
 	void CreateDataRow(ResetItemInfo data)
 	{
-		SHPRowButton row1 = Instantiate(Resources.Load<SHPRowButton> ("Assets/Resources/Prefabs/ShopView/Row1"));
+		SHPRowButton row1 = Instantiate(Resources.Load<SHPRowButton> ("Prefabs/ShopView/Row1"));
 		row1.transform.SetParent (this.transform, false);
 		row1.transform.localPosition = Vector3.zero;
 
