@@ -123,7 +123,7 @@ public class BossInfoDisp : MonoBehaviour {
     /// </summary>
     public void DispTimeUp() {
         transform.FindChild("recoveryTimeVal").GetComponent<UnityEngine.UI.Text>().text = "HP回復";
-        bossHPRemain = 1;
+        bossHPRemain = 100;
         DispBossHP();
     }
     
