@@ -173,7 +173,7 @@ public class SHPConfirmPopup : BasePopup
 		
 		foreach(SHPItemDetail d in item.detail) {
 			if(dict.ContainsKey(d.name)) {
-				dict[d.name]++;
+				dict[d.name] += d.num;
 			} else {
 				dict.Add(d.name,d.num);
 			}
