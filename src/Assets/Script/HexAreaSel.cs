@@ -262,7 +262,7 @@ public class HexAreaSel : ASBaseView {
     /// マップ情報を更新する
     /// </summary>
     public void RenewMapInfo() {
-        Grid selGridData = new Grid ();
+        Grid selGridData = null;
         for (int i = 0; i < Main.hexData.grid.Length; i++) {
             if (selectedMapChipID == Main.hexData.grid [i].id) {
                 selGridData = Main.hexData.grid [i];
