@@ -195,7 +195,7 @@ namespace Quarotor.Raid
         {
             Vector3 pos = RaidDef.raidRwdBasePos;
             float height = 85f;
-            foreach (var item in rwdList)
+            foreach (var item in rwdList ?? new List<RewardItem>())
             {
                 RewardItemPnl itemPnl = Instantiate(Resources.Load<RewardItemPnl>("Prefabs/RaidView/RewardItem"));
                 itemPnl.SetTransform(pos, transRewards);
