@@ -1061,7 +1061,7 @@ public class AreaSelectView : BaseView
 
 	public bool CheckStartBossTutorial()
 	{
-		if (this.hexData.tuto == 0) {
+		if (this.hexData.tuto == 1) {
 			this.resourceLoadStep = ResourceLoadStep.GetData;
 			this.asstep = 34;
 
