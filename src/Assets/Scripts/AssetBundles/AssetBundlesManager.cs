@@ -345,6 +345,11 @@ namespace Quarotor.Common.Resource
                     break;
 
                 case CacheLoadState.LoadRequest:
+                    if (loadIndex >= assetList.Length)
+                    {
+                        chacheLoadState = CacheLoadState.Loading;
+                        break;
+                    }
                     if(reserveCount <= MaxOfRoutinNum)
                     {
                         reserveCount++;
