@@ -78,15 +78,28 @@ namespace Quarotor.Common.Resource
             {
                 if (isSaveLock) { return; }
                 isSaveLock = true;
-                if (!string.IsNullOrEmpty(savePath) && saveBuff != null && saveBuff.Length > 0)
+                try
                 {
-                    using (var fs = new FileStream(savePath, FileMode.Create))
+                    if (!string.IsNullOrEmpty(savePath) && saveBuff != null && saveBuff.Length > 0)
                     {
-                        fs.Write(saveBuff, 0, saveBuff.Length);
+                        using (var fs = new FileStream(savePath, FileMode.Create))
+                        {
+                            fs.Write(saveBuff, 0, saveBuff.Length);
+                        }
                     }
                 }
-                isSaveLock = false;
-                isDoneSave = true;
+                catch
+                {
+                    if (!string.IsNullOrEmpty(savePath) && File.Exists(savePath))
+                    {
+                        File.Delete(savePath);
+                    }
+                }
+                finally
+                {
+                    isSaveLock = false;
+                    isDoneSave = true;
+                }
             }
 
             public void Abort()
