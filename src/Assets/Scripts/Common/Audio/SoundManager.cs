@@ -24,6 +24,7 @@ namespace Quarotor.Common.Audio
         private float volumeSE;
         private float volumeBGM;
         private float volumeVoice;
+        private Coroutine fadeOutCoroutine;
 
 
         // Public Properties =======================================
@@ -104,6 +105,13 @@ namespace Quarotor.Common.Audio
                 return;
             }
 
+            if (fadeOutCoroutine != null)
+            {
+                StopCoroutine(fadeOutCoroutine);
+                fadeOutCoroutine = null;
+                SourceBGM.volume = this.volumeBGM;
+            }
+
             SourceBGM.clip = clip;
             SourceBGM.loop = isLoop;
             SourceBGM.Play();
@@ -127,7 +135,7 @@ namespace Quarotor.Common.Audio
         }
 
         public void FadeOutBGM(float sec){
-            StartCoroutine(FadeOutRoutin(sec));
+            fadeOutCoroutine = StartCoroutine(FadeOutRoutin(sec));
         }
 
         IEnumerator FadeOutRoutin(float sec){
