@@ -70,6 +70,11 @@ namespace Quarotor.Common.Resource
             }
 
             state = ABDef.LoadState.Connecting;
+            if (isStopFlag)
+            {
+                isActiveRoutin = false;
+                isStopFlag = false;
+            }
             currentRoutin = (isUseCache) ? LoadCacheOrDownload(bundleName) : LoadWithNoCache(bundleName);
             StartCoroutine(currentRoutin);
         }
@@ -107,8 +112,9 @@ namespace Quarotor.Common.Resource
 
                 if (!manager.CRCDict.ContainsKey(crcKey)) {
                     DebugEx.Log(("AssetBundleLoader.LoadCacheOrDownload: BundleName =" + bundleName + ". CRCKey Not Found.CRC Key = " + crcKey).Color(Color.yellow));
+                } else {
+                    crc = manager.CRCDict[crcKey];
                 }
-                crc = manager.CRCDict[crcKey];
             }
             currentWWW = CacheWWW.LoadFromCacheOrDownload(
                 ABDef.GetRelativePath() + ABDef.GetPlatformFolderForAssetBundles() + bundleName
@@ -161,8 +167,9 @@ namespace Quarotor.Common.Resource
                 string crcKey = bundleName.Remove(0, 1);
                 if (!manager.CRCDict.ContainsKey(crcKey)) {
                     DebugEx.Log(("AssetBundleLoader.LoadCacheOrDownload: BundleName =" + bundleName + ". CRCKey Not Found.CRC Key = " + crcKey).Color(Color.yellow));
+                } else {
+                    crc = manager.CRCDict[crcKey];
                 }
-                crc = manager.CRCDict[crcKey];
             }
 
             loadUrl = loadUrl + "?crc=" + crc.ToString();
