@@ -92,6 +92,9 @@ namespace Quarotor.Election {
 			req.cid = electUnit.cid;
 			req.num = voteNum;
 			if (!netManager.PostRequest<ElectDef.ReqElectDo>(WWWDef.APIType.ElectionDo, req)) {
+				selectedAction = 0;
+				loadPanel.Hide();
+				Hide();
 				yield break;
 			}
 			while (netManager.WWWState != WWWDef.WWWState.Finish) {
