@@ -202,6 +202,9 @@ namespace Quarotor.Election {
 			int idxEnd = idxStart + CountUnitsInPage -1;
 			if( idxStart < 0 || idxStart >= listElectUnit.Count) {
 				// 範囲外の表示
+				foreach (var btn in listBtnElects) {
+					btn.IsVisible = false;
+				}
 				loadPanel.Hide ();
 				UnlockClick ();
 				yield break;
@@ -382,6 +385,9 @@ namespace Quarotor.Election {
 		private IEnumerator WaitForInitConnect( ReqCategory category) {
 			// サーバ接続
 			yield return WaitForConnect( category);
+			if (electionInfo == null) {
+				yield break;
+			}
 
 			electionView.SetTitle( electionInfo.name);
 
@@ -405,6 +411,8 @@ namespace Quarotor.Election {
 			bool isSuccess = RequestConnect ();
 			if (!isSuccess) {
 				// 通信に失敗しました
+				loadPanel.Hide ();
+				UnlockClick ();
 				yield break;
 			}
 			// 通信完了を待つ
@@ -451,7 +459,7 @@ namespace Quarotor.Election {
 				if (state == ABDef.LoadState.Success) {
 					// 成功したらロード結果を格納
 					foreach (var member in dictUnitCards.Values) {
-						if( member.sprite == null) {
+						if( member.sprite == null && bundles.Contains( member.assetPath)) {
 							member.sprite = bundleManager.LoaderList[member.assetPath].GetBundleAssets<Sprite>()[0];
 						}
 					}
