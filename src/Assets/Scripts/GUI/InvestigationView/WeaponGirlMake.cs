@@ -808,7 +808,7 @@ public class WeaponGirlMake : IVBaseView
 					if (runningTimeLeft[i] > 0) {
 						wgMakeLineEffectObj[i] = Instantiate(wgMakeEffRunningFastPrefab);
 					} else {
-						wgMakeLineEffectObj[i] = Instantiate(wgMakeStatusCompletePrefab);
+						wgMakeLineEffectObj[i] = Instantiate(wgMakeEffCompletePrefab);
 					}
 					wgMakeLineEffectObj[i].transform.SetParent(target.Find("effectArea"));
 					wgMakeLineEffectObj[i].transform.position = target.Find("effectArea").position;
