@@ -274,7 +274,7 @@ public class PFTakeoverPopup : BasePopup {
         // 名乗った名前でDBの更新を行う
         var param = new PFTakeoverFinish() { hcd = this.txtCode.text, pwd = this.txtPassword.text, name = this.txtNickname.text };
         var isSuccess = netManager.PostRequest<PFTakeoverFinish>(WWWDef.APIType.PFTakeoverFinish, param);
-        if (!isSuccess) yield break;
+        if (!isSuccess) { UnlockClick(); yield break; }
 
         //オートロック
         LockClick();
