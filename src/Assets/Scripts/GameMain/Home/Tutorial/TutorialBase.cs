@@ -129,6 +129,7 @@ public class TutorialBase : MonoBehaviour
     gameObject.SetActive(true);
     ResetText();
     textList.Clear();
+    cmdBuffer.Clear();
     ReadStrings(section);
   }
 
