@@ -75,7 +75,7 @@ public class HMPopupEventRecoverConf : BasePopup {
             if (netManager.WWWState == WWWDef.WWWState.Finish)
             {
                 // エラーの場合
-                if (netManager.Result == WWWDef.Result.None)
+                if (netManager.Result != WWWDef.Result.Success && netManager.Result != WWWDef.Result.SurverError)
                 {
                     OnAcceptWWWError();
                 }
