@@ -321,6 +321,7 @@ public class MariagePopup : BasePopup {
 
 		default:
 			//----- ERROR -----
+			Hide();
 			break;
 		}
 	}
