@@ -143,7 +143,7 @@ public class TotalLoginBonusPopup : BasePopup
             }
         }
 
-        if (nowDayIndex >= refTLBInfo.max_cnt)
+        if (refTLBInfo.now_cnt >= refTLBInfo.max_cnt)
         {
             imgBasePanel.transform.FindChild("stampSheet/fullLoginDisp").gameObject.SetActive(true);
             Invoke("PlaySE_Check", 1.1f);
