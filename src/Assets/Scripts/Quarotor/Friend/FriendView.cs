@@ -247,6 +247,7 @@ namespace Quarotor.Friend
             List<string> bundles = new List<string>();
             if (userList.Count > 0)
             {
+                RemoveUnloadedThumbnails();
                 // 未読み込みのキャラのみロードする
                 foreach (var member in userList)
                 {
@@ -290,6 +291,7 @@ namespace Quarotor.Friend
             List<string> bundles = new List<string>();
             if (memberList.Count > 0)
             {
+                RemoveUnloadedThumbnails();
                 // 未読み込みのキャラのみロードする
                 foreach (var member in memberList)
                 {
@@ -335,6 +337,23 @@ namespace Quarotor.Friend
                 return dictBundles[thumbnaiImg].sprite;
             }
             return null;
+        }
+
+        private void RemoveUnloadedThumbnails()
+        {
+            // 読み込みが完了していないキャラは再読み込みの対象にする
+            List<string> unloadedKeys = new List<string>();
+            foreach (var item in dictBundles)
+            {
+                if (item.Value.sprite == null)
+                {
+                    unloadedKeys.Add(item.Key);
+                }
+            }
+            foreach (var key in unloadedKeys)
+            {
+                dictBundles.Remove(key);
+            }
         }
 
         public void ShowLoadCircle()
