@@ -39,6 +39,7 @@ public class GeneralResoucesManager : MonoBehaviour {
             UnitImgInfo unit = new UnitImgInfo();
             unit.cid = unitId;
             unit.img = unitImgName;
+            unit.voice = unitVoiceName;
             unit.diffFace = DiffImg(diff,0);
             memberList.Add(unit);
 
