@@ -755,7 +755,7 @@ public class DischargePopup : MonoBehaviour
         this.selectedUnit = null;
         this.ReloadResultArea();
 
-        this.unitDataList.RemoveAt(this.selectedUnitIndex);
+        this.unitDataList.RemoveAll(m => m.uid == this.selectedUnitUid);
         this.unitDataListCount = unitJSONData.dis_list.Count;
         this.selectedUnitIndex = selectedUnitIndexNone;
 
