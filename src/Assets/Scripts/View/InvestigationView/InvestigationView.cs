@@ -429,7 +429,9 @@ public partial class InvestigationView : BaseView
                     case WWWDef.APIType.InvResearchTechLevelUpdate:
                         ivstep = IV_POPUP_BTN_CLOSE;
                         ivstat = 0;
+                        winInvestigationPortal.SetPortalLevelUpBtnEnabled(true);
                         SetCanvasLock(false);
+                        SetPortalBtnLock(false);
                         break;
                     case WWWDef.APIType.InvArmsTreeUnlock:
                         ivstep = 63;
@@ -2261,7 +2263,7 @@ public partial class InvestigationView : BaseView
                 _wgMakeInput = this.winWeaponGirlMakeDisp.GetComponent<WeaponGirlMake>().GetInputMaterial();
                 this.netManager.PostRequest(type, _wgMakeInput);
                 break;
-            case (int)WWWDef.APIType.InvWeaponGirlList:  // 建造で作成済みキャラ図鑑取得
+            case (int)WWWDef.APIType.InvWeaponGirlLimitedList:  // 建造で作成済みキャラ図鑑取得
                 PostLimitedGachaList _wgMakeLimitedList = new PostLimitedGachaList();
                 _wgMakeLimitedList.gid = wgMakeLineInfoData.limited.gacha[winWeaponGirlMakeDisp.GachaIdx].id;
                 this.netManager.PostRequest(type, _wgMakeLimitedList);
