@@ -79,6 +79,7 @@ public class WGMakeListResManager : MonoBehaviour
 			int charaLength = _InvestigationView.wgMakeCharaListData.chara.Length;
 			int charaListCount = 0;
 			for (int i = 0; i < charaLength; i++) {
+				if(_InvestigationView.wgMakeCharaListData.chara[i]==null) continue;
 				CharaList addCharaList = new CharaList();
 				addCharaList.cid =_InvestigationView.wgMakeCharaListData.chara[i].img;
 				addCharaList.charaSprite = bundleManager.LoaderList[bundlePathList[charaListCount]].GetBundleAssets<Sprite>()[0];
