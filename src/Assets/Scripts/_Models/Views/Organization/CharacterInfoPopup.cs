@@ -432,8 +432,10 @@ public class CharacterInfoPopup : BaseView
 		case WWWDef.Result.SurverError:
 			{
 				yield return ErrorResponse();
+				loadPanel.Hide(0);
+				currentViewPhase = ViewPhase.Finish;
+				yield break;
 			}
-			break;
 		}
 
 		loadPanel.Hide(0);
@@ -662,7 +664,10 @@ public class CharacterInfoPopup : BaseView
 
 				armored.idx = eqArm.idx;
 
-				equipList[armored.idx - 1].GetComponent<UnitDetailEquipObj>().SetEquipData(armored);
+				if (armored.idx > 0)
+				{
+					equipList[armored.idx - 1].GetComponent<UnitDetailEquipObj>().SetEquipData(armored);
+				}
 			}
 		}
 
