@@ -836,7 +836,7 @@ public class PVPMainManager : BaseModal
             }
         }
 
-        if (!String.IsNullOrEmpty(unitVoiceName))
+        if (state == LoadState.Success && !String.IsNullOrEmpty(unitVoiceName))
         {
             int mrg = 0;
             for (int i = 0; i < memberList.Count; i++)
@@ -852,7 +852,7 @@ public class PVPMainManager : BaseModal
             index++;
         }
 
-        if (rwd != null)
+        if (state == LoadState.Success && rwd != null)
         {
             spriteClassUpItem = bundleManager.LoaderList[bundles[index]].GetBundleAssets<Sprite>()[0];
             index++;
