@@ -203,7 +203,10 @@ public class HMPopupEventDetail : BasePopup {
 		if(this.loadStep == LoadStep.Finish)
 		{
 			loadPanel.Hide();
-			imgPicture.sprite = resourceManager.GetAssetSprite();
+			if(resourceManager != null)
+			{
+				imgPicture.sprite = resourceManager.GetAssetSprite();
+			}
 			loadStep = LoadStep.Start;
 			isResourceLoad = false;
 		} 
