@@ -32,7 +32,8 @@ public class CameraAspectFixer : MonoBehaviour
 	private void Awake()
 	{
 		mainCamera = Camera.main;
-		subCameras = mainCamera.GetComponentsInChildren<Camera>();
+		if( mainCamera != null )
+			subCameras = mainCamera.GetComponentsInChildren<Camera>();
 	}
 
 	// 起動後最初の更新の前に初期化を行う
@@ -41,7 +42,8 @@ public class CameraAspectFixer : MonoBehaviour
 		// アスペクト比を先に算出しておきます
 		this.aspectRate = aspect.x / aspect.y;
 
-		UpdateScreenRate();
+		if( mainCamera != null )
+			UpdateScreenRate();
 		CrateBackFillCamera();
 	}
 
