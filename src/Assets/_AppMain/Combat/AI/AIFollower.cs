@@ -383,7 +383,7 @@ public class AIFollower : AIBase
 							
 						case UnitDef.UnitAI.InfantryPriority:	// 歩兵優先
 							// 歩兵兵士ユニット優先
-							foreach( CombatUnitObj unit in preAttackableUnitList ){
+							foreach( CombatUnitObj unit in attackableArea.AttackableUnitList ){
 								if( unit.GetParentUnitClass() == UnitDef.UnitClass.Infantry ){
 									targetUnit = unit;
 								}
@@ -398,7 +398,7 @@ public class AIFollower : AIBase
 							
 						case UnitDef.UnitAI.WeaponGirlPriority:	// ウェポンガール優先
 							// ウェポンガール兵士ユニット優先
-							foreach( CombatUnitObj unit in preAttackableUnitList ){
+							foreach( CombatUnitObj unit in attackableArea.AttackableUnitList ){
 								if( unit.GetParentUnitClass() != UnitDef.UnitClass.Infantry ){
 									targetUnit = unit;
 								}
