@@ -417,6 +417,7 @@ public class CombatManager : MonoBehaviour
 
 		// 過去の設定は削除
 		supportBombingTargetChips.Clear();
+		supportBombingCriticalChips.Clear();
 
 		// 生きてる敵ユニットを抜き出し
 		List<CombatUnitObj> targetUnitList = new List<CombatUnitObj>();
@@ -4551,7 +4552,7 @@ public class CombatManager : MonoBehaviour
 			{
 				exp = 1;
 			}
-			attackUnit.Data.addExp = exp;
+			attackUnit.Data.addExp += exp;
 		}
 
 		if (combatView.TutorialFlag)
