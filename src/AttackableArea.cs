@@ -10,6 +10,7 @@ public class AttackableArea : MonoBehaviour
     private int remainingRange;
     private List<HexChipObject> nodeChips = new List<HexChipObject>();
     private List<HexChipObject> attackableChipList = new List<HexChipObject>();
+    private List<HexChipObject> searchedNoneChipList = new List<HexChipObject>();
     private List<CombatUnitObj> attackableUnitList = new List<CombatUnitObj>();
     private List<CombatUnitObj> withinRangeUnitList = new List<CombatUnitObj>();
 
@@ -172,6 +173,8 @@ public class AttackableArea : MonoBehaviour
         // 使用不可チップでなければ攻撃可能チップとして追加する
         if (target.Type != HexChipObject.ChipType.None) {
             attackableChipList.AddWithoutOverlap(target);
+        } else {
+            searchedNoneChipList.AddWithoutOverlap(target);
         }
 
         // 残り値が0より上なら、次に移動できるノードチップとして登録
@@ -190,6 +193,10 @@ public class AttackableArea : MonoBehaviour
             chip.ClearAttackableFlag();
         }
         attackableChipList.Clear();
+        foreach (var chip in searchedNoneChipList) {
+            chip.ClearAttackableFlag();
+        }
+        searchedNoneChipList.Clear();
 
         // 攻撃可能ユニットのクリア
         foreach (var unit in attackableUnitList) {
