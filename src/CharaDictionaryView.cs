@@ -402,6 +402,7 @@ public class CharaDictionaryView : BaseView {
 	private void DeletePopup(){
 		if (popupObj != null) {
 			CanvasGR.enabled = true;
+			GlobalGR.enabled = true;
 			mainFunction.LockMenuBtn(false);
 			Destroy (popupObj);
 		}
