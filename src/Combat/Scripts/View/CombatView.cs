@@ -2919,6 +2919,7 @@ public class CombatView : BaseView
         {
             tmpUnit.Data.addExp = (int)(tmpUnit.Data.addExp * 1.5f);
         }
+        isExpBonusApplied = true;
 
         // Result用のパラメータを作成
         CombatResultData combatResultData = CombatResultData.Instance;
@@ -3004,6 +3005,11 @@ public class CombatView : BaseView
             if (combatArea.closeReason == CombatDef.CombatCloseReason.Evacuation)
             {
                 unit.Data.addExp = 0;
+                continue;
+            }
+
+            if (isExpBonusApplied)
+            {
                 continue;
             }
 
@@ -3112,6 +3118,11 @@ public class CombatView : BaseView
             if (combatArea.closeReason == CombatDef.CombatCloseReason.Evacuation)
             {
                 unit.Data.addExp = 0;
+                continue;
+            }
+
+            if (isExpBonusApplied)
+            {
                 continue;
             }
 
@@ -3768,6 +3779,7 @@ public class CombatView : BaseView
     }
 
     private bool fastForwardFlag;
+    private bool isExpBonusApplied;
 
     LoadStep loadStep;
     CombatDef.PreActStep preActStep;
