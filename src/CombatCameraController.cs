@@ -158,7 +158,7 @@ public class CombatCameraController : MonoBehaviour
         }
 
         // ドラッグ操作中では無い。
-        if (scrollSpeed != Vector3.zero) {
+        if (!isScroll && scrollSpeed != Vector3.zero) {
             // ドラッグしてからスクロールの速度を減速する。
             scrollSpeed *= scrVertDeceleration;
 
@@ -570,6 +570,7 @@ public class CombatCameraController : MonoBehaviour
 
         float timeVal = Mathf.Sin(shakeFreq * (2 * Mathf.PI) * time);
         // 縦方向揺れ
+        transform.localPosition = initPosition;
         transform.Translate(0, shakeAmp * timeVal, 0);
 
         return false;
