@@ -390,7 +390,7 @@ public class PromotionPopup : BaseView {
 			break;
 
 		case LoadStep.CreateUnitData:
-			promotionRankData = promotionJSONData.rank_prm;
+			promotionRankData = (promotionJSONData != null) ? promotionJSONData.rank_prm : null;
 			loadStep = LoadStep.End;
 			break;
 
