@@ -74,10 +74,22 @@ public class HMPopupLifeCyclePopup : BasePopup {
         bundleManager.LoadAssetBundles(bundles.ToArray(), true);
 
         // 成功まで待つ
+        loadTime = 0f;
+        bool loaded = false;
+        ABDef.LoadState state;
         do
         {
             yield return null;
-        } while (bundleManager.UpdateLoadState() != ABDef.LoadState.Success);
+            loadTime += Time.deltaTime;
+            state = bundleManager.UpdateLoadState();
+            loaded = state == ABDef.LoadState.Success;
+        } while (state == ABDef.LoadState.Connecting && loadTime < LoadTimeoutTime);
+        if (!loaded)
+        {
+            loadPanel.Hide();
+            bundleManager.ReleaseLoaderList();
+            yield break;
+        }
         imgBanner.sprite = bundleManager.LoaderList[bundlePath].GetAsset<Sprite>(LifeCycleAssetName);
         imgBanner.gameObject.SetActive(true);
         loadPanel.Hide();
