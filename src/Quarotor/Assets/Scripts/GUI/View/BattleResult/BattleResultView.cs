@@ -1596,11 +1596,19 @@ public class BattleResultView : BaseView
 			bundles.Add(assetName);
 		}
 
+		ABDef.LoadState state = ABDef.LoadState.Connecting;
 		bundleManager.LoadAssetBundles( bundles.ToArray(), true );
 		do
 		{
 			yield return null;
-		} while(bundleManager.UpdateLoadState() != ABDef.LoadState.Success );
+			state = bundleManager.UpdateLoadState();
+		} while( state == ABDef.LoadState.Connecting );
+
+		if( state != ABDef.LoadState.Success )
+		{
+			bundleManager.ReleaseLoaderList();
+			yield break;
+		}
 
 		int index = 0;
 		leaderImage = bundleManager.LoaderList[bundles[index]].GetBundleAssets<Sprite>()[0];
