@@ -122,6 +122,12 @@ public class AbilityLvUpConfirmPopup : BasePopup
 			return;
 		}
 
+		//通信中などで画面がロックされている間はボタンを受け付けない
+		if (isLockScreen)
+		{
+			return;
+		}
+
 		ListenOKButton();
 		ListenCancelButton();
 	}
