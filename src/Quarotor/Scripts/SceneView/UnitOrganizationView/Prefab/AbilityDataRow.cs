@@ -43,13 +43,16 @@ public class AbilityDataRow : UGUIMenuButton
 
 	private Sprite sprLvMax;
 
+	private Sprite sprDefault;
+	private string strExpNextHeader;
+
 	private void GetComponentsInst()
 	{
 		btnStrength   = base.transform.Find("btnStrength").GetComponent<UGUIMenuButton>();//ボタン
 
 		imgIcon = base.transform.Find("imgIcon").GetComponent<Image>();//アイコン
 		txtName = base.transform.Find("txtSkillName").GetComponent<Text>();//名前
-		imgLvIcons  = base.transform.Find("SkillLv").GetComponentsInChildren<Image>();//レベルアイコン
+		imgLvIcons  = base.transform.Find("SkillLv").GetComponentsInChildren<Image>(true);//レベルアイコン
 
 		txtInfo   = base.transform.Find("txtSkillInfo").GetComponent<Text>();//情報
 		txtExpNext = base.transform.Find("txtSkillRequiredPoint").GetComponent<Text>();//次までに必要なスキルポイント
@@ -63,6 +66,8 @@ public class AbilityDataRow : UGUIMenuButton
 	{
 		base.Awake();
 		GetComponentsInst();
+		sprDefault = ButtonImage.sprite;
+		strExpNextHeader = txtExpNextHeader.text;
 	}
 
 	/// <summary>
@@ -84,6 +89,7 @@ public class AbilityDataRow : UGUIMenuButton
 			return;
 		}
 
+		if (imgIcon == null || imgLvIcons == null) GetComponentsInst();
 		imgIcon.sprite = null;
 
 		txtName.text = data.name;
@@ -116,6 +122,7 @@ public class AbilityDataRow : UGUIMenuButton
 			return;
 		}
 
+		if (imgIcon == null || imgLvIcons == null) GetComponentsInst();
 		imgIcon.sprite    = null;
 
 		txtName.text      = data.name;
@@ -126,6 +133,11 @@ public class AbilityDataRow : UGUIMenuButton
 		SetSkillIcon(data);
 
 		this.gameObject.SetActive(true);
+
+		btnStrength.IsEnable = true;
+		IsEnable = true;
+		txtExpNextHeader.text = strExpNextHeader;
+		ButtonImage.sprite = sprDefault;
 
 		//ステータスボタンを触れられなくする。見た目が変わる
 		if (data.can_lv_up == 0)
