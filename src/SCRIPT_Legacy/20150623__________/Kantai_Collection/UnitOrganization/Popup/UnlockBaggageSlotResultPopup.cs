@@ -899,6 +899,10 @@ public class UnlockBaggageSlotResultPopup : MonoBehaviour
 					SingletonMonoBehaviour<SortData>.Instance.dischargeSortID = (UODef.SortMenuList)this.sortType;
 				}
 				this.DoSort();
+				if (this.selectedUnitIndex != -1)
+				{
+					this.selectedUnitIndex = this.unitDataList.FindIndex((BattalionMember m) => m.uid == this.selectedUnitUid);
+				}
 			}
 			this.currentViewPhase = UnlockBaggageSlotResultPopup.ViewPhase.DischargePopup;
 		}
