@@ -330,6 +330,7 @@ public class OrderListView : BaseView
 		netManager.InitParams();
 		if ( jsonData == null || tutorialFlag ) {
 			// 指令情報がない・チュートリアル中ならホームへ
+			olstep = OLDefine.OLGS_INIT;
 			sceneLoader.LoadNextScene("HomeView", SceneLoader.SwitchType.FADE_BLACK_L0_3_000_5, 0.1f);
 			return;
 		}
