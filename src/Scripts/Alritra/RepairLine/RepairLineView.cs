@@ -753,6 +753,8 @@ public class RepairLineView : BaseView
 			if ( popupObj != null ) {
 				DeletePopup();
 			}
+			CanvasGRaycast.enabled = true;
+			mainFunction.LockMenuBtn(false);
 		}
 	}
 
