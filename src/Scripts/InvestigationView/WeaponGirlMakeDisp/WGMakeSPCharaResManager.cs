@@ -50,6 +50,8 @@ public class WGMakeSPCharaResManager : MonoBehaviour
 		assetNamesList = new List<string>();
 		bundlePathList = new List<string>();
 		spCharas = new List<SPChara>();	
+		makeSpSprites = new List<Sprite>();
+		sprGachaBanner = new List<Sprite>();
 
 		string assetName = string.Empty;
 		string bundlePath = string.Empty;	
