@@ -104,7 +104,7 @@ public class UnitOrganizationView : BaseView {
 		case ViewPhase.AbilityList:
 			Destroy(winOrganizationObj);
 			currentViewPhase = nextViewPhase;
-			CreateUnitList();
+			CreateAbilityList();
 			InitView(currentViewPhase);
 			break;
 		}
