@@ -759,5 +759,13 @@ public class SallyUnitSel : SUSBaseView
 		{
 			Destroy(this.notSallyExplainEffObj);
 		}
+		if(this.unitDoNotSelEffObj != null)
+		{
+			Destroy(this.unitDoNotSelEffObj);
+		}
+		if(this.sallyQualificationInfoObj != null)
+		{
+			Destroy(this.sallyQualificationInfoObj);
+		}
 	}
 }
