@@ -435,7 +435,7 @@ public class HMPopupEventMain : BasePopup {
     {
         if (eInfo == null)
         {
-            isResourceLoad = true;
+            isResourceLoad = false;
             DebugEx.Log("イベント情報なし");
             return;
         }
@@ -632,7 +632,10 @@ public class HMPopupEventMain : BasePopup {
                 break;
             case LoadStep.Finish:
                 loadPanel.Hide();
-                imgBanner.sprite = resourceManager.GetAssetSprite();
+                if (resourceManager != null)
+                {
+                    imgBanner.sprite = resourceManager.GetAssetSprite();
+                }
                 imgBanner.gameObject.SetActive(true);
                 loadStep = LoadStep.Start;
                 isResourceLoad = false;
