@@ -62,6 +62,10 @@ public class ASSallyTabBtn : SpriteMenuButton {
 	protected override void ActionDone()
 	{
 		if (IsOn) {
+			if( jurisdictionAreaSel != null ){
+				jurisdictionAreaSel.isPushConfBtn = false;
+			}
+			SetIsLockClickableObj(false);
 			return;
 		}
 		if( jurisdictionAreaSel != null ){
