@@ -98,7 +98,7 @@ public class PrfHexChipObj : MonoBehaviour
 		this.coordinate = _coordinate;
 		this.type = _chipType;
 		
-		this.data = Resources.Load( DataPathRoot + System.Enum.GetName( typeof(ChipType), (ChipType)((int)type + NOENTER_CHIP_TYPE_NUM) ) ) as HexChipData;
+		this.data = Resources.Load( DataPathRoot + System.Enum.GetName( typeof(ChipType), type ) ) as HexChipData;
 
 		ChipRenderer.sprite = Resources.Load<Sprite>( HexIconImgPathRoot + HexIconImgNames[(int)type + NOENTER_CHIP_TYPE_NUM] );
 
