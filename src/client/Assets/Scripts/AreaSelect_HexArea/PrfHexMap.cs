@@ -34,7 +34,7 @@ public class PrfHexMap : MonoBehaviour
 		int width = 0;
 		
 		foreach( string csvLine in csvLines ){
-			if( width < csvLine.Length ){
+			if( width < csvLine.Split(new char[]{','}).Length ){
 				width = csvLine.Split(new char[]{','}).Length;
 			}
 		}
@@ -44,7 +44,7 @@ public class PrfHexMap : MonoBehaviour
 		for(int hgt=0; hgt<height; hgt++){
 			
 			string[] datas = csvLines[hgt].Split(',');
-			for(int wdh=0; wdh<width; wdh++){
+			for(int wdh=0; wdh<datas.Length; wdh++){
 				this.mapHexID[wdh,hgt] = int.Parse(datas[wdh]);
 			}
 		}
@@ -67,7 +67,7 @@ public class PrfHexMap : MonoBehaviour
 		this.mapHeight = csvLines.Length;
 		this.mapWidth = 0;
 		foreach( string csvLine in csvLines ){
-			if( this.mapWidth < csvLine.Length ){
+			if( this.mapWidth < csvLine.Split(new char[]{','}).Length ){
 				this.mapWidth = csvLine.Split(new char[]{','}).Length;
 			}
 		}
@@ -77,7 +77,7 @@ public class PrfHexMap : MonoBehaviour
 		for(int hgt=0; hgt<this.mapHeight; hgt++){
 			
 			string[] datas = csvLines[hgt].Split(',');
-			for(int wdh=0; wdh<this.mapWidth; wdh++){
+			for(int wdh=0; wdh<datas.Length; wdh++){
 				this.mapTypes[wdh,hgt] = int.Parse(datas[wdh]);
 			}
 		}
@@ -153,7 +153,7 @@ public class PrfHexMap : MonoBehaviour
 		int width = 0;
 		
 		foreach( string csvLine in csvLines ){
-			if( width < csvLine.Length ){
+			if( width < csvLine.Split(new char[]{','}).Length ){
 				width = csvLine.Split(new char[]{','}).Length;
 			}
 		}
@@ -163,7 +163,7 @@ public class PrfHexMap : MonoBehaviour
 		for(int hgt=0; hgt<height; hgt++){
 			
 			string[] datas = csvLines[hgt].Split(',');
-			for(int wdh=0; wdh<width; wdh++){
+			for(int wdh=0; wdh<datas.Length; wdh++){
 				this.mapHexID[wdh,hgt] = int.Parse(datas[wdh]);
 			}
 		}
@@ -186,7 +186,7 @@ public class PrfHexMap : MonoBehaviour
 		this.mapHeight = csvLines.Length;
 		this.mapWidth = 0;
 		foreach( string csvLine in csvLines ){
-			if( this.mapWidth < csvLine.Length ){
+			if( this.mapWidth < csvLine.Split(new char[]{','}).Length ){
 				this.mapWidth = csvLine.Split(new char[]{','}).Length;
 			}
 		}
@@ -196,7 +196,7 @@ public class PrfHexMap : MonoBehaviour
 		for(int hgt=0; hgt<this.mapHeight; hgt++){
 			
 			string[] datas = csvLines[hgt].Split(',');
-			for(int wdh=0; wdh<this.mapWidth; wdh++){
+			for(int wdh=0; wdh<datas.Length; wdh++){
 				this.mapTypes[wdh,hgt] = int.Parse(datas[wdh]);
 			}
 		}
