@@ -268,6 +268,7 @@ namespace Quarotor.Raid{
 		}
 		private void CheckNG(CheckInfo ngCheck){
            	if(ngCheck.ng_num>0){
+            	if(ngPanelTransform!=null) Destroy(ngPanelTransform.gameObject);
             	ngPanelTransform = CreateNGPanel(ngCheck.msg);
           	}
           	else if(ngPanelTransform!=null){
@@ -802,7 +803,7 @@ namespace Quarotor.Raid{
 					dictFaceBundles[imgNameList[i]].dictFacies[stateList[i]].sprite = bundleManager.LoaderList[bundles[i]].GetBundleAssets<Sprite>()[0];
 				}
 			}
-			if(!string.IsNullOrEmpty(unitVoiceName)){
+			if(state == ABDef.LoadState.Success && !string.IsNullOrEmpty(unitVoiceName)){
 				int mrg = 0;
 				for(int j=0 ; j<memberList.Count ; j++){
 					if(unitVoiceName.Equals(memberList[j].voice)){
