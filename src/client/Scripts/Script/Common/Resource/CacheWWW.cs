@@ -221,10 +221,11 @@ namespace Quarotor.Common.Resource
 						idleCount	= 0;
 						Thread.Sleep(0);
 						CacheRecord rec	= null;
+						byte[] buff		= null;
 						lock(syncObj)
 						{
 							rec = saveQueue.Dequeue();
-							refSaveCache.Remove (rec.savePath);
+							buff = rec.saveBuff;
 						}
 						try
 						{
@@ -232,20 +233,27 @@ namespace Quarotor.Common.Resource
 							using(FileStream fs = new FileStream(rec.savePath , FileMode.Create))
 							{
 
-								fs.Write(rec.saveBuff, 0, rec.saveBuff.Length);
+								fs.Write(buff, 0, buff.Length);
 
 							}
-							queueTotalSize -= rec.saveBuff.Length;
+							lock (syncObj)
+							{
+								if (rec.saveBuff == buff)
+								{
+									queueTotalSize -= buff.Length;
+									refSaveCache.Remove (rec.savePath);
+								}
+								else
+								{
+									saveQueue.Enqueue(rec);
+								}
+							}
 						}
 						catch
 						{
 							lock (syncObj)
 							{
-								if (!refSaveCache.ContainsKey(rec.savePath))
-								{
-									refSaveCache.Add(rec.savePath, rec);
-									saveQueue.Enqueue(rec);
-								}
+								saveQueue.Enqueue(rec);
 							}
 						}
 						Thread.Sleep(AbortSleepCounts);
