@@ -543,7 +543,8 @@ public class EquipmentPopup : MonoBehaviour {
 		if(pageIndex >= maxPage){
 			pageIndex = maxPage - 1;
 		}
-		ChangePage(pageIndex);
+		// 装備データをソートして現在のページを表示
+		DoSort();
 	}
 	
 	// ページ変更処理
