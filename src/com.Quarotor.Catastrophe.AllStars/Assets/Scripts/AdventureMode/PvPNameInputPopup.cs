@@ -116,7 +116,7 @@ public class PvPNameInputPopup : BasePopup
                     {
                         loadPanel.Hide(0.1f);
 
-                        if (netManager.Result == WWWDef.Result.SurverError)
+                        if (netManager.Result == WWWDef.Result.SurverError || netManager.Result == WWWDef.Result.None)
                         {
                             lblError.text = AppData.GetStr(CommonRes.GenInfoText.PlayerNameInputError);
                             switchCount = 0f;
