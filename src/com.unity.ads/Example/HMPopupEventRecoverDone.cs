@@ -166,7 +166,7 @@ public class HMPopupEventRecoverDone : BasePopup {
             imgSD_sil.gameObject.SetActive(false);
             loadPanel.ShowUp();
             // リソース読み込みに必要な情報があれば開始する
-            if (resourceManager == null) {
+            if (resourceManager == null || eInfoMaster == null) {
                 loadStep = LoadStep.Finish;
                 return;
             }
@@ -184,10 +184,12 @@ public class HMPopupEventRecoverDone : BasePopup {
 
         if (loadStep == LoadStep.Finish) {  // ロードが終わればアセットハンドルから、特定endpointのPrefabをロードする
             loadPanel.Hide();
-            imgSD.sprite = resourceManager.GetAssetSprite();
-            imgSD.gameObject.SetActive(true);
-            imgSD_sil.sprite = resourceManager.GetAssetSprite();
-            imgSD_sil.gameObject.SetActive(true);
+            if (resourceManager != null && eInfoMaster != null) {
+                imgSD.sprite = resourceManager.GetAssetSprite();
+                imgSD.gameObject.SetActive(true);
+                imgSD_sil.sprite = resourceManager.GetAssetSprite();
+                imgSD_sil.gameObject.SetActive(true);
+            }
             loadStep = LoadStep.Start;
             isResourceLoad = false;
         }
