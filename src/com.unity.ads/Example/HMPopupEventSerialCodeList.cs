@@ -170,6 +170,7 @@ public class HMPopupEventSerialCodeList : BasePopup {
 		int listCnt = 0;
 		foreach( var item in statList )
 		{
+			if( listCnt >= eInfo.ser.Length ) break;
 			// データをセットする
 			item.SetValue( eInfo.ser[listCnt] );
 
