@@ -142,7 +142,7 @@ public class SHPVMConfirmPopup : BasePopup
 		foreach (SHPItemDetail data in item.detail) {
 			if (dic.ContainsKey (data.name)) {
 				//ユニット
-				dic [data.name]++;
+				dic [data.name] += data.num;
 			} else {
 				//ユニット以外
 				dic.Add (data.name, data.num);
