@@ -58,6 +58,10 @@ namespace Game.Tests
 				Assert.Contains(Election + "lblPollRightNum: 3枚", screen);
 				Assert.Contains("btnBase(Clone)/lblVote: 2,102票", screen);
 
+				// the infantry tab: no candidate is infantry, so none shows
+				game.Do("tap btnGarrison");
+				Assert.DoesNotContain("btnBase(Clone)/lblName", game.Show());
+
 				game.Do("tap btnCancel", "tap btnClose", "tap btnRaid", "tap btnFriend");
 				screen = game.Show();
 				Assert.Contains(Friends + "lblFriendNum: 戦友数：2/30人", screen);
