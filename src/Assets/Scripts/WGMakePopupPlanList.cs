@@ -42,7 +42,7 @@ public class WGMakePopupPlanList : MonoBehaviour
 		// 1ページで15個分の情報がある
 		for (int i = (page*15); i < ((page*15)+15); i++) {
 			//データがあれば
-			if(i < planNum){
+			if(i < planNum && charaList.chara[i] != null){
 				transform.Find("popupPanel/listDispArea/chara"+num.ToString()).gameObject.SetActive(true);
 
 				// SD（その名のとおりなんだよ～）
