@@ -1013,6 +1013,10 @@ public class UnitDetailPopup : BaseView
 				while (enumerator3.MoveNext())
 				{
 					BattalionUnit_Equip_Armored current3 = enumerator3.Current;
+					if (current3.idx <= 0)
+					{
+						continue;
+					}
 					this.equipList[current3.idx - 1].GetComponent<UnitDetailEquipObj>().SetEquipData(new BattalionUnit_Equip_Arms
 					{
 						uid = current3.uid,
