@@ -223,7 +223,7 @@ public class PlayerAbilityPopup : BasePopup
 
 		if (!isRespondedWWW && netManager.WWWState == WWWDef.WWWState.Finish) 
 		{
-			if (netManager.Result == WWWDef.Result.None) OnRespondedWWWError();
+			if (netManager.Result != WWWDef.Result.Success && netManager.Result != WWWDef.Result.SurverError) OnRespondedWWWError();
 
 			if (netManager.Result == WWWDef.Result.SurverError) OnRespondedWWWError();
 
