@@ -60,7 +60,7 @@ public class HMPopupEventRecoverDone : BasePopup {
             return;
         }
         if (!isAcceptedWWW && netManager.WWWState == WWWDef.WWWState.Finish) {
-            if (netManager.Result == WWWDef.Result.None) {
+            if (netManager.Result != WWWDef.Result.Success && netManager.Result != WWWDef.Result.SurverError) {
                 OnAcceptWWWError();
             }
             if (netManager.Result == WWWDef.Result.SurverError) {
