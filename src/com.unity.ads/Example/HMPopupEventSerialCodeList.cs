@@ -78,7 +78,7 @@ public class HMPopupEventSerialCodeList : BasePopup {
             return;
         }
         if (!isAcceptedWWW && netManager.WWWState == WWWDef.WWWState.Finish) {
-            if (netManager.Result == WWWDef.Result.None) {
+            if (netManager.Result != WWWDef.Result.Success && netManager.Result != WWWDef.Result.SurverError) {
                 OnAcceptWWWError();
             }
             if (netManager.Result == WWWDef.Result.SurverError) {
