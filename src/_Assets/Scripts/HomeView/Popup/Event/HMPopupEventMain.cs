@@ -178,7 +178,7 @@ public class HMPopupEventMain : BasePopup {
             if (netManager.WWWState == WWWDef.WWWState.Finish)
             {
                 // エラーの場合
-                if (netManager.Result == WWWDef.Result.None)
+                if (netManager.Result != WWWDef.Result.Success && netManager.Result != WWWDef.Result.SurverError)
                 {
                     OnAcceptWWWError();
                     return;
