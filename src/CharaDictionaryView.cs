@@ -159,7 +159,8 @@ public class CharaDictionaryView : BaseView {
 		if (netManager.WWWState == WWWDef.WWWState.Finish) {
 
 			if (netManager.Result == WWWDef.Result.SurverError
-			    || netManager.Result == WWWDef.Result.None) {
+			    || netManager.Result == WWWDef.Result.None
+			    || netManager.Result == WWWDef.Result.TimeOut) {
 
 				ConectionErrorProcess();
 			}
