@@ -82,5 +82,24 @@ namespace Game.Tests
 				}
 			}
 		}
+
+		// the discharge list: a girl chosen (ツバキ, first by member number), the list sorted by another key (garrison girls
+		// first: カエデ, then ツバキ), the chosen girl discharged; the list then shows the other girl, not her
+		[Fact]
+		public void DischargeAfterASortTakesTheChosenGirlOffTheList()
+		{
+			using (var game = new GameRun())
+			{
+				game.ReachHome();
+				game.Do("tap btnForm", "tap btnDischarge", "tap listArea/unitInformationLong(Clone)/btnListSelect 1");
+				Assert.Contains("DischargePopup(Clone)/sourceArea/unitInformationLong(Clone)/charaNameVal: ツバキ", game.Show());
+				game.Do("tap DischargePopup(Clone)/btnSort", "tap sortBtn(Clone)", "tap unitSortPopupYes",
+					"tap DischargePopup(Clone)/btnPopupYes", "tap DischargeCheckPopup(Clone)/btnPopupYes",
+					"tap DischargeResultPopup(Clone)/btnPopupYes");
+				string list = game.Show();
+				Assert.Contains("DischargePopup(Clone)/listArea/unitInformationLong(Clone)/charaNameVal: カエデ", list);
+				Assert.DoesNotContain("DischargePopup(Clone)/listArea/unitInformationLong(Clone)/charaNameVal: ツバキ", list);
+			}
+		}
 	}
 }
