@@ -77,6 +77,10 @@ namespace Game.Tests
 				Assert.Contains(hit, u => u.position == CombatUnitObj.Position.Player);
 				Assert.Contains("\"param\":{\"tkn\":50001,", game.Output.ToString());
 				Assert.Equal("BattleResultView", game.Scenes.Last());
+				// the experience posted is the result's: the end-state bonus and the best unit's 1.5 are given once
+				string post = game.Output.ToString().Split('\n').Last(l => l.Contains("\"param\":{\"tkn\":50001,"));
+				var acts = System.Text.RegularExpressions.Regex.Matches(post, "\"act\":(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+				Assert.Equal(CombatResultData.Instance.unitDataList.Select(u => u.getExp).TakeLast(acts.Length), acts);
 
 				var screens = new List<string>();
 				for (int i = 0; i < 40 && game.Scenes.Last() == "BattleResultView"; i++)
