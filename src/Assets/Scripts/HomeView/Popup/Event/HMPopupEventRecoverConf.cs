@@ -257,7 +257,7 @@ public class HMPopupEventRecoverConf : BasePopup {
         {
             imgSD.gameObject.SetActive(false);
             loadPanel.ShowUp();
-            if (resourceManager == null)
+            if (resourceManager == null || eInfoMaster == null)
             {
                 loadStep = LoadStep.Finish;
                 return;
@@ -278,8 +278,11 @@ public class HMPopupEventRecoverConf : BasePopup {
         if (loadStep == LoadStep.Finish)
         {
             loadPanel.Hide();
-            imgSD.sprite = resourceManager.GetAssetSprite();
-            imgSD.gameObject.SetActive(true);
+            if (resourceManager != null && eInfoMaster != null)
+            {
+                imgSD.sprite = resourceManager.GetAssetSprite();
+                imgSD.gameObject.SetActive(true);
+            }
             loadStep = LoadStep.Start;
             isResourceLoad = false;
         }
