@@ -101,5 +101,21 @@ namespace Game.Tests
 				Assert.DoesNotContain("DischargePopup(Clone)/listArea/unitInformationLong(Clone)/charaNameVal: ツバキ", list);
 			}
 		}
+
+		// a member's item slot: the equipment list sorted by avoidance keeps that order when the equipped ones are hidden and
+		// shown again
+		[Fact]
+		public void EquipmentListKeepsItsSortWhenEquippedOnesAreShownAgain()
+		{
+			using (var game = new GameRun())
+			{
+				game.ReachHome();
+				game.Do("tap btnForm", "tap unit1/btnDetail", "tap UnitDetailEquip(Clone)/btnSelect", "tap EquipmentPopup(Clone)/btnSort",
+					"tap sortBtn(Clone)", "tap unitSortPopupYes", "tap btnDispEquipped", "tap btnDispEquipped");
+				string list = game.Show();
+				Assert.Contains("EquipmentPopup(Clone)/listArea/sortStr: 回避", list);
+				Assert.Matches("(?s)equipmentNameStr: お守り.*equipmentNameStr: 応急キット", list);
+			}
+		}
 	}
 }
