@@ -75,16 +75,14 @@ public class HMPopupLifeCyclePopup : BasePopup {
 
         // 成功まで待つ
         loadTime = 0f;
-        bool loaded = false;
         ABDef.LoadState state;
         do
         {
             yield return null;
             loadTime += Time.deltaTime;
             state = bundleManager.UpdateLoadState();
-            loaded = state == ABDef.LoadState.Success;
         } while (state == ABDef.LoadState.Connecting && loadTime < LoadTimeoutTime);
-        if (!loaded)
+        if (state != ABDef.LoadState.Success)
         {
             loadPanel.Hide();
             bundleManager.ReleaseLoaderList();
