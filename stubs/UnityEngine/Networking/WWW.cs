@@ -21,7 +21,7 @@ namespace UnityEngine
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		AssetBundle bundle;
 
-		public WWW(string url) : this(url, (byte[])null, null) { }
+		public WWW(string url) : this(url, null, null) { }
 
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
