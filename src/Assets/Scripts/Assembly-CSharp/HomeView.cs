@@ -177,7 +177,6 @@ public class HomeView : BaseView
     private Transform uiRoot = null;
     private List<UGUIMenuButton> menuButtons = null;
 
-    //Feature#1067
     private HomeManeuversButton btnManeuver = null;
 
     private UGUIBlinkButton btnSally = null;
@@ -297,7 +296,6 @@ public class HomeView : BaseView
         this.menuButtons = new List<UGUIMenuButton>(this.uiRoot.GetComponentsInChildren<UGUIMenuButton>(true));
 
         Transform menuRoot = this.uiRoot.FindChild("MainMenus");
-        //Feature#1067
         this.btnManeuver = menuRoot.FindChild("btnManeuvers").GetComponent<HomeManeuversButton>();
         this.btnSally = menuRoot.FindChild("btnSally").GetComponent<UGUIBlinkButton>();
         this.btnForm = menuRoot.FindChild("btnForm").GetComponent<UGUIMenuButton>();
@@ -447,7 +445,6 @@ public class HomeView : BaseView
                                     //チュートリアル中は遷移させない
                                     menuButton.IsEnable = false;
                                 }
-                                //Feature#1067
                                 else if (menuButton == this.btnManeuver)
                                 {
                                     menuButton.IsEnable = this.appData.playerPersonalData.lv >= 5;

@@ -98,7 +98,7 @@ public static class VoiceDef
         _sortie1,
 
         /// <summary>
-        /// 出撃開始(解体時).S3 #1080 出撃開始(解体済み艦) 本当の出撃コメントタイプは「_sortie2」です。
+        /// 出撃開始(解体時).出撃開始(解体済み艦) 本当の出撃コメントタイプは「_sortie2」です。
         /// </summary>
         _sortie2,
 
