@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Quarotor.Foundation;
 using UnityEngine.StandIn;
 using Xunit;
@@ -79,7 +80,7 @@ namespace Game.Tests
 				Assert.Equal("BattleResultView", game.Scenes.Last());
 				// the experience posted is the result's: the end-state bonus and the best unit's 1.5 are given once
 				string post = game.Output.ToString().Split('\n').Last(l => l.Contains("\"param\":{\"tkn\":50001,"));
-				var acts = System.Text.RegularExpressions.Regex.Matches(post, "\"act\":(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+				var acts = Regex.Matches(post, "\"act\":(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 				Assert.Equal(CombatResultData.Instance.unitDataList.Select(u => u.getExp).TakeLast(acts.Length), acts);
 
 				var screens = new List<string>();
