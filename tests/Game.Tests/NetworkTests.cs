@@ -13,11 +13,17 @@ namespace Game.Tests
 			using (var game = new GameRun())
 			{
 				var net = SingletonMonoBehaviour<WWWManager>.Instance;
-				net.PostRequest(WWWDef.APIType.PurchaseLicense);
+				bool retried = false;
+				net.PostRequest(WWWDef.APIType.PurchaseLicense, () => retried = net.PostRequest(WWWDef.APIType.PurchaseLicense));
 				Engine.RunUntilIdle(300);
 
 				Assert.Equal(WWWDef.Result.SurverError, net.Result);
 				Assert.Contains("GeneralInfoPopup(Clone)/lblMessage: ライセンスキーを発行できません。", game.Show());
+
+				// the popup's close callback may send the request again
+				game.Do("tap btnOK");
+				Assert.True(retried);
+				Assert.Equal(WWWDef.WWWState.ErrorEvent, net.WWWState);
 			}
 		}
 

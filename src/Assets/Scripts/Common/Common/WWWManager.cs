@@ -516,12 +516,12 @@ namespace Quarotor.Common.Network
 			{
 				case WWWDef.ErrorHandledAct.None:
 					{
+						state = WWWDef.WWWState.Finish;
 						//オリジナルのエラー処理ならコールバック発行
 						if (errorPopClosed != null)
 						{
 							errorPopClosed();
 						}
-						state = WWWDef.WWWState.Finish;
 						MainFunction.Instance.LockMenuBtn(false);
 					}
 					break;
