@@ -62,6 +62,7 @@ public class HMPopupEventDetail : BasePopup {
 
 		txtCaption = transform.Find("popup/txtCaption").GetComponent<Text>();
 		txtInfo = transform.Find("popup/txtInfo/label").GetComponent<Text>();
+		imgPicture = transform.Find("popup/imgPicture").GetComponent<Image>();
 
 		resourceManager = this.GetComponent<EventResourceManager>();
 	}
