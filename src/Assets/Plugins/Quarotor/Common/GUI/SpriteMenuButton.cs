@@ -29,6 +29,13 @@ namespace Quarotor.Common.GUI
 			get { return label ?? (label = transform.FindChild("Label").GetComponent<TextMesh>()); }
 		}
 
+		/// <summary>ボタンのラベルの文字</summary>
+		public new string Text
+		{
+			get { return Label.text; }
+			set { Label.text = value; }
+		}
+
 		protected override Color GetButtonColor()
 		{
 			return ButtonImage.color;
